@@ -1,4 +1,3 @@
-using Lib.Helper;
 using System;
 using System.Runtime.InteropServices;
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Media;
 using System.Windows.Threading;
-using SBConnect;
 using System.Media;
 
 namespace Meltazo

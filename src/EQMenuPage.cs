@@ -13,7 +13,6 @@ using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
 using System.Windows.Ink;
-using CloudTemple.CTUpdate;
 
 #endregion
 

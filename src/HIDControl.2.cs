@@ -1,8 +1,7 @@
 using System;
 using System.Linq;
 using System.Runtime.InteropServices;
-using CTHIDRpALibrary;
-using CTSFirmwareUpdateRapidLib;
+using static CTHIDRpALibrary;
 
 namespace Meltazo
 {

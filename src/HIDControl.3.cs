@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Windows.Media;
-using CTHIDRpALibrary;
+using static CTHIDRpALibrary;
 
 namespace Meltazo
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
-using CTHIDRpALibrary;
+using static CTHIDRpALibrary;
 using System.Windows;
 
 namespace Meltazo

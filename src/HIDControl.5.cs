@@ -1,4 +1,4 @@
-using CTHIDRpALibrary;
+using static CTHIDRpALibrary;
 using System;
 using System.Runtime.InteropServices;
 using System.Windows;

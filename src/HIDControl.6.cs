@@ -8,7 +8,7 @@ using Microsoft.Win32;
 using System.Windows.Threading;
 using System.Windows.Controls;
 
-using CTHIDRpALibrary;
+using static CTHIDRpALibrary;
 
 namespace Meltazo
 {

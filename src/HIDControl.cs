@@ -1,6 +1,5 @@
 using System;
 
-using ColorPicker;
 using System.Windows;
 using System.Windows.Threading; 
 using System.Windows.Input;
@@ -9,7 +8,7 @@ using System.IO;
 
 
 using MeltazoLegacy;
-using CTHIDRpALibrary;
+using static CTHIDRpALibrary;
 
 namespace Meltazo
 {

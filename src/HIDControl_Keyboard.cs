@@ -3,12 +3,8 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Runtime.InteropServices;
 using System.Windows.Media;
-using Meltazo.DL;
 
-using CTHIDRpALibrary;
-using HidTransport;
-using HidSharp;
-using WPFDevice;
+using static CTHIDRpALibrary;
 
 namespace Meltazo
 {

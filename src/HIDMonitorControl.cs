@@ -1,6 +1,4 @@
-using CTHIDRpALibrary;
-using CTIntrfuLibrary;
-using Lib.Helper;
+using static CTHIDRpALibrary;
 using System;
 using System.Runtime.InteropServices;
 using System.Text;

@@ -6,10 +6,9 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Input;
-using Boomerang;
 using System.Diagnostics;
 using System.Windows.Automation;
-using CTHIDRpALibrary;
+using static CTHIDRpALibrary;
 using System.Windows.Automation.Peers;
 using System.Windows.Threading;
 

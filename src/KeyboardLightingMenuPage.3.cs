@@ -1,5 +1,4 @@
 using Meltazo;
-using Meltazo.Properties;
 using System;
 using System.Windows.Media;
 using System.Windows;
@@ -11,8 +10,7 @@ using System.ComponentModel;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media.Converters;
 using System.Windows.Threading;
-using ColorPicker;
-using CTHIDRpALibrary;
+using static CTHIDRpALibrary;
 namespace Meltazo
 {
     public partial class KeyboardLightingMenuPage : MeltazoPage, INotifyPropertyChanged

@@ -1,6 +1,6 @@
 namespace Meltazo
 {
-    using CTHIDRpALibrary;
+    using static CTHIDRpALibrary;
     using Microsoft.Samples.CustomControls;
     using System.ComponentModel;
     using System.Runtime.CompilerServices;

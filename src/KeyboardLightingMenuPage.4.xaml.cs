@@ -6,7 +6,7 @@ using System.Windows.Media.Animation;
 using System.Windows.Input;
 using System.Windows.Shapes;
 
-using CTHIDRpALibrary;
+using static CTHIDRpALibrary;
 
 namespace Meltazo
 {

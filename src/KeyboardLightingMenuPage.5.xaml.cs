@@ -7,17 +7,7 @@ using System.Windows.Interop;
 using System.ComponentModel;
 using System.Windows.Threading;
 using Microsoft.Win32;
-using CTCore;
-using CTC = CTCore.CTCommon;
-using CTPlayer;
-using CTLMServices;
-using CTSound;
-using CTSoundPersistence;
-using CTSoundPersistenceUpgrade;
-using CTVisualizerServices;
-using SBGraph;
 using System.Windows.Input;
-using ColorPicker;
 
 namespace Meltazo
 {

@@ -11,12 +11,9 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media;
 using System.Windows.Shapes;
-using ColorPicker;
 using System.Windows.Media.Animation;
 
-using CTHIDRpALibrary;
-using CTSwUpdater;
-using SoundBlaster;
+using static CTHIDRpALibrary;
 #endregion
 
 namespace Meltazo

@@ -4,11 +4,10 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.ComponentModel;
 
-using CTHIDRpALibrary;
+using static CTHIDRpALibrary;
 using System.Windows.Threading;
 using System.Threading;
 
-using ColorPicker;
 
 
 namespace Meltazo

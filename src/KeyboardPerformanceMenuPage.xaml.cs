@@ -11,7 +11,7 @@ using GoogleAnalytics;
 using System.Runtime.InteropServices;
 using Microsoft.Win32;
 
-using CTHIDRpALibrary;
+using static CTHIDRpALibrary;
 
 namespace Meltazo
 {

@@ -8,13 +8,9 @@ using System.Windows.Controls;
 using System.Windows.Shapes;
 using System.Windows.Media;
 using CTSwUpd;
-using GoogleAnalyticsTracker.Core;
-using GoogleAnalyticsTracker.Simple;
 using System.IO;
 using System.Windows;
-using static SBConnect.Communication;
-using static SBConnect.Communication.Command;
-using CTHIDRpALibrary;
+using static CTHIDRpALibrary;
 
 namespace Meltazo
 {

@@ -1,8 +1,8 @@
 using System;
 using System.Linq;
 using System.Runtime.InteropServices;
-using CTMacroMgr;
-using CTHIDRpALibrary;
+using static CTMacroMgr;
+using static CTHIDRpALibrary;
 
 
 namespace Meltazo

@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Input;
-using CTHIDRpALibrary;
+using static CTHIDRpALibrary;
 
 namespace Meltazo
 {

@@ -13,9 +13,8 @@ namespace Meltazo
 
     using System.IO;
     using System.IO.Ports;
-    using CTHIDRpALibrary;
+    using static CTHIDRpALibrary;
     using System.Windows.Media.Animation;
-    using Meltazo.Resources.Localization;
     using System.Collections.ObjectModel;
  
     /// <summary>

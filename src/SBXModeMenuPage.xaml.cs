@@ -2,13 +2,9 @@ using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using CTGA;
-using CTAudio;
-using ColorPicker;
 using System.Runtime.InteropServices;
 using System.Windows.Markup;
 
-using CTAwrapperSBX;
 
 namespace Meltazo
 {

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
-using CTWDF_NetLibrary;
 using CTSwUpd;
 
 namespace Meltazo

@@ -1,9 +1,5 @@
 using System.Windows;
-using CTHDSTREAMDE;
-using CTSPACEAPI;
-using CTSndPackTypes;
 using VellaZa;
-using VellaZaAPI;
 
 namespace Meltazo
 {

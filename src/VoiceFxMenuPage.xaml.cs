@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using MeltazoUtilDef;
-using MenuUtil;
 using System.Runtime.InteropServices;
 using System.Windows.Threading;
 using System.Windows.Input;

@@ -1,5 +1,5 @@
 using System;
-using CTHIDRpALibrary;
+using static CTHIDRpALibrary;
 using System.IO;
 using System.Collections.ObjectModel;
 using System.Linq;
