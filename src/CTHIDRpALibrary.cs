@@ -15,6 +15,7 @@ public class CTHIDRpALibrary
     /// Inserting, removing or reordering a method makes every later call land on the wrong native
     /// entry. New methods may only go at the end.
     /// </summary>
+    [ComImport]
     [Guid("66DE3850-3DBF-4FD7-956F-3B0E0A5AD56C")]
     [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     public interface ICTHIDRpA
@@ -24,59 +25,80 @@ public class CTHIDRpALibrary
         /// DEFINITION_CTHIDRpFlag_xxx debug bits in dwFlag. The uint result is the native status
         /// code, not an HRESULT.
         /// </summary>
+        [PreserveSig]
         uint Initialize([In, MarshalAs(UnmanagedType.U4)] uint dwInterfaceVersion, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
         /// <summary>
         /// pdwDetailErrorCode is read and written, so give it a starting value. After a failure it
         /// can hold one of the CTERROR_xxx codes.
         /// </summary>
+        [PreserveSig]
         uint Open([In, MarshalAs(UnmanagedType.U2)] ushort usVendorID, [In, MarshalAs(UnmanagedType.U2)] ushort usProductID, [In, MarshalAs(UnmanagedType.BStr)] string lpcwszSerialNumber, [In, MarshalAs(UnmanagedType.U2)] ushort usUsagePage, [In, MarshalAs(UnmanagedType.U2)] ushort usUsageID, [In, MarshalAs(UnmanagedType.BStr)] string lpcszDeviceInstance, [In, Out, MarshalAs(UnmanagedType.I4)] ref int pdwDetailErrorCode, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
         /// <summary>
         /// ulBufLength is handed to native code as the buffer size, so the StringBuilder's capacity
         /// must be at least that many characters. A larger ulBufLength lets the native side write
         /// past the managed buffer.
         /// </summary>
+        [PreserveSig]
         uint GetProductString([Out, MarshalAs(UnmanagedType.LPWStr)] StringBuilder lpwszProductStringBuf, [In, MarshalAs(UnmanagedType.U8)] ulong ulBufLength, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
         /// <summary>
         /// Fills eight independent mask bytes, A to H. Bits are named only for masks A to E; test
         /// each with the matching DEFINITION_GetSupportedCommands_xxx constant using a bitwise AND.
         /// </summary>
+        [PreserveSig]
         uint GetSupportedCommands([In, Out] ref byte pbDataSupportedCommands_BitwiseMaskA, [In, Out] ref byte pbDataSupportedCommands_BitwiseMaskB, [In, Out] ref byte pbDataSupportedCommands_BitwiseMaskC, [In, Out] ref byte pbDataSupportedCommands_BitwiseMaskD, [In, Out] ref byte pbDataSupportedCommands_BitwiseMaskE, [In, Out] ref byte pbDataSupportedCommands_BitwiseMaskF, [In, Out] ref byte pbDataSupportedCommands_BitwiseMaskG, [In, Out] ref byte pbDataSupportedCommands_BitwiseMaskH, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
         /// <summary>
         /// bDataFirmwareID selects which firmware is queried; use
         /// DEFINITION_GetFirmwareVersion_DataFirmwareID_xxx. The build number comes back as a
         /// 16-bit value, unlike the two byte-sized parts.
         /// </summary>
+        [PreserveSig]
         uint GetFirmwareVersion([In, MarshalAs(UnmanagedType.U1)] byte bDataFirmwareID, [In, Out] ref byte pbDataFirmwareVersionMajor, [In, Out] ref byte pbDataFirmwareVersionMinor, [In, Out] ref ushort pusDataFirmwareVersionBuild, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
+        [PreserveSig]
         uint GetLedOnOffStatus([In, Out] ref byte pbDataLedOnOffStatus, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
+        [PreserveSig]
         uint SetLedOnOff([In, MarshalAs(UnmanagedType.U1)] byte bDataLedOnOff, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
         /// <summary>
         /// Each out value has its own "unknown" sentinel. Percentage uses 0xFF, the status bytes
         /// use 0x00, and the millivolt and raw values use 0xFFFFFFFF. Check for these before
         /// showing any number.
         /// </summary>
+        [PreserveSig]
         uint GetBatteryStatus([In, Out] ref byte pbDataBatteryLevelInPercentage, [In, Out] ref byte pbDataBatteryChargingStatus, [In, Out] ref byte pbDataLowBatteryStatus, [In, Out] ref uint pdwDataBatteryLevelInMillivolt, [In, Out] ref uint pdwDataBatteryLevelInRawValue, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
+        [PreserveSig]
         uint GetModuleMode([In, MarshalAs(UnmanagedType.U1)] byte bDataModuleID, [In, Out] ref byte pbDataModuleMode, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
+        [PreserveSig]
         uint SetModuleMode([In, MarshalAs(UnmanagedType.U1)] byte bDataModuleID, [In, MarshalAs(UnmanagedType.U1)] byte bDataModuleMode, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
         /// <summary>
         /// The delegate is marshalled as a raw function pointer, and the runtime does not keep it
         /// alive for native code. The caller must hold a reference until
         /// UnregisterNotificationCallback runs, or the collected thunk will be called.
         /// </summary>
+        [PreserveSig]
         uint RegisterNotificationCallback([In, MarshalAs(UnmanagedType.FunctionPtr)] PFNCTHIDRPANOTIFYPROC pfnCTHIDRpANotifyProc, [In, MarshalAs(UnmanagedType.SysInt)] IntPtr lparamUserData, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag, [In, Out, MarshalAs(UnmanagedType.SysInt)] IntPtr ppvInterruptTransferInputReportBuf, [In, Out, MarshalAs(UnmanagedType.U2)] ref ushort pusInterruptTransferInputReportByteLength);
+        [PreserveSig]
         uint UnregisterNotificationCallback([In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
+        [PreserveSig]
         uint Close([In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
+        [PreserveSig]
         uint Shutdown([In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
+        [PreserveSig]
         uint GetAECOnOffStatus([In, Out] ref byte pbDataAECOnOffStatus, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
+        [PreserveSig]
         uint SetAECOnOff([In, MarshalAs(UnmanagedType.U1)] byte bDataAECOnOff, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
+        [PreserveSig]
         uint GetMicBoostLevel([In, Out] ref byte pbDataMicBoostLevel, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
+        [PreserveSig]
         uint SetMicBoostLevel([In, MarshalAs(UnmanagedType.U1)] byte bDataMicBoostLevel, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
         /// <summary>
         /// pvReportBuf must point to unmanaged memory of at least ulBufSize bytes, and ulBufSize
         /// goes to native code as a 64-bit value. The same rule applies to GetInputReport,
         /// SetFeature and GetFeature.
         /// </summary>
+        [PreserveSig]
         uint SetOutputReport([In, MarshalAs(UnmanagedType.SysInt)] IntPtr pvReportBuf, [In, MarshalAs(UnmanagedType.U8)] ulong ulBufSize, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
+        [PreserveSig]
         uint GetInputReport([In, Out, MarshalAs(UnmanagedType.SysInt)] IntPtr pvReportBuf, [In, MarshalAs(UnmanagedType.U8)] ulong ulBufSize, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
+        [PreserveSig]
         uint GetSerialNumberString([Out, MarshalAs(UnmanagedType.LPWStr)] StringBuilder lpwszSerialNumberStringBuf, [In, MarshalAs(UnmanagedType.U8)] ulong ulBufLength, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
         /// <summary>
         /// Sends the output report, then waits up to dwTimeOutToWaitForInterruptInMilliseconds for
@@ -84,70 +106,96 @@ public class CTHIDRpALibrary
         /// dwMaxNumRetriesForSetOutputReport times, with the given interval between tries. Both
         /// buffers must stay valid for the whole call.
         /// </summary>
+        [PreserveSig]
         uint SetOutputReportThenGetInterruptTransferInputReport([In, MarshalAs(UnmanagedType.SysInt)] IntPtr pvSetOutputReportBuf, [In, MarshalAs(UnmanagedType.U8)] ulong ulSetOutputReportBufSize, [In, Out, MarshalAs(UnmanagedType.SysInt)] IntPtr pvGetInputReportBuf, [In, MarshalAs(UnmanagedType.U8)] ulong ulGetInputReportBufSize, [In, MarshalAs(UnmanagedType.U4)] uint dwTimeOutToWaitForInterruptInMilliseconds, [In, MarshalAs(UnmanagedType.U4)] uint dwMaxNumRetriesForSetOutputReport, [In, MarshalAs(UnmanagedType.U4)] uint dwIntervalInMillisecondsBetweenRetriesForSetOutputReport, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
+        [PreserveSig]
         uint GetHeadphoneMicrophoneJackDefaultState([In, Out] ref byte pbDataHeadphoneMicrophoneJackState, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
+        [PreserveSig]
         uint GetHeadphoneMicrophoneJackState([In, Out] ref byte pbDataHeadphoneMicrophoneJackState, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
+        [PreserveSig]
         uint SetHeadphoneMicrophoneJackState([In, MarshalAs(UnmanagedType.U1)] byte bDataHeadphoneMicrophoneJackState, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
+        [PreserveSig]
         uint GetDebugInfoOfVT1728MELTAZOSCPQUERY_ParamType([In, MarshalAs(UnmanagedType.U4)] VT1728MELTAZOSCPQUERY_ParamType paramType, [In, Out, MarshalAs(UnmanagedType.LPWStr)] ref string lppcszDebugFriendlyName, [In, Out, MarshalAs(UnmanagedType.U1)] ref byte pbCmd, [In, Out, MarshalAs(UnmanagedType.U1)] ref byte pbSubCmd, [In, Out, MarshalAs(UnmanagedType.U1)] ref byte pbModuleID, [In, Out, MarshalAs(UnmanagedType.U1)] ref byte pbCmdID, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
         /// <summary>
         /// Set paramType and paramSrcID before the call. flValue and bControlBitwiseMask come back
         /// filled. Test bControlBitwiseMask with
         /// DEFINITION_GetVT1728MeltazoSCPQueryParam_ControlBitwiseMask_xxx.
         /// </summary>
+        [PreserveSig]
         uint GetVT1728MeltazoSCPQueryParam([In, Out] ref VT1728MELTAZOSCPQUERYPARAM pParam, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
+        [PreserveSig]
         uint GetVT1728MeltazoSCPQueryRange([In, Out] ref VT1728MELTAZOSCPQUERYRANGE pParam, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
         /// <summary>
         /// lparam must point to unmanaged memory laid out as the GETDEVICECONTROLPARAM_xxx struct
         /// named beside the chosen message. A buffer smaller than that struct lets native code
         /// write past it. Marshal the struct back out after the call.
         /// </summary>
+        [PreserveSig]
         uint GetDeviceControlParam([In, MarshalAs(UnmanagedType.U4)] GETDEVICECONTROL_Msg msgGetDeviceControl, [In, Out, MarshalAs(UnmanagedType.SysInt)] IntPtr lparam, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
         /// <summary>
         /// ulDeviceIndex enumerates devices, so callers step it upward until the call fails.
         /// </summary>
+        [PreserveSig]
         uint GetProductAttributes([In, MarshalAs(UnmanagedType.U8)] ulong ulDeviceIndex, [In, Out, MarshalAs(UnmanagedType.LPWStr)] ref string ppwszDevicePath, [In, Out, MarshalAs(UnmanagedType.U2)] ref ushort pusVendorID, [In, Out, MarshalAs(UnmanagedType.U2)] ref ushort pusProductID, [In, Out, MarshalAs(UnmanagedType.U2)] ref ushort pusVersionNumber, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
+        [PreserveSig]
         uint SetVT1728I2CPassthroughSCPCommandParam([In] ref VT1728I2CPASSTHROUGHSCPCOMMANDPARAM pParam, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
         /// <summary>
         /// lparam must point to the SETDEVICECONTROLPARAM_xxx struct that matches the message,
         /// already marshalled into unmanaged memory.
         /// </summary>
+        [PreserveSig]
         uint SetDeviceControlParam([In, MarshalAs(UnmanagedType.U4)] SETDEVICECONTROL_Msg msgSetDeviceControl, [In, MarshalAs(UnmanagedType.SysInt)] IntPtr lparam, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
+        [PreserveSig]
         uint StartBatteryCharging([In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
+        [PreserveSig]
         uint StopBatteryCharging([In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
+        [PreserveSig]
         uint ResetMicrocontroller([In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
+        [PreserveSig]
         uint SetUSBStringDescriptor([In, MarshalAs(UnmanagedType.U1)] byte bUsageID, [In, MarshalAs(UnmanagedType.U1)] byte bDescriptorLength, [In, MarshalAs(UnmanagedType.U1)] byte bDescriptorType, [In, MarshalAs(UnmanagedType.SysInt)] IntPtr pvDescriptorData, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
         /// <summary>
         /// Only the collection header, a reserved word and a count, is marshalled here. Entries
         /// beyond it are not part of this managed struct.
         /// </summary>
+        [PreserveSig]
         uint GetVT1728MeltazoSCPQueryParamMultiple([In, Out] ref VT1728MELTAZOSCPQUERYPARAMCOLLECTION pParam, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
+        [PreserveSig]
         uint SetVT1728I2CPassthroughSCPCommandParamMultiple([In] ref VT1728I2CPASSTHROUGHSCPCOMMANDPARAMCOLLECTION pParam, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
         /// <summary>
         /// Same buffer contract as GetDeviceControlParam. Here the struct is the general-control
         /// one matching msgGetGeneralControl, for example CTHIDGENERALCONTROL_GetData.
         /// </summary>
+        [PreserveSig]
         uint GetGeneralControlParam([In, MarshalAs(UnmanagedType.U4)] GETGENERALCONTROL_Msg msgGetGeneralControl, [In, Out, MarshalAs(UnmanagedType.SysInt)] IntPtr lparam, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
+        [PreserveSig]
         uint SetGeneralControlParam([In, MarshalAs(UnmanagedType.U4)] SETGENERALCONTROL_Msg msgSetGeneralControl, [In, MarshalAs(UnmanagedType.SysInt)] IntPtr lparam, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
+        [PreserveSig]
         uint GetManufacturerString([Out, MarshalAs(UnmanagedType.LPWStr)] StringBuilder lpwszManufacturerStringBuf, [In, MarshalAs(UnmanagedType.U8)] ulong ulBufLength, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
+        [PreserveSig]
         uint GetIndexedString([In, MarshalAs(UnmanagedType.U8)] ulong ulStringIndex, [Out, MarshalAs(UnmanagedType.LPWStr)] StringBuilder lpwszIndexedStringBuf, [In, MarshalAs(UnmanagedType.U8)] ulong ulBufLength, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
+        [PreserveSig]
         uint SetFeature([In, MarshalAs(UnmanagedType.SysInt)] IntPtr pvReportBuf, [In, MarshalAs(UnmanagedType.U8)] ulong ulBufSize, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
+        [PreserveSig]
         uint GetFeature([In, Out, MarshalAs(UnmanagedType.SysInt)] IntPtr pvReportBuf, [In, MarshalAs(UnmanagedType.U8)] ulong ulBufSize, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
         /// <summary>
         /// Starts the allocate, fill and deallocate sequence for the structure at lparam. dwTarget
         /// takes DEFINITION_CreativeLEDTarget_xxx. Each successful allocate must be paired with
         /// DeallocateLedGroupingPatternAndColour on the same lparam.
         /// </summary>
+        [PreserveSig]
         uint AllocateLedGroupingPatternAndColour([In, MarshalAs(UnmanagedType.SysInt)] IntPtr lparam, uint dwTarget, uint dwIndexSlotProfile, CTLED_Pattern patternLedGlobal, uint dwNumLedGroups, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
         /// <summary>
         /// dwLedGroupIndex must be below the dwNumLedGroups given to the allocate call.
         /// pdwLedIDArray and pColourLayerArray must hold dwNumLedInGroup and dwNumColourLayer
         /// entries respectively.
         /// </summary>
+        [PreserveSig]
         uint FillupLedGroupingPatternAndColour([In, MarshalAs(UnmanagedType.SysInt)] IntPtr lparam, uint dwLedGroupIndex, uint dwNumLedInGroup, IntPtr pdwLedIDArray, CTLED_Pattern patternLedGlobal, uint dwNumColourLayer, IntPtr pColourLayerArray, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
         /// <summary>
         /// Frees what the allocate call attached to lparam. Do not read the structure's group data
         /// afterwards.
         /// </summary>
+        [PreserveSig]
         uint DeallocateLedGroupingPatternAndColour([In, MarshalAs(UnmanagedType.SysInt)] IntPtr lparam, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
 
         /// <summary>
@@ -155,16 +203,23 @@ public class CTHIDRpALibrary
         ///   <para>dwIndexSlotProfile: Required if target is CTLED_SLOT_PROFILE.</para>
         ///   <para>patternLedGlobal: Required if target is CTLED_PATTERN. Global Pattern referenced for colour initialisation.</para>
         /// </summary>
+        [PreserveSig]
         uint InitialiseLedColourStructure([In, Out, MarshalAs(UnmanagedType.SysInt)] IntPtr lparam, uint dwTarget, uint dwIndexSlotProfile, CTLED_Pattern patternLedGlobal, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
         /// <summary>
         /// The retrieve calls read a structure filled by InitialiseLedColourStructure.
         /// ReleaseLedColourStructure must follow once reading is done.
         /// </summary>
+        [PreserveSig]
         uint RetrieveNumLedGroupsFromColourStructure([In, Out, MarshalAs(UnmanagedType.SysInt)] IntPtr lparam, [In, Out, MarshalAs(UnmanagedType.U4)] ref uint dwNumLedGroups, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
+        [PreserveSig]
         uint RetrieveNumLedInGroupFromColourStructure([In, Out, MarshalAs(UnmanagedType.SysInt)] IntPtr lparam, [In, MarshalAs(UnmanagedType.U4)] uint dwLedGroupIndex, [In, Out, MarshalAs(UnmanagedType.SysInt)] IntPtr dwNumLedGroups, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
+        [PreserveSig]
         uint RetrieveNumLedGroupingFromColourStructure([In, Out, MarshalAs(UnmanagedType.SysInt)] IntPtr lparam, [In, MarshalAs(UnmanagedType.SysInt)] IntPtr dwLedGroupIndex, [In, MarshalAs(UnmanagedType.U4)] uint dwLedIndex, [In, Out, MarshalAs(UnmanagedType.SysInt)] IntPtr dwLedID, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
+        [PreserveSig]
         uint RetrieveNumLedColourLayersFromColourStructure([In, Out, MarshalAs(UnmanagedType.SysInt)] IntPtr lparam, [In, MarshalAs(UnmanagedType.U4)] uint dwLedGroupIndex, [In, Out, MarshalAs(UnmanagedType.SysInt)] IntPtr dwNumColourLayers, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
+        [PreserveSig]
         uint RetrieveLedColourFromColourStructure([In, Out, MarshalAs(UnmanagedType.SysInt)] IntPtr lparam, [In, MarshalAs(UnmanagedType.U4)] uint dwLedGroupIndex, [In, MarshalAs(UnmanagedType.U4)] uint dwColourLayerIndex, [In, Out, MarshalAs(UnmanagedType.SysInt)] IntPtr ColourLayers, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
+        [PreserveSig]
         uint ReleaseLedColourStructure([In, Out, MarshalAs(UnmanagedType.SysInt)] IntPtr lparam, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
 
         /// <summary>
@@ -174,6 +229,7 @@ public class CTHIDRpALibrary
         /// <param name="dwNumLedGroups">Number of LED groups.</param>
         /// <param name="dwFlag">Reserved.</param>
         /// <returns>ERROR_SUCCESS on PASS.</returns>
+        [PreserveSig]
         uint AllocateLedV2GroupingPatternAndColour([In, MarshalAs(UnmanagedType.SysInt)] IntPtr lparam, uint dwNumLedGroups, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
 
         /// <summary>
@@ -193,12 +249,14 @@ public class CTHIDRpALibrary
         /// <param name="pColourLayerArray">Pointer to colour array location to be filled.</param>
         /// <param name="dwFlag">Reserved.</param>
         /// <returns>ERROR_SUCCESS on PASS.</returns>
+        [PreserveSig]
         uint FillupLedV2GroupingPatternAndColour([In, MarshalAs(UnmanagedType.SysInt)] IntPtr lparam, uint dwLedGroupIndex, uint dwNumLedInGroup, IntPtr pdwLedIDArray, CTLED_Pattern patternLedGlobal, uint dwNumColourLayer, IntPtr pColourLayerArray, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
 
         /// <summary>
         /// Counterpart of AllocateLedV2GroupingPatternAndColour; call it once per successful
         /// allocate on the same lparam.
         /// </summary>
+        [PreserveSig]
         uint DeallocateLedV2GroupingPatternAndColour([In, MarshalAs(UnmanagedType.SysInt)] IntPtr lparam, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
 
         /// <summary>
@@ -207,28 +265,38 @@ public class CTHIDRpALibrary
         /// <param name="lparam">CTHIDGENERALCONTROL_PATTERN_AND_COLOUR or other structure start pointer.</param>
         /// <param name="dwFlag">Flags.</param>
         /// <returns>ERROR_SUCCESS on PASS.</returns>
+        [PreserveSig]
         uint InitialiseLedV2ColourStructure([In, Out, MarshalAs(UnmanagedType.SysInt)] IntPtr lparam, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
         /// <summary>
         /// Unlike the non-V2 retrieve calls, the V2 calls return counts and IDs through ref
         /// parameters rather than raw pointers.
         /// </summary>
+        [PreserveSig]
         uint RetrieveLedV2PatternOfGroupFromColourStructure([In, Out, MarshalAs(UnmanagedType.SysInt)] IntPtr lparam, [In, MarshalAs(UnmanagedType.U4)] uint dwLedGroupIndex, [In, Out] ref CTLED_Pattern pLedPattern, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
+        [PreserveSig]
         uint RetrieveNumLedV2GroupsFromColourStructure([In, Out, MarshalAs(UnmanagedType.SysInt)] IntPtr lparam, [In, Out, MarshalAs(UnmanagedType.U4)] ref uint dwNumLedGroups, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
+        [PreserveSig]
         uint RetrieveNumLedV2InGroupFromColourStructure([In, Out, MarshalAs(UnmanagedType.SysInt)] IntPtr lparam, [In, MarshalAs(UnmanagedType.U4)] uint dwLedGroupIndex, [In, Out] ref uint dwNumLedGroups, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
+        [PreserveSig]
         uint RetrieveLedV2IDFromColourStructure([In, Out, MarshalAs(UnmanagedType.SysInt)] IntPtr lparam, [In, MarshalAs(UnmanagedType.U4)] uint dwLedGroupIndex, [In, MarshalAs(UnmanagedType.U4)] uint dwLedIndex, [In, Out] ref uint dwLedID, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
+        [PreserveSig]
         uint RetrieveNumLedV2ColourLayersFromColourStructure([In, Out, MarshalAs(UnmanagedType.SysInt)] IntPtr lparam, [In, MarshalAs(UnmanagedType.U4)] uint dwLedGroupIndex, [In, Out] ref uint dwNumColourLayers, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
+        [PreserveSig]
         uint RetrieveLedV2ColourFromColourStructure([In, Out, MarshalAs(UnmanagedType.SysInt)] IntPtr lparam, [In, MarshalAs(UnmanagedType.U4)] uint dwLedGroupIndex, [In, MarshalAs(UnmanagedType.U4)] uint dwColourLayerIndex, [In, Out, MarshalAs(UnmanagedType.SysInt)] IntPtr ColourLayers, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
         /// <summary>
         /// Ends the V2 initialise and retrieve sequence; every successful
         /// InitialiseLedV2ColourStructure needs one.
         /// </summary>
+        [PreserveSig]
         uint ReleaseLedV2ColourStructure([In, Out, MarshalAs(UnmanagedType.SysInt)] IntPtr lparam, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
         /// <summary>
         /// Same lifetime rule as RegisterNotificationCallback: keep the delegate referenced until
         /// UnregisterDeviceChangeNotificationCallback. Arrival and removal come in as DeviceArrival
         /// and DeviceRemoveComplete.
         /// </summary>
+        [PreserveSig]
         uint RegisterDeviceChangeNotificationCallback([In, MarshalAs(UnmanagedType.FunctionPtr)] PFNCTHIDRPANOTIFYPROC pfnCTHIDRpANotifyProc, [In, MarshalAs(UnmanagedType.SysInt)] IntPtr lparamUserData, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag, [In, Out, MarshalAs(UnmanagedType.SysInt)] IntPtr ppvInterruptTransferInputReportBuf, [In, Out, MarshalAs(UnmanagedType.U2)] ref ushort pusInterruptTransferInputReportByteLength);
+        [PreserveSig]
         uint UnregisterDeviceChangeNotificationCallback([In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
     }
 
@@ -739,6 +807,30 @@ public class CTHIDRpALibrary
     public const byte DEFINITION_AudioPromptControl_Off = 0x00;
     public const byte DEFINITION_AudioPromptControl_On_ToneAndVoice = 0x01;
     public const byte DEFINITION_AudioPromptControl_On_ToneOnly = 0x02;
+
+    public enum DevAudioPromptCtrl : uint
+    {
+        DISABLE_ALL_AUDIO_PROMPS = DEFINITION_AudioPromptControl_Off,
+        ENABLE_ALL_AUDIO_PROMPS = DEFINITION_AudioPromptControl_On_ToneAndVoice,
+        OTHER_ON_DEMAND_PROMPTS_ONLY = DEFINITION_AudioPromptControl_On_ToneOnly
+    };
+
+    /// <summary>
+    /// Feature group (DEVICECONTROLPARAMCODE) and mask (RP_SETPARAMDATACLASS) pairs passed to
+    /// HIDControl.IsFeatureAvailable: audio prompts are group 4 bit 0x1, auto-sleep group 1 bit
+    /// 0x80000000.
+    /// </summary>
+    public enum DEVICECONTROLPARAMCODE : uint
+    {
+        GetConfigData = 1,
+        GetSupportedAudioPromptControl = 4
+    };
+
+    public enum RP_SETPARAMDATACLASS : uint
+    {
+        DEVICE_CTRL = DEFINITION_GETDEVICECONTROLPARAM_GetFeatureMask_FeatureBitwiseMask4_AudioPromptControl,
+        DEVICE_CONFIG_CTRL = DEFINITION_GETDEVICECONTROLPARAM_GetFeatureMask_FeatureBitwiseMask1_AutoSleepMode
+    };
 
 #pragma warning disable 169
     /// <summary>
@@ -2626,6 +2718,9 @@ public class CTHIDRpALibrary
         CTLED_Pattern_Cosmic = 0x000003E8,
         CTLED_Pattern_WaveCycleBounce = 0x000003E9,
         CTLED_Pattern_Impact = 0x000003EA,
+        CTLED_Pattern_GradientRightToLeft = 0x000003EB,
+        CTLED_Pattern_GradientOutward = 0x000003EC,
+        CTLED_Pattern_DualGradientRightToLeft = 0x000003ED,
 
         /// <summary>
         /// Marks a group that takes the global pattern. The matching group and LED ID pointers are
@@ -2653,9 +2748,49 @@ public class CTHIDRpALibrary
         /// Looping is 0, so a zeroed struct loops by default.
         /// </summary>
         CTLED_PatternDirectionFlag_Looping = 0x00000000,
+        CTLED_PatternDirectionFlag_None = CTLED_PatternDirectionFlag_Looping,
         CTLED_PatternDirectionFlag_Bouncing = 0x00000001,
 
         CTLED_PatternDirectionFlag_Unknown = 0xFFFFFFFF
+    };
+
+    /// <summary>
+    /// Column index of a colour layer in a group's colour row: animated patterns use all seven,
+    /// Static only the first.
+    /// </summary>
+    public enum CTLED_PatternColour : uint
+    {
+        CTLED_PatternColour_Start = 0,
+        CTLED_PatternColour_1 = 1,
+        CTLED_PatternColour_2 = 2,
+        CTLED_PatternColour_3 = 3,
+        CTLED_PatternColour_4 = 4,
+        CTLED_PatternColour_5 = 5,
+        CTLED_PatternColour_6 = 6
+    };
+
+    /// <summary>
+    /// Main and sub IDs of a lighting preset stored in a slot: user presets take main ID 127, and
+    /// None is the sub ID given when no free one is left.
+    /// </summary>
+    public enum CTLED_SlotPresetID : uint
+    {
+        LED_SlotPresetID_None = 0,
+        LED_SlotPresetID_Custom = 127
+    };
+
+    /// <summary>
+    /// Feature group and mask of the lighting settings, as passed to HIDControl.IsFeatureAvailable:
+    /// group 1, FeatureBitwiseMask1_LEDControl.
+    /// </summary>
+    public enum CTLED_AvailableFeatCmd_SetFeatMask : uint
+    {
+        CTLED_AVAIL_FEAT_SETTING_ALL = 1
+    };
+
+    public enum CTLED_AvailableFeatCmd_SetFeatCmd : uint
+    {
+        CTLED_USER_NOTI_LOCALIZED_STRING_AVAIL = DEFINITION_GETDEVICECONTROLPARAM_GetFeatureMask_FeatureBitwiseMask1_LEDControl
     };
 
     [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
@@ -3405,6 +3540,9 @@ public class CTHIDRpALibrary
 		PROFILECATEGORYID_Record_Undefined = 0x00000040,
 		PROFILECATEGORYID_Record_Communication = 0x00000041,
 		PROFILECATEGORYID_Record_Karaoke = 0x00000042,
+		PROFILECATEGORYID_Device_Undefined = 0x00000000,
+		PROFILECATEGORYID_Ability_Neutral = 0x0000000B,
+		PROFILECATEGORYID_Ability_Personal = 0x0000007D,
 
 		PROFILECATEGORYID_Unknown = 0xFFFFFFFF
     }

@@ -524,7 +524,8 @@ namespace Meltazo
                     for (int i = 0; i < dwNumLedGroup; i++)
                     {
                         // The group size comes from integer division. For example, 49 LEDs in 7
-                        // groups gives 7, and 8 LEDs in 8 groups gives 1.
+                        // groups gives 7, and 8 LEDs in 8 groups gives 1. Group i holds the next
+                        // iLength LEDs, which is what each table row lists for the counts it fits.
                         int iLength = (int)(iMaxNumLeds / (int)dwNumLedGroup);
 
                         // For a single group, the known products use fixed sizes of 49 and 8 LEDs
@@ -548,7 +549,7 @@ namespace Meltazo
                         int[] iArray_LedIndex = new int[iLength];
                         for (int count = 0; count < iLength; count++)
                         {
-                            iArray_LedIndex[count] = iArray_LedGrouping[i, count + 1];
+                            iArray_LedIndex[count] = i * iLength + count;
                         }
 
 
@@ -557,7 +558,7 @@ namespace Meltazo
                         Marshal.Copy(iArray_LedIndex, 0, pArray_LedGrouping, iLength);
 
 
-                        dwResult = HIDCtrl.FillupLedGroupingPatternAndColour(pHidParamBuffer, (uint)i, (uint)iArray_LedGrouping[i, 0], pArray_LedGrouping, CTLED_Pattern.CTLED_Pattern_Unknown, dwNumColourLayer, pArray_LedColourLayer, dwCategory);
+                        dwResult = HIDCtrl.FillupLedGroupingPatternAndColour(pHidParamBuffer, (uint)i, (uint)iLength, pArray_LedGrouping, CTLED_Pattern.CTLED_Pattern_Unknown, dwNumColourLayer, pArray_LedColourLayer, dwCategory);
                         if (dwResult != HRes.S_OK)
                         {
                             break;

@@ -177,7 +177,7 @@ namespace Meltazo
 					nResult = HIDCtrl.SetGeneralControlParam( SETGENERALCONTROL_Msg.SETGENERALCONTROL_Msg_SetLedV2Settings, SetLEDSettings, nFlags );
 				}
 
-				HIDCtrl.DeallocateLedGroupingPatternAndColour( SetLEDSettings + 76, nFlags );
+				HIDCtrl.DeallocateLedV2GroupingPatternAndColour( SetLEDSettings + 76, nFlags );
 			}
 			
 			if ( nResult == HRes.S_OK )
@@ -356,7 +356,7 @@ namespace Meltazo
 					nResult = HIDCtrl.SetGeneralControlParam( SETGENERALCONTROL_Msg.SETGENERALCONTROL_Msg_SetLedV2Settings, SetLEDSettings, nFlags );
 				}
 
-				HIDCtrl.DeallocateLedGroupingPatternAndColour( SetLEDSettings + 76 , nFlags );
+				HIDCtrl.DeallocateLedV2GroupingPatternAndColour( SetLEDSettings + 76 , nFlags );
 			}
 			
 			if ( nResult == HRes.S_OK )
@@ -540,7 +540,7 @@ namespace Meltazo
 					nResult = HIDCtrl.SetGeneralControlParam( SETGENERALCONTROL_Msg.SETGENERALCONTROL_Msg_SetLedV2Settings, SetLEDSettings, nFlags );
 				}
 
-				HIDCtrl.DeallocateLedGroupingPatternAndColour( SetLEDSettings + 76 , nFlags );
+				HIDCtrl.DeallocateLedV2GroupingPatternAndColour( SetLEDSettings + 76 , nFlags );
 			}
 			
 			if ( nResult == HRes.S_OK )

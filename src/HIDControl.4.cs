@@ -507,7 +507,7 @@ namespace Meltazo
                     // The name buffer is fixed-size and NUL-padded, so the text is cut at the
                     // first NUL. A name whose first character is NUL keeps the whole buffer,
                     // because only a position greater than 0 trims.
-                    int Pos = ASlotProfileName.IndexOf("\0");
+                    int Pos = ASlotProfileName.IndexOf('\0');
                     if (Pos > 0)
                     {
                         ASlotProfileName = ASlotProfileName.Substring(0, Pos);

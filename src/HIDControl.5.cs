@@ -250,7 +250,6 @@ namespace Meltazo
         public delegate void funcCTHIDRpANotifyDeviveControlStatusRestoreDefault();
         public delegate void funcCTHIDRpANotifyDeviveControlStatusSetAudioPromptControl(CTHIDRpALibrary.CTHIDVT1728MELTAZODEVICECONTROLSTATUS_SetAudioPromptControl data);
         public delegate int funcCTHIDRpANotifyDeviveControlStatusTriggerCycleMic();
-        public delegate int funcCTHIDRpANotifyDeviveControlStatusSetBass(CTHIDRpALibrary.CTHIDVT1728MELTAZODEVICECONTROLSTATUS_SetBass data);
         public delegate void funcCTHIDRpANotifyDeviveControlStatusOutputTarget(CTHIDRpALibrary.SETDEVICECONTROLPARAM_SetActiveSpeakersOutputTarget data);
         public delegate int funcCTHIDRpANotifyDeviveControlStatus_GetCreativeLedActiveSlot();
         public delegate void funcCTHIDRpANotifyDeviveControlStatusSetAutoSleepMode(CTHIDRpALibrary.CTHIDVT1728MELTAZODEVICECONTROLSTATUS_SetAutoSleepMode data);
@@ -273,13 +272,13 @@ namespace Meltazo
         /// never lparamCTHIDRpANotifyProcData itself, because the queued handler runs after this
         /// method has returned.
         /// </summary>
-        private int OnCTHIDRpANotify(CTHIDRpANOTIFYPROCMSG msgCTHIDRpANotifyProc, IntPtr lparamCTHIDRpANotifyProcData, IntPtr lparamUserData)
+        private int OnCTHIDRpANotify(CTHIDRPANOTIFYPROCMSG msgCTHIDRpANotifyProc, IntPtr lparamCTHIDRpANotifyProcData, IntPtr lparamUserData)
         {
             // Logs every incoming message, including the ones the switch ignores.
             Util.PrintDebug("Opened class: " + msgCTHIDRpANotifyProc.ToString());
             switch (msgCTHIDRpANotifyProc)
             {
-                case CTHIDRpANOTIFYPROCMSG.CTHIDRPANOTIFYPROCMSG_VT1728MeltazoDeviceControlStatus_RestoreDefault:
+                case CTHIDRPANOTIFYPROCMSG.CTHIDRPANOTIFYPROCMSG_VT1728MeltazoDeviceControlStatus_RestoreDefault:
                     {
                         // BeginInvoke only queues the handler on the UI thread and returns at
                         // once. Handlers therefore run in arrival order at Normal priority, and
@@ -295,7 +294,7 @@ namespace Meltazo
 
                     }
 
-                case CTHIDRpANOTIFYPROCMSG.CTHIDRPANOTIFYPROCMSG_VT1728MeltazoDeviceControlStatus_SetAudioPromptControl:
+                case CTHIDRPANOTIFYPROCMSG.CTHIDRPANOTIFYPROCMSG_VT1728MeltazoDeviceControlStatus_SetAudioPromptControl:
                     {
                         CTHIDVT1728MELTAZODEVICECONTROLSTATUS_SetAudioPromptControl csDeviceControlMsg_Data = new CTHIDVT1728MELTAZODEVICECONTROLSTATUS_SetAudioPromptControl();
                         // The new instance made on the line above is replaced at once. Only the
@@ -310,7 +309,7 @@ namespace Meltazo
                           );
                         break;
                     }
-                case CTHIDRpANOTIFYPROCMSG.CTHIDRPANOTIFYPROCMSG_VT1728MeltazoDeviceControlStatus_SetActiveSpeakersOutputTarget:
+                case CTHIDRPANOTIFYPROCMSG.CTHIDRPANOTIFYPROCMSG_VT1728MeltazoDeviceControlStatus_SetActiveSpeakersOutputTarget:
                     {
                         SETDEVICECONTROLPARAM_SetActiveSpeakersOutputTarget csDeviceControlMsg_Data = new SETDEVICECONTROLPARAM_SetActiveSpeakersOutputTarget();
                         csDeviceControlMsg_Data = (SETDEVICECONTROLPARAM_SetActiveSpeakersOutputTarget)Marshal.PtrToStructure(lparamCTHIDRpANotifyProcData, typeof(SETDEVICECONTROLPARAM_SetActiveSpeakersOutputTarget));
@@ -323,7 +322,7 @@ namespace Meltazo
                           );
                         break;
                     }
-                case CTHIDRpANOTIFYPROCMSG.CTHIDRPANOTIFYPROCMSG_VT1728MeltazoDeviceControlStatus_SetAutoSleepMode:
+                case CTHIDRPANOTIFYPROCMSG.CTHIDRPANOTIFYPROCMSG_VT1728MeltazoDeviceControlStatus_SetAutoSleepMode:
                     {
                         CTHIDVT1728MELTAZODEVICECONTROLSTATUS_SetAutoSleepMode csDeviceControlMsg_Data = new CTHIDVT1728MELTAZODEVICECONTROLSTATUS_SetAutoSleepMode();
                         csDeviceControlMsg_Data = (CTHIDVT1728MELTAZODEVICECONTROLSTATUS_SetAutoSleepMode)Marshal.PtrToStructure(lparamCTHIDRpANotifyProcData, typeof(CTHIDVT1728MELTAZODEVICECONTROLSTATUS_SetAutoSleepMode));
@@ -336,7 +335,7 @@ namespace Meltazo
                           );
                         break;
                     }
-                case CTHIDRpANOTIFYPROCMSG.CTHIDRPANOTIFYPROCMSG_VT1728MeltazoDeviceControlStatus_SetCreativeLedState:
+                case CTHIDRPANOTIFYPROCMSG.CTHIDRPANOTIFYPROCMSG_VT1728MeltazoDeviceControlStatus_SetCreativeLedState:
                     {
                         CTHIDDEVICECONTROLSTATUS_SetCreativeLedState csDeviceControlMsg_Data = new CTHIDDEVICECONTROLSTATUS_SetCreativeLedState();
                         csDeviceControlMsg_Data = (CTHIDDEVICECONTROLSTATUS_SetCreativeLedState)Marshal.PtrToStructure(lparamCTHIDRpANotifyProcData, typeof(CTHIDDEVICECONTROLSTATUS_SetCreativeLedState));
@@ -351,7 +350,7 @@ namespace Meltazo
                     }
                 // The active slot notification is built and dispatched like the others, but its
                 // handler is not in this file.
-                case CTHIDRpANOTIFYPROCMSG.CTHIDRPANOTIFYPROCMSG_DeviceControlStatus_SetCreativeLedActiveSlot:
+                case CTHIDRPANOTIFYPROCMSG.CTHIDRPANOTIFYPROCMSG_DeviceControlStatus_SetCreativeLedActiveSlot:
                     {
                         SETDEVICECONTROLPARAM_SetCreativeLedActiveSlot csDeviceControlMsg_Data = new SETDEVICECONTROLPARAM_SetCreativeLedActiveSlot();
                         csDeviceControlMsg_Data = (SETDEVICECONTROLPARAM_SetCreativeLedActiveSlot)Marshal.PtrToStructure(lparamCTHIDRpANotifyProcData, typeof(SETDEVICECONTROLPARAM_SetCreativeLedActiveSlot));
@@ -364,7 +363,7 @@ namespace Meltazo
                           );
                         break;
                     }
-                case CTHIDRpANOTIFYPROCMSG.CTHIDRPANOTIFYPROCMSG_DeviceControlStatus_SetCreativeLedPattern:
+                case CTHIDRPANOTIFYPROCMSG.CTHIDRPANOTIFYPROCMSG_DeviceControlStatus_SetCreativeLedPattern:
                     {
                         SETDEVICECONTROLPARAM_SetCreativeLedPattern csDeviceControlMsg_Data = new SETDEVICECONTROLPARAM_SetCreativeLedPattern();
                         csDeviceControlMsg_Data = (SETDEVICECONTROLPARAM_SetCreativeLedPattern)Marshal.PtrToStructure(lparamCTHIDRpANotifyProcData, typeof(SETDEVICECONTROLPARAM_SetCreativeLedPattern));
@@ -377,7 +376,7 @@ namespace Meltazo
                           );
                         break;
                     }
-                case CTHIDRpANOTIFYPROCMSG.CTHIDRPANOTIFYPROCMSG_DeviceControlStatus_SetCreativeLedPatternTiming:
+                case CTHIDRPANOTIFYPROCMSG.CTHIDRPANOTIFYPROCMSG_DeviceControlStatus_SetCreativeLedPatternTiming:
                     {
                         CTHIDDEVICECONTROL_CreativeLedPatternTiming csDeviceControlMsg_Data = new CTHIDDEVICECONTROL_CreativeLedPatternTiming();
                         csDeviceControlMsg_Data = (CTHIDDEVICECONTROL_CreativeLedPatternTiming)Marshal.PtrToStructure(lparamCTHIDRpANotifyProcData, typeof(CTHIDDEVICECONTROL_CreativeLedPatternTiming));
@@ -390,7 +389,7 @@ namespace Meltazo
                           );
                         break;
                     }
-                case CTHIDRpANOTIFYPROCMSG.CTHIDRPANOTIFYPROCMSG_DeviceControlStatus_SetCreativeLedPatternDirection:
+                case CTHIDRPANOTIFYPROCMSG.CTHIDRPANOTIFYPROCMSG_DeviceControlStatus_SetCreativeLedPatternDirection:
                     {
                         CTHIDDEVICECONTROL_CreativeLedPatternDirection csDeviceControlMsg_Data = new CTHIDDEVICECONTROL_CreativeLedPatternDirection();
                         csDeviceControlMsg_Data = (CTHIDDEVICECONTROL_CreativeLedPatternDirection)Marshal.PtrToStructure(lparamCTHIDRpANotifyProcData, typeof(CTHIDDEVICECONTROL_CreativeLedPatternDirection));
@@ -403,7 +402,7 @@ namespace Meltazo
                           );
                         break;
                     }
-                case CTHIDRpANOTIFYPROCMSG.CTHIDRPANOTIFYPROCMSG_DeviceControlStatus_SetCreativeLedSlotProfileName:
+                case CTHIDRPANOTIFYPROCMSG.CTHIDRPANOTIFYPROCMSG_DeviceControlStatus_SetCreativeLedSlotProfileName:
                     {
                         CTHIDDEVICECONTROL_CreativeLedSlotProfileName csDeviceControlMsg_Data = new CTHIDDEVICECONTROL_CreativeLedSlotProfileName();
                         csDeviceControlMsg_Data = (CTHIDDEVICECONTROL_CreativeLedSlotProfileName)Marshal.PtrToStructure(lparamCTHIDRpANotifyProcData, typeof(CTHIDDEVICECONTROL_CreativeLedSlotProfileName));
@@ -416,7 +415,7 @@ namespace Meltazo
                           );
                         break;
                     }
-                case CTHIDRpANOTIFYPROCMSG.CTHIDRPANOTIFYPROCMSG_DeviceControlStatus_SetCreativeLedColour:
+                case CTHIDRPANOTIFYPROCMSG.CTHIDRPANOTIFYPROCMSG_DeviceControlStatus_SetCreativeLedColour:
                     {
                         CTHIDDEVICECONTROLSTATUS_SetCreativeLedColour csDeviceControlMsg_Data = new CTHIDDEVICECONTROLSTATUS_SetCreativeLedColour();
                         csDeviceControlMsg_Data = (CTHIDDEVICECONTROLSTATUS_SetCreativeLedColour)Marshal.PtrToStructure(lparamCTHIDRpANotifyProcData, typeof(CTHIDDEVICECONTROLSTATUS_SetCreativeLedColour));
@@ -430,7 +429,7 @@ namespace Meltazo
                     }
                 // The LedV2 profile and setting messages carry no payload here. Listeners are only
                 // told that something changed and must query the device for the new values.
-                case CTHIDRpANOTIFYPROCMSG.CTHIDRPANOTIFYPROCMSG_GeneralControlStatus_SetLedV2ProfileParameters:
+                case CTHIDRPANOTIFYPROCMSG.CTHIDRPANOTIFYPROCMSG_GeneralControlStatus_SetLedV2ProfileParameters:
                     {
                         Application.Current.Dispatcher.BeginInvoke
                         (
@@ -439,7 +438,7 @@ namespace Meltazo
                         );
                         break;
                     }
-                case CTHIDRpANOTIFYPROCMSG.CTHIDRPANOTIFYPROCMSG_GeneralControlStatus_SetLedV2SettingParameters:
+                case CTHIDRPANOTIFYPROCMSG.CTHIDRPANOTIFYPROCMSG_GeneralControlStatus_SetLedV2SettingParameters:
                     {
                         Application.Current.Dispatcher.BeginInvoke
                         (
@@ -450,7 +449,7 @@ namespace Meltazo
                     }
                 // This message is read as generic control data. Only dwData1 is passed on to
                 // listeners.
-                case CTHIDRpANOTIFYPROCMSG.CTHIDRPANOTIFYPROCMSG_GeneralControlStatus_SetPerformanceActiveDpiPreset:
+                case CTHIDRPANOTIFYPROCMSG.CTHIDRPANOTIFYPROCMSG_GeneralControlStatus_SetPerformanceActiveDpiPreset:
                     {
                         CTHIDGENERALCONTROL_Data csDeviceControlMsg_Data = new CTHIDGENERALCONTROL_Data();
                         csDeviceControlMsg_Data = (CTHIDGENERALCONTROL_Data)Marshal.PtrToStructure(lparamCTHIDRpANotifyProcData, typeof(CTHIDGENERALCONTROL_Data));
@@ -468,33 +467,33 @@ namespace Meltazo
 
                 // These EQ and profile messages are accepted and ignored. They fall through to the
                 // return value of 0 like every other message.
-                case CTHIDRpANOTIFYPROCMSG.CTHIDRPANOTIFYPROCMSG_VT1728MeltazoDeviceControlStatus_SetCustomEQControl:
+                case CTHIDRPANOTIFYPROCMSG.CTHIDRPANOTIFYPROCMSG_VT1728MeltazoDeviceControlStatus_SetCustomEQControl:
                     {
                         break;
                     }
-                case CTHIDRpANOTIFYPROCMSG.CTHIDRPANOTIFYPROCMSG_VT1728MeltazoDeviceControlStatus_SetCustomEQControlState:
+                case CTHIDRPANOTIFYPROCMSG.CTHIDRPANOTIFYPROCMSG_VT1728MeltazoDeviceControlStatus_SetCustomEQControlState:
                     {
                         break;
                     }
-                case CTHIDRpANOTIFYPROCMSG.CTHIDRPANOTIFYPROCMSG_VT1728MeltazoDeviceControlStatus_ResetCustomEQControl:
+                case CTHIDRPANOTIFYPROCMSG.CTHIDRPANOTIFYPROCMSG_VT1728MeltazoDeviceControlStatus_ResetCustomEQControl:
                     {
                         break;
                     }
-                case CTHIDRpANOTIFYPROCMSG.CTHIDRPANOTIFYPROCMSG_VT1728MeltazoDeviceControlStatus_SetCustomEQControlPresetID:
+                case CTHIDRPANOTIFYPROCMSG.CTHIDRPANOTIFYPROCMSG_VT1728MeltazoDeviceControlStatus_SetCustomEQControlPresetID:
                     {
 
                         break;
                     }
 
-                case CTHIDRpANOTIFYPROCMSG.CTHIDRPANOTIFYPROCMSG_VT1728MeltazoDeviceControlStatus_CopyProfile:
+                case CTHIDRPANOTIFYPROCMSG.CTHIDRPANOTIFYPROCMSG_VT1728MeltazoDeviceControlStatus_CopyProfile:
                     {
                         break;
                     }
-                case CTHIDRpANOTIFYPROCMSG.CTHIDRPANOTIFYPROCMSG_VT1728MeltazoDeviceControlStatus_SwapProfile:
+                case CTHIDRPANOTIFYPROCMSG.CTHIDRPANOTIFYPROCMSG_VT1728MeltazoDeviceControlStatus_SwapProfile:
                     {
                         break;
                     }
-                case CTHIDRpANOTIFYPROCMSG.CTHIDRPANOTIFYPROCMSG_VT1728MeltazoDeviceControlStatus_SetProfileName:
+                case CTHIDRPANOTIFYPROCMSG.CTHIDRPANOTIFYPROCMSG_VT1728MeltazoDeviceControlStatus_SetProfileName:
                     {
                         break;
                     }

@@ -136,37 +136,5 @@ namespace Meltazo
         public delegate void PFNLEDV2SettingsParamChange();
 
         public delegate void PFNPerformanceActiveDpiPreset(uint nPerformanceActiveDpiPreset);
-
-        /// <summary>
-        /// The func delegates take the CTHIDRpALibrary status structures directly. Because they are
-        /// private, only code inside HIDControl can declare or hold handlers of these types.
-        /// </summary>
-        private delegate void funcCTHIDRpANotifyDeviveControlStatusLEDONOFMode(CTHIDRpALibrary.CTHIDDEVICECONTROLSTATUS_SetCreativeLedState AData);
-
-        private delegate void funcCTHIDRpANotifyDeviveControlStatusOutputTarget(CTHIDRpALibrary.SETDEVICECONTROLPARAM_SetActiveSpeakersOutputTarget AData);
-
-        private delegate void funcCTHIDRpANotifyDeviveControlStatusRestoreDefault();
-
-        private delegate void funcCTHIDRpANotifyDeviveControlStatusSetAudioPromptControl(CTHIDRpALibrary.CTHIDVT1728MELTAZODEVICECONTROLSTATUS_SetAudioPromptControl AData);
-
-        private delegate void funcCTHIDRpANotifyDeviveControlStatusSetAutoSleepMode(CTHIDRpALibrary.CTHIDVT1728MELTAZODEVICECONTROLSTATUS_SetAutoSleepMode AData);
-
-        private delegate void funcCTHIDRpANotifyDeviveControlStatusSetCreativeLedSlotColor(CTHIDRpALibrary.CTHIDDEVICECONTROLSTATUS_SetCreativeLedColour AData);
-
-        private delegate void funcCTHIDRpANotifyDeviveControlStatusSetCreativeLedSlotProfileName(CTHIDRpALibrary.CTHIDDEVICECONTROL_CreativeLedSlotProfileName AData);
-
-        private delegate void funcCTHIDRpANotifyDeviveControlStatusSetLedActivePattern(CTHIDRpALibrary.SETDEVICECONTROLPARAM_SetCreativeLedPattern AData);
-
-        private delegate void funcCTHIDRpANotifyDeviveControlStatusSetLedActivePatternTiming(CTHIDRpALibrary.CTHIDDEVICECONTROL_CreativeLedPatternTiming AData);
-
-        private delegate void funcCTHIDRpANotifyDeviveControlStatusSetLedActiveSlot(CTHIDRpALibrary.SETDEVICECONTROLPARAM_SetCreativeLedActiveSlot AData);
-
-        private delegate void funcCTHIDRpANotifyDeviveControlStatusSetLedActiveWavePatternDirection(CTHIDRpALibrary.CTHIDDEVICECONTROL_CreativeLedPatternDirection AData);
-
-        private delegate void funcCTHIDRpANotifyGeneralControlStatusSetLedV2ProfileParameters();
-
-        private delegate void funcCTHIDRpANotifyGeneralControlStatusSetLedV2SettingParameters();
-
-        private delegate void funcCTHIDRpANotifyGeneralControlStatusSetPerformanceActiveDpiPreset(CTHIDRpALibrary.CTHIDGENERALCONTROL_Data AData);
     }
 }

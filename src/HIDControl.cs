@@ -7,7 +7,7 @@ using System.Runtime.InteropServices;
 using System.IO;
 
 
-using MeltazoLegacy;
+using static Meltazo.MeltazoLegacy;
 using static CTHIDRpALibrary;
 
 namespace Meltazo
@@ -27,6 +27,10 @@ namespace Meltazo
 		public ICTHIDRpA HIDCtrl = null;
 
 		IntPtr Ptr_Interface = IntPtr.Zero; 
+
+		// Set where CTIntrfu.dll can't be loaded: HIDCtrl is then the stand-in device library,
+		// which has no native pointer to release.
+		bool bStandIn = false;
 
 		IntPtr  lparamUserData = IntPtr.Zero; 
 		 	
@@ -193,7 +197,7 @@ namespace Meltazo
 		uint nProfileMainID = 0xFFFFFFFF;
         uint nProfileSubID = 0xFFFFFFFF;
         bool bSetProfileID = false;
-        public HIDControl(CTPRODUCTIDINFO AProductInfo, string ADeviceSerialNumber, bool ADemoMode)
+        public HIDControl(CTPRODUCTIDINFO AProductInfo, string ADeviceSerialNumber, bool ADemoMode = false)
 		{ 
 			HWProductInfo = AProductInfo;
 			
@@ -279,14 +283,15 @@ namespace Meltazo
 				
 				String dllPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, CTHIDRpA_DLL);
 				
-				if (CTIntrfuLibrary.CTCreateInstanceEx(ref CLSGUID, IntPtr.Zero,
+				bStandIn = !NativeLibrary.TryLoad("CTIntrfu.dll", typeof(CTIntrfuLibrary).Assembly, null, out _);
+				if (bStandIn || CTIntrfuLibrary.CTCreateInstanceEx(ref CLSGUID, IntPtr.Zero,
 					0,
 					ref IGUID, null, null, dllPath, null,
 					ref Ptr_Interface) == HRes.S_OK)
 				{
 					// The runtime wrapper is built over the raw pointer, which stays held in
 					// Ptr_Interface for the explicit release later.
-					HIDCtrl = (ICTHIDRpA)Marshal.GetObjectForIUnknown(Ptr_Interface);
+					HIDCtrl = bStandIn ? new CTHIDRpAStandIn() : (ICTHIDRpA)Marshal.GetObjectForIUnknown(Ptr_Interface);
 
 					// Initialize
 					if (InitializeHIDCtrl(HWProductInfo.infoProduct.infoProductUSB.dwVendorID, HWProductInfo.infoProduct.infoProductUSB.dwProductID, DeviceSerialNumber))
@@ -313,7 +318,7 @@ namespace Meltazo
 			if (bHasInitialized)
 			{
 
-				if (Ptr_Interface != IntPtr.Zero)
+				if (Ptr_Interface != IntPtr.Zero || bStandIn)
 				{
 
 					if (HIDCtrl != null)
@@ -332,13 +337,13 @@ namespace Meltazo
 					}
 					// Drops the reference taken by CTCreateInstanceEx, after the wrapper has been
 					// let go.
-					Marshal.Release(Ptr_Interface);
+					if (!bStandIn) Marshal.Release(Ptr_Interface);
 					Ptr_Interface = IntPtr.Zero;
 				}
 				
 				// Lets the interface library unload DLLs that no longer have live objects, so this
 				// must follow the Release above.
-				CTIntrfuLibrary.CTFreeUnusedLibrariesEx();
+				if (!bStandIn) CTIntrfuLibrary.CTFreeUnusedLibrariesEx();
 
 				if (CTHIDRpANotifyProc != null)
 				{

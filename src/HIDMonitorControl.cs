@@ -75,9 +75,12 @@ namespace Meltazo
 				Guid riid = new Guid(AIGUID);
 				// The DLL is loaded from the application folder, not from a registered COM server.
 				string pszcoderebasepath = System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "CTHIDRpA.dll");
-				if (CTIntrfuLibrary.CTIntrfuLibrary.CTCreateInstanceEx(ref rclsid, IntPtr.Zero, 0U, ref riid, null, null, pszcoderebasepath, null, ref this.Ptr_Interface) == 0U)
+				// Where CTIntrfu.dll can't be loaded, the stand-in device library takes its place; it
+				// has no native pointer, so Ptr_Interface stays zero.
+				this.bStandIn = !NativeLibrary.TryLoad("CTIntrfu.dll", typeof(CTIntrfuLibrary).Assembly, null, out _);
+				if (this.bStandIn || CTIntrfuLibrary.CTCreateInstanceEx(ref rclsid, IntPtr.Zero, 0U, ref riid, null, null, pszcoderebasepath, null, ref this.Ptr_Interface) == 0U)
 				{
-					this.HIDCtrl = (ICTHIDRpA)Marshal.GetObjectForIUnknown(this.Ptr_Interface);
+					this.HIDCtrl = this.bStandIn ? new CTHIDRpAStandIn() : (ICTHIDRpA)Marshal.GetObjectForIUnknown(this.Ptr_Interface);
 					// On failure the object is released now, so later calls see bHasInitialized
 					// false and do nothing.
 					if (this.InitializeHIDCtrl())
@@ -104,7 +107,7 @@ namespace Meltazo
 			Util.PrintDebug("HIDMonitorControl Release COM: 335871C5-0D55-4FF6-9CE9-F5A3479F1D1F");
 			if (this.bHasInitialized)
 			{
-				if (this.Ptr_Interface != IntPtr.Zero)
+				if (this.Ptr_Interface != IntPtr.Zero || this.bStandIn)
 				{
 					if (this.HIDCtrl != null)
 					{
@@ -115,10 +118,10 @@ namespace Meltazo
 						this.HIDCtrl.Shutdown(flag);
 						this.HIDCtrl = null;
 					}
-					Marshal.Release(this.Ptr_Interface);
+					if (!this.bStandIn) Marshal.Release(this.Ptr_Interface);
 					this.Ptr_Interface = IntPtr.Zero;
 				}
-				CTIntrfuLibrary.CTIntrfuLibrary.CTFreeUnusedLibrariesEx();
+				if (!this.bStandIn) CTIntrfuLibrary.CTFreeUnusedLibrariesEx();
 				// The delegate is dropped only after unregistering; the field keeps it alive from
 				// GC while native code holds it.
 				if (this.CTHIDRpANotifyProc != null)
@@ -251,7 +254,7 @@ namespace Meltazo
 								AStrFirmwareVersion = new string(firmwareVersionString.szFirmwareVersionString);
 								// Trims the fixed char array at the first NUL; when the NUL is at
 								// index 0 nothing is trimmed.
-								int nullTermIndex = AStrFirmwareVersion.IndexOf("\0");
+								int nullTermIndex = AStrFirmwareVersion.IndexOf('\0');
 								if (nullTermIndex > 0)
 								{
 									AStrFirmwareVersion = AStrFirmwareVersion.Substring(0, nullTermIndex);
@@ -357,6 +360,8 @@ namespace Meltazo
 		private IntPtr Ptr_Interface = IntPtr.Zero;
 
 		private bool bHasInitialized;
+
+		private bool bStandIn;
 
 		private IntPtr lparamUserData = IntPtr.Zero;
 

@@ -14,6 +14,14 @@ namespace Meltazo
         }//PrintDebug
 
         #region HID device
+        /// <summary>
+        /// The device's ID in the hardware ID form used across the program, e.g.
+        /// USB_VID_041E_PID_3126.
+        /// </summary>
+        public static string GetDeviceID(uint AVendorID, uint AProductID)
+        {
+            return String.Format("USB_VID_{0:X4}_PID_{1:X4}", AVendorID, AProductID);
+        }//GetDeviceID
         #endregion
 
         #region Sound engine
