@@ -100,8 +100,8 @@ namespace CTSwUpd
         /// ATargetName (null: the source's name) and returns 0; ADownloadedFileName is the name
         /// in AFolder. The callback gets the progress, then Completed, Cancelled or Interrupted,
         /// in order, on the caller's UI thread when it is called from one, else on the copying
-        /// thread. Returns 1
-        /// when there is nothing to download, the target is the source, or a download is running.
+        /// thread. Returns 1 when there is nothing to download, the target is the source, or a
+        /// download is running.
         /// </summary>
         public int Download(string ASource, string AFolder, string ATargetName, DownloadCallback ACallback, out string ADownloadedFileName)
         {

@@ -10,6 +10,7 @@
 #define S_OK 0
 #define S_FALSE 1
 #define E_INVALIDARG ((int32_t)0x80070057)
+#define E_OUTOFMEMORY ((int32_t)0x8007000E)
 #define HR_HOTKEY_ALREADY_REGISTERED 0x80070581u /* HRESULT_FROM_WIN32(ERROR_HOTKEY_ALREADY_REGISTERED) */
 
 typedef struct
@@ -81,7 +82,7 @@ int32_t CTGetHotkey(const uint16_t *lpwszEndpointId, CTHOTKEYCOLLECTION *pCollec
 		return E_INVALIDARG;
 	pCollection->pCTHotkeyArray = calloc(count ? count : 1, sizeof(CTHOTKEY));
 	if (pCollection->pCTHotkeyArray == NULL)
-		return E_INVALIDARG;
+		return E_OUTOFMEMORY;
 	for (i = 0; i < count; i++)
 	{
 		if (!matches(&table[i], lpwszEndpointId, 0))
@@ -135,7 +136,7 @@ int32_t CTSetHotkey(CTHOTKEYCOLLECTION *pCollection)
 		{
 			CTHOTKEY *grown = realloc(table, (count + 1) * sizeof(CTHOTKEY));
 			if (grown == NULL)
-				return E_INVALIDARG;
+				return E_OUTOFMEMORY;
 			table = grown;
 			entry = &table[count++];
 			entry->szEPID = u16dup(item->szEPID);
