@@ -39,6 +39,44 @@ namespace Meltazo
         public const string MalThemeZetaRed = "Skins/Zeta/ZetaR.xaml";
         public const string MalThemeZetaYellow = "Skins/Zeta/ZetaY.xaml";
         public const string MalThemeZetaPurple = "Skins/Zeta/ZetaP.xaml";
+
+        /// <summary>
+        /// The colour theme merged into the application's resources (App.xaml merges the default).
+        /// </summary>
+        public static System.Windows.ResourceDictionary CurrentColorTheme
+        {
+            get
+            {
+                foreach (System.Windows.ResourceDictionary dict in System.Windows.Application.Current.Resources.MergedDictionaries)
+                {
+                    if (dict.Source != null && dict.Source.OriginalString.StartsWith("Skins/"))
+                        return dict;
+                }
+                return null;
+            }
+        }//CurrentColorTheme
+
+        public static void LoadTheme(string themeUri)
+        {
+            Util.PrintDebug("LoadTheme " + themeUri);
+            System.Windows.ResourceDictionary theme = new System.Windows.ResourceDictionary();
+            theme.Source = new Uri(themeUri, UriKind.Relative);
+
+            var dicts = System.Windows.Application.Current.Resources.MergedDictionaries;
+            int index = dicts.IndexOf(CurrentColorTheme);
+            if (index >= 0)
+                dicts[index] = theme;
+            else
+                dicts.Add(theme);
+        }//LoadTheme
+
+        /// <summary>
+        /// The 5 characters after "Skins/Zeta/" (ZetaC, ZetaB...), the code the profiles store.
+        /// </summary>
+        public static string GetCurrentColorThemeStr()
+        {
+            return CurrentColorTheme.Source.ToString().Substring(11, 5);
+        }//GetCurrentColorThemeStr
         #endregion
     }//MeltazoUtil
 }
