@@ -542,11 +542,10 @@ namespace Meltazo
         }
 
         //Find Hardware if proc
-        MeltazoLegacy.CTAUDENDPOINTRESULT DeviceNotifyProcedure(MeltazoLegacy.CTREGISTERNOTIFYPROCMSG msgCTRegisterNotifyProc, Int32 lparamCTRegisterNotifyProcData, Int32 lparamUserData)
+        MeltazoLegacy.CTAUDENDPOINTRESULT DeviceNotifyProcedure(MeltazoLegacy.CTREGISTERNOTIFYPROCMSG msgCTRegisterNotifyProc, IntPtr lparamCTRegisterNotifyProcData, Int32 lparamUserData)
         {
             MeltazoLegacy.CTREGISTERNOTIFYPROC_DATA CTRegisterNotifyProc_Data = new MeltazoLegacy.CTREGISTERNOTIFYPROC_DATA();
-            // The Int32 parameter is treated as a pointer to the notify data and copied into a
-            // managed struct before it is forwarded.
+            // The pointer parameter is copied into a managed struct before it is forwarded.
             CTRegisterNotifyProc_Data = (MeltazoLegacy.CTREGISTERNOTIFYPROC_DATA)Marshal.PtrToStructure((IntPtr)lparamCTRegisterNotifyProcData, typeof(MeltazoLegacy.CTREGISTERNOTIFYPROC_DATA));
 
             if (AudioLibDeviceNotifyCallback != null)

@@ -16,6 +16,16 @@ namespace Meltazo
         public const int CTHK_CALLBACKEVENT_HKPRESSED = 1;
         public const int CTHK_CALLBACKEVENT_ENDPOINT_CLEARED = 2;
         public const int CTHK_CALLBACKEVENT_ENDPOINT_BINDED = 3;
+
+        /// <summary>
+        /// The same callback events as the constants above, as HotKeyMgr names them.
+        /// </summary>
+        public enum CTHKCallbackEvent
+        {
+            CTHK_CALLBACKEVENT_HOTKEY = HKDetectLibrary.CTHK_CALLBACKEVENT_HKPRESSED,
+            CTHK_CALLBACKEVENT_ENDPOINT_UNBINDED = HKDetectLibrary.CTHK_CALLBACKEVENT_ENDPOINT_CLEARED,
+            CTHK_CALLBACKEVENT_ENDPOINT_BINDED = HKDetectLibrary.CTHK_CALLBACKEVENT_ENDPOINT_BINDED
+        }
         
         [StructLayoutAttribute(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
         public struct CTHOTKEY

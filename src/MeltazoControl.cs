@@ -3558,9 +3558,6 @@ namespace Meltazo
 
             if (result)
             {
-                // Re-interpret the unmanaged object back to managed
-                profileName = (stProfileName)System.Runtime.InteropServices.Marshal.PtrToStructure(caProfileName, typeof(stProfileName));
-
                 // Manage the information
                 AStrProfileName = new string(profileName.szName);
                 // The name is cut at the first NUL. When the NUL is at index 0, the string is left

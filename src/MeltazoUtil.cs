@@ -1,4 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Media;
+using Microsoft.Win32;
 
 namespace Meltazo
 {
@@ -12,6 +16,123 @@ namespace Meltazo
         #endregion
 
         #region Sound engine
+        private static bool bInternalTest;
+
+        // Where the Windows registry isn't there (as under test on Linux), the values are kept in
+        // memory for the session.
+        private static readonly Dictionary<string, string> RegistryValues = new Dictionary<string, string>();
+
+        /// <summary>
+        /// The no-hardware mode, switched on by InternalTest=1 under [Debug] in Meltazo.ini.
+        /// </summary>
+        public static void SetInternalTest()
+        {
+            string strValue = "0";
+            bInternalTest = Util.GetProjectIniFlag("Debug", "InternalTest", "0", ref strValue) && strValue == "1";
+        }//SetInternalTest
+
+        public static bool IsInternalTest()
+        {
+            return bInternalTest;
+        }//IsInternalTest
+
+        /// <summary>
+        /// Whether the sound card control panel joins the supported software: AddMORBCard=1 under
+        /// [Settings] in Meltazo.ini.
+        /// </summary>
+        public static bool AddMeltazoMORBCard()
+        {
+            string strValue = "0";
+            return Util.GetProjectIniFlag("Settings", "AddMORBCard", "0", ref strValue) && strValue == "1";
+        }//AddMeltazoMORBCard
+
+        /// <summary>
+        /// Returns "" when the resource is missing or is not a string.
+        /// </summary>
+        public static string GetResourceString(string AKey)
+        {
+            try
+            {
+                return (string)Application.Current.FindResource(AKey);
+            }
+            catch (Exception)
+            {
+                return "";
+            }
+        }//GetResourceString
+
+        /// <summary>
+        /// The image resource of that key (an ImageSource, whatever the name says), or null.
+        /// </summary>
+        public static ImageSource GetResourceImageBrush(string AKey)
+        {
+            try
+            {
+                return (ImageSource)Application.Current.FindResource(AKey);
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }//GetResourceImageBrush
+
+        public static Style GetResourceStyle(string AKey)
+        {
+            try
+            {
+                return (Style)Application.Current.FindResource(AKey);
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }//GetResourceStyle
+
+        /// <summary>
+        /// The per-device sub-key under the program's key.
+        /// </summary>
+        public static string GetRegistrySettingsPath(string AHardwareID)
+        {
+            return @"Settings\" + AHardwareID;
+        }//GetRegistrySettingsPath
+
+        private static string GetAppRegistryPath(string ASubKey)
+        {
+            return (@"Software\Fabrikam\" + App.AppID + @"\" + ASubKey).TrimEnd('\\');
+        }//GetAppRegistryPath
+
+        /// <summary>
+        /// A value under HKCU\Software\Fabrikam\(app)\ASubKey, or ADefault when there is none.
+        /// </summary>
+        public static string GetCurrentUserRegistryKey(string ASubKey, string AName, string ADefault)
+        {
+            string strPath = GetAppRegistryPath(ASubKey);
+            if (!OperatingSystem.IsWindows())
+            {
+                lock (RegistryValues)
+                    return RegistryValues.TryGetValue(strPath + @"\" + AName, out string strValue) ? strValue : ADefault;
+            }
+            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(strPath))
+            {
+                object value = key == null ? null : key.GetValue(AName);
+                return value == null ? ADefault : value.ToString();
+            }
+        }//GetCurrentUserRegistryKey
+
+        public static void SetCurrentUserRegistryKey(string ASubKey, string AName, string AValue)
+        {
+            string strPath = GetAppRegistryPath(ASubKey);
+            if (!OperatingSystem.IsWindows())
+            {
+                lock (RegistryValues)
+                    RegistryValues[strPath + @"\" + AName] = AValue;
+                return;
+            }
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(strPath))
+            {
+                key.SetValue(AName, AValue);
+            }
+        }//SetCurrentUserRegistryKey
         #endregion
 
         #region Profiles

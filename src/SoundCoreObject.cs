@@ -153,7 +153,18 @@ namespace Meltazo
                 GuidConverter gc = new GuidConverter();
                 Guid guid = (Guid)gc.ConvertFromString(AGUID); 
                 Type type = Type.GetTypeFromCLSID(guid);
-                scMgr = Activator.CreateInstance(type);
+                try
+                {
+                    scMgr = Activator.CreateInstance(type);
+                }
+                catch (Exception)
+                {
+                    // Where COM can't create the engine (not registered, or no COM here), the
+                    // engine stand-in serves its own CLSID.
+                    scMgr = VellaZaAPI.SoundCoreFactory.TryCreate(guid);
+                    if (scMgr == null)
+                        throw;
+                }
                 scCtrl = (VellaZa.ISoundCore)scMgr;
 
                 InitializeSoundCore();
@@ -186,7 +197,8 @@ namespace Meltazo
                 {
                     scIEventNotify.UnregisterEventCallback();
                 }
-                Marshal.ReleaseComObject(scMgr);
+                if (Marshal.IsComObject(scMgr))
+                    Marshal.ReleaseComObject(scMgr);
             }
         }
 

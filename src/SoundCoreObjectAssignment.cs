@@ -1,6 +1,5 @@
 #define USE_TRY
 
-using System.Management;
 using System.Windows.Threading;
 using System.Windows;
 using System.Windows.Media.Animation;

@@ -1,5 +1,7 @@
 using System;
 using System.Diagnostics;
+using System.IO;
+using System.Text;
 
 namespace Meltazo
 {
@@ -17,6 +19,88 @@ namespace Meltazo
         #endregion
 
         #region Sound engine
+        private const string ProjectIniFile = "Meltazo.ini";
+
+        /// <summary>
+        /// A UTF-16 array from the engine, up to its first NUL.
+        /// </summary>
+        public static string ConvertToString(ushort[] AText)
+        {
+            if (AText == null)
+                return "";
+            StringBuilder text = new StringBuilder();
+            foreach (ushort c in AText)
+            {
+                if (c == 0)
+                    break;
+                text.Append((char)c);
+            }
+            return text.ToString();
+        }//ConvertToString
+
+        /// <summary>
+        /// UTF-16 bytes, up to the first NUL character.
+        /// </summary>
+        public static string ConvertToUnicodeString(byte[] AText)
+        {
+            if (AText == null)
+                return "";
+            string text = Encoding.Unicode.GetString(AText);
+            int index = text.IndexOf('\0');
+            return index < 0 ? text : text.Substring(0, index);
+        }//ConvertToUnicodeString
+
+        /// <summary>
+        /// The bytes in hexadecimal, e.g. "00-00-80-3F", for tracing.
+        /// </summary>
+        public static string ConvertToStringX(byte[] ABytes)
+        {
+            return ABytes == null ? "" : BitConverter.ToString(ABytes);
+        }//ConvertToStringX
+
+        public static string GetAppExeNameWithoutExt()
+        {
+            return Path.GetFileNameWithoutExtension(Environment.ProcessPath);
+        }//GetAppExeNameWithoutExt
+
+        /// <summary>
+        /// Reads KEY=value under [SECTION] of an INI file, as GetPrivateProfileString does:
+        /// section and key match without case, the value is trimmed, and a missing file, section
+        /// or key gives ADefault.
+        /// </summary>
+        public static string GetIniFileString(string AIniFile, string ASection, string AKey, string ADefault)
+        {
+            if (!File.Exists(AIniFile))
+                return ADefault;
+            bool inSection = false;
+            foreach (string rawLine in File.ReadAllLines(AIniFile))
+            {
+                string line = rawLine.Trim();
+                if (line.StartsWith("[") && line.EndsWith("]"))
+                {
+                    inSection = String.Equals(line.Substring(1, line.Length - 2).Trim(), ASection, StringComparison.OrdinalIgnoreCase);
+                    continue;
+                }
+                int index = line.IndexOf('=');
+                if (inSection && index > 0 && String.Equals(line.Substring(0, index).Trim(), AKey, StringComparison.OrdinalIgnoreCase))
+                    return line.Substring(index + 1).Trim();
+            }
+            return ADefault;
+        }//GetIniFileString
+
+        /// <summary>
+        /// Reads a setting of the program's own INI file (Meltazo.ini beside the program). It
+        /// returns false when the file is missing; an empty value gives ADefaultValue.
+        /// </summary>
+        public static bool GetProjectIniFlag(string ACategory, string AKey, string ADefaultValue, ref string AValue)
+        {
+            string strIniFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ProjectIniFile);
+            if (!File.Exists(strIniFile))
+                return false;
+            string strValue = GetIniFileString(strIniFile, ACategory, AKey, ADefaultValue);
+            AValue = strValue != "" ? strValue : ADefaultValue;
+            return true;
+        }//GetProjectIniFlag
         #endregion
 
         #region Profiles

@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 using VellaZa;
-using MeltazoLegacy;
+using static Meltazo.MeltazoLegacy;
 
 namespace VellaZa
 {
@@ -207,13 +207,6 @@ namespace VellaZa
 namespace Meltazo
 {
 	/// <summary>
-	/// This is raised with the user's choice or progress at each step of the update flow. Unknown
-	/// covers a state that could not be mapped.
-	/// </summary>
-	public delegate void DownloadUpdateStatusChangedEvent(DownloadUpdateStatus AStatus);
-
-
-	/// <summary>
 	/// Each element of the array holds one channel's volume, so its length follows the device's
 	/// channel count.
 	/// </summary>
@@ -415,21 +408,6 @@ namespace Meltazo
 	}
 
 	/// <summary>
-	/// Defines the Download Update status type.
-	/// </summary>
-	public enum DownloadUpdateStatus
-	{
-		/// <summary>
-		/// ProceedDownload is 0, so a freshly zeroed status means "proceed" rather than Unknown.
-		/// </summary>
-		ProceedDownload,
-		ProceedInstall,
-		CancelDownload,
-		CancelUpdate,
-		Unknown
-	}
-
-	/// <summary>
 	/// Each flag turns one UI page on or off. A default struct has every flag false, which shows no
 	/// pages.
 	/// </summary>
@@ -469,6 +447,11 @@ namespace Meltazo
     /// to the caller.
     /// </summary>
     public delegate void EventCallbackHandler(_stEventInfo eventInfo);
+
+    /// <summary>
+    /// AEndpointID names the endpoint whose engine raised the event.
+    /// </summary>
+    public delegate void SoundCoreCallbackHandler(string AEndpointID, _stEventInfo AEventInfo);
 
     /// <summary>
 	/// Defines an FWSavedProfileEffectItem.
