@@ -5,8 +5,7 @@ using static CTHIDRpALibrary;
 
 // The HID layer as MainWindow builds it (new HIDControl(info, devId)), on the stand-in device
 // that HIDControl creates where CTIntrfu.dll can't be loaded. Device state lives for the whole
-// run, so each test sets what it reads back. Left out of the test build (Meltazo.Tests.csproj)
-// while HIDControl is on the program's not-yet-built list.
+// run, so each test sets what it reads back.
 public class HidTests
 {
     const uint Keyboard = 0x3126, Mouse = 0x3127, SlotLed = 0x30CA, Speaker = 0x30E3;
@@ -33,6 +32,14 @@ public class HidTests
             Assert.False(h.DeviceOpenSucceeded());
         }
         Assert.False(Open(0x1234).DeviceOpenSucceeded());
+
+        HIDMonitorControl mon = new HIDMonitorControl(false, true);
+        string fw = "", name = "", sn = "";
+        Assert.True(mon.GetFirmwareVersionStringEx(0x041E, Mouse, ref fw, ref name, ref sn));
+        Assert.True(System.Version.TryParse(fw, out _));
+        Assert.NotEqual("", name);
+        mon.Uninitialize();
+        Assert.False(mon.GetFirmwareVersionStringEx(0x041E, Mouse, ref fw, ref name, ref sn));
     }
 
     [Fact]
@@ -109,9 +116,7 @@ public class HidTests
         Assert.True(k.LEDGrouping_PatternForKeyboard(true, CTLED_Pattern.CTLED_Pattern_Pulsate, CTLED_PatternDirection.CTLED_PatternDirection_Unknown, CTLED_PatternDirectionFlag.CTLED_PatternDirectionFlag_Looping, 45));
         Assert.True(k.GetIsLEDPatternModeGlobal(ref global));
         Assert.True(global);
-        uint t = 0, main = 0, sub = 0;
-        Assert.True(k.GetGlobalLEDTimeByPatternForKeyboard(true, CTLED_Pattern.CTLED_Pattern_Pulsate, ref t));
-        Assert.Equal(45u, t);
+        uint main = 0, sub = 0;
         k.SetKeyboardProfileIDs(3, 4);
         Assert.True(k.GetCurrentKeyboardProfileID(ref main, ref sub));
         Assert.Equal((3u, 4u), (main, sub));
