@@ -244,6 +244,9 @@ namespace Meltazo
 
 	public delegate void MeltazoHWProfileStatusChangedEventHandler(object sender, MeltazoHWProfileStatusID AID, bool AUpdateProfileDetailNow);
 
+	[UnmanagedFunctionPointer(CallingConvention.StdCall)]
+	public delegate int PFNCTMFSESSIONPROC(CTMFSESSIONPROCMSG AMsg, int lParam, int lparamUserData);
+
 	public delegate void MeltazoPageChangedNotify();
 
 	public delegate void ActivePlaybackEndpointChangedNotify();
