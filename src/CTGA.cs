@@ -528,6 +528,10 @@ namespace Meltazo
         
         private static String GetIniFileString(String iniFile, String category, String key, String defaultValue)
         {
+            // Where kernel32 isn't there (as under test on Linux), the program's own INI reader.
+            if (!OperatingSystem.IsWindows())
+                return Util.GetIniFileString(iniFile, category, key, defaultValue);
+
             // A 1024-character buffer filled with spaces is handed to the native call, which
             // writes the result into it. Longer values are cut to fit.
             String ret = new String(' ', 1024);

@@ -4,19 +4,6 @@ using System.Windows.Input;
 
 namespace Meltazo
 {
-    #region Ancillary classes and enums
-
-    /// <summary>
-    /// Stored on the value label's Tag so the label's own template or binding can pick the number
-    /// format.
-    /// </summary>
-    public enum CTSliderValueType
-    {
-        Integer,
-        Float
-    }
-    #endregion
-
     /// <summary>
     /// Interaction logic for CTVSlider.xaml
     /// </summary>

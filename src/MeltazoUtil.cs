@@ -142,6 +142,441 @@ namespace Meltazo
         #endregion
 
         #region Controls and dialogs
+        private static MeltazoControl MeltazoCtrl = null;
+
+        /// <summary>
+        /// Names of presets and profiles (also used in file names) may not hold these characters.
+        /// </summary>
+        public static readonly char[] InvalidNameChars = { '\\', '/', ':', '*', '?', '"', '<', '>', '|' };
+
+        // The factory presets' names, by preset ID. The graphic EQ's ten and the voice effects
+        // follow the order of the analytics labels (CTGA) for those presets.
+        private static readonly string[] GraphicEQPresetNames = { "resStrPresetFlat", "resStrPresetAcoustic", "resStrPresetClassical",
+            "resStrPresetCountry", "resStrPresetDance", "resStrPresetJazz", "resStrPresetNewAge", "resStrPresetPop", "resStrPresetRock", "resStrPresetVocal" };
+        private static readonly string[] MultibandPresetNames = { "resStrPresetAcoustic", "resStrPresetCinemania", "resStrPresetClassical",
+            "resStrPresetCountry", "resStrPresetDance", "resStrPresetFlat", "resStrPresetGameOn", "resStrPresetHipHop", "resStrPresetJazz",
+            "resStrPresetPop", "resStrPresetRnB", "resStrPresetRock", "resStrPresetSonicBass", "resStrPresetVocal" };
+        private static readonly string[] VoicingPresetNames = { "resStrPresetNeutral", "resStrPresetWarm", "resStrPresetEnergetic", "resStrPresetSuperWide" };
+        private static readonly string[] VoiceFXPresetNames = { "resStrPresetNeutral", "resStrVoiceFXMale", "resStrVoiceFXFemale",
+            "resStrVoiceFXKid", "resStrVoiceFXElderly", "resStrVoiceFXDeepVoice", "resStrVoiceFXFromUpNorth", "resStrVoiceFXYell",
+            "resStrVoiceFXUnstable", "resStrVoiceFXEmo", "resStrVoiceFXElf", "resStrVoiceFXDwarf", "resStrVoiceFXDemon",
+            "resStrVoiceFXInfiltrator", "resStrVoiceFXBrute", "resStrVoiceFXOrc", "resStrVoiceFXMarine", "resStrVoiceFXChipmunk", "resStrVoiceFXRobot" };
+
+        /// <summary>
+        /// The items a SimpleItemControl shows: the voice effects, item N being voice effect
+        /// preset N.
+        /// </summary>
+        public enum ItemControlID : uint
+        {
+            Unknown = 0,
+            VoiceFXNeutral, VoiceFXMale, VoiceFXFemale, VoiceFXKid, VoiceFXElderly, VoiceFXDeepVoice, VoiceFXFromUpNorth,
+            VoiceFXYell, VoiceFXUnstable, VoiceFXEmo, VoiceFXElf, VoiceFXDwarf, VoiceFXDemon, VoiceFXInfiltrator,
+            VoiceFXBrute, VoiceFXOrc, VoiceFXMarine, VoiceFXChipmunk, VoiceFXRobot
+        }
+
+        /// <summary>
+        /// A profile as the profile lists and the dashboard show it.
+        /// </summary>
+        public class ProfileInfo : System.ComponentModel.INotifyPropertyChanged
+        {
+            private string strProfileName = "";
+            private int nProfileIndex;
+            private Visibility visDeleteButton = Visibility.Collapsed;
+            private Visibility visInstallButton = Visibility.Collapsed;
+
+            public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+
+            public string ProfileShortName = "";
+            public bool IsFactoryPreset;
+            public uint LEDProfileIndex;
+            public System.Windows.Controls.Image AvtImage = new System.Windows.Controls.Image();
+            public string txtDecWithQuote = "";
+            public string txtComment = "";
+            public string txtCreatorName = "";
+            public string txtCreatorProf = "";
+            // The key of the profile's large image resource.
+            public string BigImageSource = "";
+
+            public string ProfileName
+            {
+                get { return strProfileName; }
+                set { strProfileName = value; OnPropertyChanged("ProfileName"); }
+            }
+
+            public int ProfileIndex
+            {
+                get { return nProfileIndex; }
+                set { nProfileIndex = value; OnPropertyChanged("ProfileIndex"); }
+            }
+
+            public Visibility DeleteButtonVisibility
+            {
+                get { return visDeleteButton; }
+                set { visDeleteButton = value; OnPropertyChanged("DeleteButtonVisibility"); }
+            }
+
+            public Visibility InstallButtonVisibility
+            {
+                get { return visInstallButton; }
+                set { visInstallButton = value; OnPropertyChanged("InstallButtonVisibility"); }
+            }
+
+            private void OnPropertyChanged(string AName)
+            {
+                if (PropertyChanged != null)
+                    PropertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(AName));
+            }
+        }//ProfileInfo
+
+        /// <summary>
+        /// The sound engine the slider and toggle helpers read, handed on by MainWindow.
+        /// </summary>
+        public static void SetMeltazoControl(MeltazoControl AMeltazoCtrl)
+        {
+            MeltazoCtrl = AMeltazoCtrl;
+        }//SetMeltazoControl
+
+        /// <summary>
+        /// Current-user value that holds a number (DateTime.ToBinary...), or ADefault.
+        /// </summary>
+        public static long GetCurrentUserRegistryKey(string ASubKey, string AName, long ADefault)
+        {
+            long nValue;
+            return long.TryParse(GetCurrentUserRegistryKey(ASubKey, AName, ""), out nValue) ? nValue : ADefault;
+        }//GetCurrentUserRegistryKey
+
+        /// <summary>
+        /// The resource's own instance (null when missing), so brushes compare by reference.
+        /// </summary>
+        public static SolidColorBrush GetResourceSolidColorBrush(string AKey)
+        {
+            return Application.Current.TryFindResource(AKey) as SolidColorBrush;
+        }//GetResourceSolidColorBrush
+
+        public static Brush GetBrush(string AKey)
+        {
+            return Application.Current.TryFindResource(AKey) as Brush;
+        }//GetBrush
+
+        /// <summary>
+        /// 0 when the resource is missing or is not a double.
+        /// </summary>
+        public static double GetResourceDouble(string AKey)
+        {
+            object value = Application.Current.TryFindResource(AKey);
+            return (value is double) ? (double)value : 0;
+        }//GetResourceDouble
+
+        /// <summary>
+        /// Makes ATargetKey stand for the brush at ASourceKey, for everything that looks it up
+        /// from now on (and every DynamicResource on it).
+        /// </summary>
+        public static void ReplaceResourceBrush(string ATargetKey, string ASourceKey)
+        {
+            Application.Current.Resources[ATargetKey] = Application.Current.TryFindResource(ASourceKey);
+        }//ReplaceResourceBrush
+
+        public static SolidColorBrush GetAlertTextColor()
+        {
+            return GetResourceSolidColorBrush("ControlBrushRed");
+        }//GetAlertTextColor
+
+        /// <summary>
+        /// A stored name (of a preset, profile or slot) in the interface language, when a string
+        /// resource is keyed by it ("resStr" and its letters and digits); any other name as it is.
+        /// </summary>
+        public static string GetTranslatedUIString(string AName)
+        {
+            if (String.IsNullOrEmpty(AName))
+                return "";
+            string strKey = "resStr" + System.Text.RegularExpressions.Regex.Replace(AName, @"[^\p{L}\p{Nd}]", "");
+            return (Application.Current.TryFindResource(strKey) as string) ?? AName;
+        }//GetTranslatedUIString
+
+        /// <summary>
+        /// The program's message box, over the main window.
+        /// </summary>
+        public static MessageBoxResult ShowMessageBox(string AText, string ACaption, MessageBoxButton AButton, MessageBoxResult ADefault = MessageBoxResult.None)
+        {
+            CustomMessageBox msgBox = new CustomMessageBox();
+            SetDialogOwner(msgBox);
+            return msgBox.ShowDialogWith(AText, ACaption, AButton, ADefault);
+        }//ShowMessageBox
+
+        /// <summary>
+        /// Asks for a name (at most AMaxChars, none of AInvalidChars) in SavePresetDialog, with its
+        /// top-left corner at (AX, AY) on the screen, or centred on the main window for (0, 0).
+        /// ANewName is set only when the user confirms.
+        /// </summary>
+        public static bool GetPresetSaveName(double AX, double AY, int AMaxChars, char[] AInvalidChars, ref string ANewName)
+        {
+            SavePresetDialog dlg = new SavePresetDialog();
+            SetDialogOwner(dlg);
+            if (AX != 0 || AY != 0)
+            {
+                dlg.WindowStartupLocation = WindowStartupLocation.Manual;
+                dlg.Left = AX;
+                dlg.Top = AY;
+            }
+            return dlg.ShowAsSaveDialog(AMaxChars, AInvalidChars, ref ANewName);
+        }//GetPresetSaveName
+
+        private static void SetDialogOwner(Window ADialog)
+        {
+            // Until a main window is set, WPF takes the first window created, which may be this one.
+            Window owner = Application.Current.MainWindow;
+            if (owner != null && owner != ADialog && owner.IsVisible)
+            {
+                ADialog.Owner = owner;
+                ADialog.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+            }
+            else
+            {
+                ADialog.WindowStartupLocation = WindowStartupLocation.CenterScreen;
+            }
+        }//SetDialogOwner
+
+        /// <summary>
+        /// The colour picker's OK and Cancel buttons in the interface language.
+        /// </summary>
+        public static void TranslateColorPicker(Microsoft.Samples.CustomControls.ColorPickerDialog ADialog)
+        {
+            TranslateDialogButtons(ADialog);
+        }//TranslateColorPicker
+
+        private static void TranslateDialogButtons(DependencyObject AParent)
+        {
+            foreach (object child in LogicalTreeHelper.GetChildren(AParent))
+            {
+                System.Windows.Controls.Button button = child as System.Windows.Controls.Button;
+                if (button != null && (button.IsDefault || button.IsCancel))
+                    button.Content = GetResourceString(button.IsDefault ? "resStrOK" : "resStrCancel");
+                else if (child is DependencyObject)
+                    TranslateDialogButtons((DependencyObject)child);
+            }
+        }//TranslateDialogButtons
+
+        /// <summary>
+        /// Shows the control only where the device has the parameter; a fractional level (range
+        /// within 0..1) is shown in percent, as the pages send Value / 100.
+        /// </summary>
+        public static void InitializeSlider(MeltazoControlID AID, CircularSliderControl ASlider)
+        {
+            int nMin, nMax, nStep;
+            bool bValid = GetDialRange(AID, out nMin, out nMax, out nStep);
+            ASlider.Visibility = bValid ? Visibility.Visible : Visibility.Collapsed;
+            if (bValid)
+            {
+                ASlider.Minimum = nMin;
+                ASlider.Maximum = nMax;
+                ASlider.Step = nStep;  // after the range: it rebuilds the angle tables
+            }
+        }//InitializeSlider
+
+        public static void InitializeSlider(MeltazoControlID AID, CircularModeSliderControl ASlider)
+        {
+            int nMin, nMax, nStep;
+            bool bValid = GetDialRange(AID, out nMin, out nMax, out nStep);
+            ASlider.Visibility = bValid ? Visibility.Visible : Visibility.Collapsed;
+            if (bValid)
+            {
+                ASlider.Minimum = nMin;
+                ASlider.Maximum = nMax;
+                ASlider.Step = nStep;
+            }
+        }//InitializeSlider
+
+        /// <summary>
+        /// The slider takes the parameter's own range and step (the EQ bands' dB).
+        /// </summary>
+        public static void InitializeSlider(MeltazoControlID AID, System.Windows.Controls.Slider ASlider)
+        {
+            double flDef, flMin = 0, flMax = 0, flStep = 0;
+            uint nAttribute;
+            bool bValid = MeltazoCtrl != null && MeltazoCtrl.GetParamInfoRange(AID, out flDef, out flMin, out flMax, out flStep, out nAttribute);
+            ASlider.Visibility = bValid ? Visibility.Visible : Visibility.Collapsed;
+            if (bValid)
+            {
+                ASlider.Minimum = flMin;
+                ASlider.Maximum = flMax;
+                ASlider.SmallChange = flStep;
+                ASlider.TickFrequency = flStep;
+            }
+        }//InitializeSlider
+
+        private static bool GetDialRange(MeltazoControlID AID, out int AMin, out int AMax, out int AStep)
+        {
+            double flDef, flMin, flMax, flStep;
+            uint nAttribute;
+            AMin = AMax = 0;
+            AStep = 1;
+            if (MeltazoCtrl == null || !MeltazoCtrl.GetParamInfoRange(AID, out flDef, out flMin, out flMax, out flStep, out nAttribute))
+                return false;
+            double flScale = (flMax <= 1 && flStep < 1) ? 100 : 1;
+            AMin = (int)Math.Round(flMin * flScale);
+            AMax = (int)Math.Round(flMax * flScale);
+            AStep = Math.Max(1, (int)Math.Round(flStep * flScale));
+            return true;
+        }//GetDialRange
+
+        /// <summary>
+        /// Shows the switch only where the device has it; UpdateCheckboxValue gives its state.
+        /// </summary>
+        public static void InitializeToggleBtn(MeltazoControlID AID, System.Windows.Controls.Primitives.ToggleButton AButton)
+        {
+            AButton.Visibility = (MeltazoCtrl != null && MeltazoCtrl.ValidateParamInfo(AID)) ? Visibility.Visible : Visibility.Collapsed;
+        }//InitializeToggleBtn
+
+        /// <summary>
+        /// Checks the switch as the device's value is; it is disabled while the value can't be
+        /// read.
+        /// </summary>
+        public static void UpdateCheckboxValue(MeltazoControlID AID, System.Windows.Controls.Primitives.ToggleButton AButton)
+        {
+            bool bOn = false;
+            AButton.IsEnabled = MeltazoCtrl != null && MeltazoCtrl.GetParamBool(AID, out bOn);
+            if (AButton.IsEnabled)
+                AButton.IsChecked = bOn;
+        }//UpdateCheckboxValue
+
+        public static void UpdateToggleButtonValue(MeltazoControlID AID, System.Windows.Controls.Primitives.ToggleButton AButton)
+        {
+            UpdateCheckboxValue(AID, AButton);
+        }//UpdateToggleButtonValue
+
+        /// <summary>
+        /// The name shown for the user's own preset.
+        /// </summary>
+        public static string GetCustomPresentName()
+        {
+            return GetResourceString("resStrCustom");
+        }//GetCustomPresentName
+
+        /// <summary>
+        /// Graphic EQ factory preset 1..10; "" for any other ID.
+        /// </summary>
+        public static string GetEqualizerFactoryPresetName(int APresetID)
+        {
+            return GetPresetName(GraphicEQPresetNames, APresetID - 1);
+        }//GetEqualizerFactoryPresetName
+
+        /// <summary>
+        /// Custom EQ factory preset 64..77; "" for any other ID.
+        /// </summary>
+        public static string GetCustomEqualizerFactoryPresetName(int APresetID)
+        {
+            return GetPresetName(MultibandPresetNames, APresetID - (int)etMultibandPresetCustomEQ.ePresetCustomEQ_Multiband_Acoustic);
+        }//GetCustomEqualizerFactoryPresetName
+
+        /// <summary>
+        /// Custom EQ voicing preset 0..3; "" for any other ID.
+        /// </summary>
+        public static string GetCustomVocFactoryPresetName(int APresetID)
+        {
+            return GetPresetName(VoicingPresetNames, APresetID);
+        }//GetCustomVocFactoryPresetName
+
+        /// <summary>
+        /// Voice effect preset 1..19; "" for any other ID.
+        /// </summary>
+        public static string GetVoiceFXFactoryPresetShortName(int APresetID)
+        {
+            return GetPresetName(VoiceFXPresetNames, APresetID - 1);
+        }//GetVoiceFXFactoryPresetShortName
+
+        private static string GetPresetName(string[] ANames, int AIndex)
+        {
+            return (AIndex >= 0 && AIndex < ANames.Length) ? GetResourceString(ANames[AIndex]) : "";
+        }//GetPresetName
+
+        public static Brush GetStandardPresetTextColor()
+        {
+            return GetResourceSolidColorBrush("MainFontBrush");
+        }//GetStandardPresetTextColor
+
+        /// <summary>
+        /// The pages tell the user's presets from the factory ones by this brush (by reference).
+        /// </summary>
+        public static Brush GetCustomPresetTextColor()
+        {
+            return GetResourceSolidColorBrush("CustomPresetFontBrush");
+        }//GetCustomPresetTextColor
+
+        /// <summary>
+        /// Orders the preset lists alphabetically by the shown name.
+        /// </summary>
+        public static int PresetComboBoxComparisonFunction(System.Windows.Controls.ComboBoxItem AItem1, System.Windows.Controls.ComboBoxItem AItem2)
+        {
+            return String.Compare(AItem1.Content as string, AItem2.Content as string, StringComparison.CurrentCultureIgnoreCase);
+        }//PresetComboBoxComparisonFunction
+
+        /// <summary>
+        /// The EQ logo button shows the active preset's icon; the custom one for a user preset.
+        /// </summary>
+        public static Style GetGraphicEQButtonStyle(etPresetGraphicEQ APreset)
+        {
+            return CreateIconButtonStyle(GetGraphicEQFactoryPresetIcon1(APreset, true));
+        }//GetGraphicEQButtonStyle
+
+        public static Style GetGraphicEQButtonStyle(etMultibandPresetCustomEQ APreset)
+        {
+            return CreateIconButtonStyle(GetGraphicEQFactoryPresetIcon1(APreset, true));
+        }//GetGraphicEQButtonStyle
+
+        private static Style CreateIconButtonStyle(UIElement AIcon)
+        {
+            Style style = new Style(typeof(System.Windows.Controls.Button));
+            style.Setters.Add(new Setter(System.Windows.Controls.ContentControl.ContentProperty, AIcon));
+            return style;
+        }//CreateIconButtonStyle
+
+        /// <summary>
+        /// A preset's icon: its name, in the main font colour, or the disabled one while off.
+        /// </summary>
+        public static UIElement GetGraphicEQFactoryPresetIcon1(etPresetGraphicEQ APreset, bool AEnabled)
+        {
+            string strName = GetEqualizerFactoryPresetName((int)APreset);
+            return CreatePresetIcon(strName != "" ? strName : GetCustomPresentName(), AEnabled);
+        }//GetGraphicEQFactoryPresetIcon1
+
+        public static UIElement GetGraphicEQFactoryPresetIcon1(etMultibandPresetCustomEQ APreset, bool AEnabled)
+        {
+            string strName = GetCustomEqualizerFactoryPresetName((int)APreset);
+            return CreatePresetIcon(strName != "" ? strName : GetCustomPresentName(), AEnabled);
+        }//GetGraphicEQFactoryPresetIcon1
+
+        public static UIElement GetVoiceFxPresetIcon(etPresetVoiceFX APreset, bool AEnabled)
+        {
+            return CreatePresetIcon(GetVoiceFXFactoryPresetShortName((int)APreset), AEnabled);
+        }//GetVoiceFxPresetIcon
+
+        private static System.Windows.Controls.Viewbox CreatePresetIcon(string AName, bool AEnabled)
+        {
+            System.Windows.Controls.TextBlock text = new System.Windows.Controls.TextBlock();
+            text.Text = AName;
+            text.Foreground = GetResourceSolidColorBrush(AEnabled ? "MainFontBrush" : "MainFontDisableBrush");
+            System.Windows.Controls.Viewbox icon = new System.Windows.Controls.Viewbox();
+            icon.Child = text;
+            return icon;
+        }//CreatePresetIcon
+
+        public static ItemControlID ConvetToItemControlID(etPresetVoiceFX APreset)
+        {
+            return Enum.IsDefined(typeof(ItemControlID), (uint)APreset) ? (ItemControlID)(uint)APreset : ItemControlID.Unknown;
+        }//ConvetToItemControlID
+
+        /// <summary>
+        /// The item's title and picture; false for an unknown item.
+        /// </summary>
+        public static bool GetSimpleItemControlInfo(ItemControlID AID, out string ATitle, out System.Windows.Controls.Viewbox APicture)
+        {
+            ATitle = GetVoiceFXFactoryPresetShortName((int)AID);
+            System.Windows.Controls.Image image = new System.Windows.Controls.Image();
+            image.Source = GetResourceImageBrush("ImageAvatarVoiceMorph");
+            APicture = new System.Windows.Controls.Viewbox();
+            APicture.Child = image;
+            return AID != ItemControlID.Unknown;
+        }//GetSimpleItemControlInfo
         #endregion
 
         #region Shell and pages

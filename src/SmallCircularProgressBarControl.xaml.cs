@@ -378,6 +378,7 @@ namespace Meltazo
                 }
             }
             this.Value = new_value + this.Minimum;
+            HandleSliderValueChanged();
         }
 
         private double GetDistance(Point a, Point b)

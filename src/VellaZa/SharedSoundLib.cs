@@ -312,7 +312,11 @@ namespace Meltazo
 		/// <summary>
 		/// CMSS 3D.
 		/// </summary>
-		SurroundType_CMSS
+		SurroundType_CMSS,
+		/// <summary>
+		/// No surround.
+		/// </summary>
+		SurroundType_None
 	}
 	public enum CTMFPLAYERSTATE
 	{
