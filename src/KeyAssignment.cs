@@ -60,6 +60,18 @@ namespace Meltazo
     }
     #endregion
 
+    // The keyboard page's mouse-function combo items, in this order (cast from SelectedIndex).
+    public enum MouseButtonsForKeyboard
+    {
+        LeftClick,
+        RightClick,
+        MiddleClick,
+        Back,
+        Forward,
+        ScrollDown,
+        ScrollUp
+    }
+
     #region Converters
     /// <summary>
     /// One way converter from a mouse button enum value to its localized name; any other value or

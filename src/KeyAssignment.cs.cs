@@ -61,5 +61,15 @@ namespace Meltazo {
 				this.OnPropertyChanged("keyAssignment");
 			}
 		}
+
+		// Rows are equal when they give a key the same assignment text (the pages' Contains check).
+		public override bool Equals(object obj) {
+			KeyAssignment ka = obj as KeyAssignment;
+			return ka != null && ka.keyIndex == this.keyIndex && ka.keyAssignment == this.keyAssignment;
+		}
+
+		public override int GetHashCode() {
+			return this.keyIndex.GetHashCode();
+		}
     }
 }

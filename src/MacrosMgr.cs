@@ -23,6 +23,7 @@ namespace Meltazo
 
         private ICTMacroMgr MacroMgrCtrl;
         private bool bHasInitialized;
+        private bool bStandIn;
         private PFNCTMACROMGRNOTIFYPROC CTMacroMgrNotifyProc;
  
         public  bool fRecording;
@@ -106,20 +107,22 @@ namespace Meltazo
 
                 String strPath = System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, CTMacroMgr_DLL);
 
-                if (CTIntrfuLibrary.CTCreateInstanceEx
+                // Where CTIntrfu.dll can't be loaded, or the recorder can't be created through it,
+                // the stand-in recorder is used, so the pages never hold a null recorder.
+                bStandIn = !NativeLibrary.TryLoad("CTIntrfu.dll", typeof(CTIntrfuLibrary).Assembly, null, out _);
+                if (!bStandIn && CTIntrfuLibrary.CTCreateInstanceEx
                      (ref CLS_GUID, IntPtr.Zero, 0, ref IGUID,
                        null, null,  strPath, null, ref Ptr_InterfaceForCTMacroMgr) != HRes.S_OK)
                 {
                     Util.PrintDebug("CTCreateInstanceEx fail");
-                    return;
+                    bStandIn = true;
 
                 }
 
                 // Wraps the raw interface pointer in a runtime callable wrapper. The pointer is
                 // still held in Ptr_InterfaceForCTMacroMgr and is released separately in
-                // ReleaseComObject. If creation failed above, MacroMgrCtrl stays null and every
-                // later call on it will throw.
-                MacroMgrCtrl = (ICTMacroMgr)Marshal.GetObjectForIUnknown(Ptr_InterfaceForCTMacroMgr);
+                // ReleaseComObject.
+                MacroMgrCtrl = bStandIn ? new CTMacroMgrStandIn() : (ICTMacroMgr)Marshal.GetObjectForIUnknown(Ptr_InterfaceForCTMacroMgr);
             }
             catch (Exception Ex)
             {
@@ -133,13 +136,11 @@ namespace Meltazo
         private void ReleaseComObject()
         {
             Util.PrintDebug("Release COM: " + Guid_CCTMacroMgr);
-            // Teardown happens only if InitializeMacroMgrCtrl... actually bHasInitialized is never
-            // set true anywhere in this class, so this block is entered only if something else
-            // sets it. Callbacks are unregistered before Close and Shutdown, so no notification
-            // arrives during shutdown.
+            // Teardown happens only after InitializeMacroMgrCtrl succeeded. Callbacks are
+            // unregistered before Close and Shutdown, so no notification arrives during shutdown.
             if (bHasInitialized == true)
             {
-                if (Ptr_InterfaceForCTMacroMgr != IntPtr.Zero)
+                if (Ptr_InterfaceForCTMacroMgr != IntPtr.Zero || bStandIn)
                 {
                     if (MacroMgrCtrl != null)
                     {
@@ -155,12 +156,12 @@ namespace Meltazo
 
                     // Releases the reference returned by CTCreateInstanceEx. This is separate from
                     // the runtime callable wrapper made with GetObjectForIUnknown.
-                    Marshal.Release(Ptr_InterfaceForCTMacroMgr);
+                    if (!bStandIn) Marshal.Release(Ptr_InterfaceForCTMacroMgr);
                     Ptr_InterfaceForCTMacroMgr = IntPtr.Zero;
                 }
                 // Lets the COM helper unload DLLs that no longer have live objects. It must come
                 // after the Release above.
-                CTIntrfuLibrary.CTFreeUnusedLibrariesEx();
+                if (!bStandIn) CTIntrfuLibrary.CTFreeUnusedLibrariesEx();
                 if (CTMacroMgrNotifyProc != null)
                 {
                     CTMacroMgrNotifyProc = null;
@@ -187,7 +188,7 @@ namespace Meltazo
 
             try
             {
-                // Throws NullReferenceException, which is caught below, if COM creation failed in
+                // Throws NullReferenceException, which is caught below, if COM creation threw in
                 // the constructor.
                 if (MacroMgrCtrl.Initialize(1, nDevIdx) == HRes.S_OK)
                 {
@@ -199,6 +200,7 @@ namespace Meltazo
                         Util.PrintDebug("MacroMgrCtrl.Open(" + AProductID.ToString() + "), hr = " + uintRet.ToString());
                         // S_FALSE from Open is also counted as success.
                         result = (uintRet == HRes.S_OK) || (uintRet == HRes.S_FALSE);
+                        bHasInitialized = result;
                     }
                 }
 
@@ -276,9 +278,9 @@ namespace Meltazo
 
 
             config.eDelayType = eDelayType;
-            // The constant delay is written only in ConstantMs mode. In other modes the device
+            // The constant delay is written only in ConstantDelay mode. In other modes the device
             // keeps its previous constant value.
-            if (eDelayType == CTMacroMgr.CTMACROMGRCFGDELAYTYPE.CTMACROMGRCFGDELAYTYPE_ConstantMs)
+            if (eDelayType == CTMacroMgr.CTMACROMGRCFGDELAYTYPE.CTMACROMGRCFGDELAYTYPE_ConstantDelay)
                 config.dwConstantDelayInMs = dwConstantDelayInMs;
 
             Marshal.StructureToPtr(config, p, false);
@@ -324,9 +326,9 @@ namespace Meltazo
                         System.Windows.Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new funcCTMacroMgrNotifyMacroRecStatusEvent(HandleMacroRecStatusEventNotifyCallback), status);
                     }
 
-                    // A mouse hook switching to Disable is forwarded to the client whether or not
+                    // A mouse hook switching to Stop is forwarded to the client whether or not
                     // a recording is running.
-                    if ((status.eDevice == CTMacroMgr.CTMACROMGRHOOKTYPE.CTMACROMGRHOOKTYPE_Mouse) && (status.eState == CTMACROMGRHOOKSTATE.CTMACROMGRHOOKSTATE_Disable))
+                    if ((status.eDevice == CTMacroMgr.CTMACROMGRHOOKTYPE.CTMACROMGRHOOKTYPE_Mouse) && (status.eState == CTMACROMGRHOOKSTATE.CTMACROMGRHOOKSTATE_Stop))
                     {
                         System.Windows.Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new funcCTMacroMgrNotifyMacroRecStatusEvent(HandleMacroRecStatusEventNotifyCallback), status);
                     }
