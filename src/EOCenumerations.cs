@@ -128,6 +128,11 @@ namespace Meltazo
         }
     }
 
+    public enum MeltazoHWProfileAvatar
+    {
+        AVATAR_MAIN_INVALID = -1
+    }
+
     public class MeltazoHWProfileUtil
     {
         /// <summary>

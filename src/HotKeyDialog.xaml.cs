@@ -213,7 +213,7 @@ namespace Meltazo
                     HotKeyObjectList[i].SelectedProfileIndex = comboIndex[i];
                     if (MalProfileMgr != null)
                     {
-                        List<MaloclomProfileInfo> tempList = MalProfileMgr.GetProfileList();
+                        List<MeltazoAppSavedProfileInfo> tempList = MalProfileMgr.GetProfileList();
                         //get chosen profile
                         string chosenProfile = tempList[HotKeyObjectList[i].SelectedProfileIndex].DisplayName;
                         //get profile type

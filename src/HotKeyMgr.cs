@@ -428,7 +428,7 @@ namespace Meltazo
     // HotKeyInfo
     public class HotKeyInfo
     {
-        public static List<MaloclomProfileInfo> PList;
+        public static List<MeltazoAppSavedProfileInfo> PList;
         public static int PIndex1 = -1, PIndex2 = -1, PIndex3 = -1;
 
         public uint ModifierProfileIndex { get; set; }
@@ -500,7 +500,7 @@ namespace Meltazo
             get { return Visibility.Collapsed; }
         }
 
-        public List<MaloclomProfileInfo> ProfileList
+        public List<MeltazoAppSavedProfileInfo> ProfileList
         {
             get { return PList; }
         }

@@ -12,10 +12,10 @@ namespace Meltazo
     public class HotKeyObject : System.ComponentModel.INotifyPropertyChanged
     {
         private HotKeyInfo hkInfo; // internal member to store hotkey info
-        private System.Collections.Generic.List<Meltazo.MaloclomProfileInfo> ProfileList;
+        private System.Collections.Generic.List<Meltazo.MeltazoAppSavedProfileInfo> ProfileList;
 
         #region Public methods
-        public void AssignProfileList(System.Collections.Generic.List<Meltazo.MaloclomProfileInfo> tempList)
+        public void AssignProfileList(System.Collections.Generic.List<Meltazo.MeltazoAppSavedProfileInfo> tempList)
         {
             ProfileList = tempList;
         }

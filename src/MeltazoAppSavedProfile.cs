@@ -13,6 +13,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.Windows.Media.Imaging;
 
+using etProfileTypeID = CTHIDRpALibrary.PROFILETYPEID;
 namespace Meltazo
 {
     /// <summary>
@@ -60,7 +61,7 @@ namespace Meltazo
         /// key. Speaker and headphone values can then share one Hashtable, e.g. THXBassValue for
         /// headphones is stored at THXBassValue + 50000.
         /// </summary>
-        private const uint HPID = 50000;
+        private const int HPID = 50000;
         private string CurrentProfileAvatar = "";
 
         /// <summary>
@@ -855,9 +856,7 @@ namespace Meltazo
                 }
                 setPersonalSaveFolder(AHardwareID, "PersonalSound.xml");
                 SetAvatar(LastSelectedAvatar);
-                // setPersonalSaveFolder does not set _CurrentProfileFullName, so this reads
-                // whatever the comparisons above left there.
-                string PersonalSoundProfileFullName = _CurrentProfileFullName;
+                string PersonalSoundProfileFullName = ProfileSavePersonalFolder;
                 bValid = LoadAndCompareProfileFromXML(PersonalSoundProfileFullName);
                 if(HasModified == false)
                 {
@@ -3414,7 +3413,7 @@ namespace Meltazo
                     return false;
             }
 
-            if (AHashList.ContainsKey(strXMLScoutMode) == true)
+            if (AHashList.ContainsKey(MeltazoControlID.ScoutModeOnOff) == true)
             {
                 if (CheckIDModified(AHashList, MeltazoControlID.ScoutModeOnOff) == true)
                     return false;

@@ -6,6 +6,7 @@ using System.Windows.Media;
 
 using System.Windows;
 
+using etProfileTypeID = CTHIDRpALibrary.PROFILETYPEID;
 namespace Meltazo
 {
 	/// <summary>
@@ -320,12 +321,12 @@ namespace Meltazo
 
 		private void ResetFWSavedProfileIndex(int AProfileIndex, bool AUpdateProfileDetailNow)
 		{
-			if (AProfileIndex >= 0 && AProfileIndex < FWSavedProfileList.Count)
+			int SlotIndex = GetSlotIndexByProfileIndex((uint)AProfileIndex);
+			if (SlotIndex >= 0)
 			{
-				// Here the argument is used as a list position, but UpdateFWSavedProfile passes
-				// the device profile index. The cached effects are dropped so the next
-				// InitializeFWSavedProfile call reloads them.
-				FWSavedProfileList[AProfileIndex].HasInitialized = false;
+				// The cached effects are dropped so the next InitializeFWSavedProfile call reloads
+				// them.
+				FWSavedProfileList[SlotIndex].HasInitialized = false;
 				CallMeltazoFWSavedProfileStatusChanged(MeltazoFWSavedProfileStatusID.ProfileDetailChanged, AUpdateProfileDetailNow);
 			}
 		}
@@ -389,12 +390,10 @@ namespace Meltazo
 			}
 		}
 
-		public void UpdateFWSavedProfile(MeltazoControlID AID, uint AProfileIndex, string AEndpointID, bool AUpdateProfileDetailNow)
+		public void UpdateFWSavedProfile(MeltazoControlID AID, uint AProfileIndex, string AEndpointID, bool AUpdateProfileDetailNow = false)
 		{
-			// Control IDs are grouped in blocks of 100, so integer division gives the group. Only
-			// EffectsProfile IDs for this object's own endpoint are handled; any other
-			// notification is dropped here.
-			if ((MeltazoGroupID)((int)AID / 100) != MeltazoGroupID.EffectsProfile || SndCoreObject == null || SndCoreObject.GetEndpointID != AEndpointID)
+			// Only notifications from this object's own endpoint are handled.
+			if (SndCoreObject == null || SndCoreObject.GetEndpointID != AEndpointID)
 			{
 				return;
 			}
@@ -437,7 +436,7 @@ namespace Meltazo
 				case MeltazoControlID.ProfileDetailEx:
 				case MeltazoControlID.ProfileAvatarID:
 				default:
-					// Any other profile-group ID only refreshes the cached current value. The
+					// Any other ID only refreshes the cached current value. The
 					// event is raised only when that ID is already cached and the device read
 					// succeeds.
 					if (UpdateCurrentValue(AID))

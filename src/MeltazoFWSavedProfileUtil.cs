@@ -1,5 +1,6 @@
 using System;
 
+using etProfileTypeID = CTHIDRpALibrary.PROFILETYPEID;
 namespace Meltazo
 {
 	/// <summary>
@@ -54,6 +55,72 @@ namespace Meltazo
             /// </summary>
             SubID_RealTimeStrategy_Dota2 = 11,
             SubID_RealTimeStrategy_LeagueOfLegends = 12,
+        }
+
+        public enum etProfileAvatarID
+        {
+            AvatarIDUndefined,
+            AvatarIDDeviceProfileUndefined,
+            AvatarIDDeviceProfileUnknown,
+            AvatarIDDeviceProfileCustom,
+            AvatarIDDeviceProfileMusic,
+            AvatarIDDeviceProfileMovie,
+            AvatarIDDeviceProfileGame,
+            AvatarIDDeviceProfileActionAndAdventure,
+            AvatarIDDeviceProfileDrivingSimulation,
+            AvatarIDDeviceProfileFatal1ty,
+            AvatarIDDeviceProfileFirstPersonShooter,
+            AvatarIDDeviceProfileRealTimeStrategy,
+            AvatarIDDeviceProfileDefault,
+            AvatarIDDeviceProfileVoice,
+            AvatarIDDeviceProfileNeutral,
+            AvatarIDDeviceProfileSports,
+            AvatarIDDeviceProfileStadium,
+            AvatarIDDeviceProfileNight,
+            AvatarSubID_ActionAndAdventure_MetalGearSolidVThePhantomPain,
+            AvatarSubID_ActionAndAdventure_TheWitcher3WildHunt,
+            AvatarSubID_ActionAndAdventure_FinalFantasyXIV,
+            AvatarSubID_DrivingSimulation_ProjectCars,
+            AvatarSubID_DrivingSimulation_RocketLeague,
+            AvatarSubID_FirstPersonShooter_CallOfDutySeries,
+            AvatarSubID_FirstPersonShooter_CounterStrikeGlobalOffensive,
+            AvatarSubID_FirstPersonShooter_Battlefield1,
+            AvatarSubID_FirstPersonShooter_CallOfDutyInfiniteWarfare,
+            AvatarSubID_FirstPersonShooter_Overwatch,
+            AvatarSubID_RealTimeStrategy_Dota2,
+            AvatarSubID_RealTimeStrategy_LeagueOfLegends,
+            AvatarIDGamingScoutMode,
+            AvatarIDGamingCinematicAction,
+            AvatarIDGamingStadiumSurround,
+            AvatarIDGamingClearComms,
+            AvatarIDMovieDynamicBoost,
+            AvatarIDMovieNightMode,
+            AvatarIDMovieLoudMode,
+            AvatarIDMovieClearDialog,
+            AvatarIDMusicWarmSound,
+            AvatarIDMusicVocalPurity,
+            AvatarIDMusicExplosiveBass,
+            AvatarIDMusicSmartVolume,
+            AvatarIDCommunicationGroupChat,
+            AvatarIDCommunicationVoiceFocus,
+            AvatarIDCommunicationVoiceRecognition,
+            AvatarIDCommunicationVoiceFX,
+            AvatarIDAudioOnDynamicBoost,
+            AvatarIDAudioOnVolumeEqualizer,
+            AvatarIDAudioOnVolumeAmplifier,
+            AvatarIDAudioOnClearDialog,
+            AvatarIDAudioOnWarmSound,
+            AvatarIDAudioOnVocalPurity,
+            AvatarIDAudioOnBoomingBass,
+            AvatarIDAudioOnAdaptiveVolume,
+            AvatarIDAudioOnPositionalAudio,
+            AvatarIDAudioOnCinematicAction,
+            AvatarIDAudioOnStadium,
+            AvatarIDAudioOnClearComms,
+            AvatarIDMicGroupChat,
+            AvatarIDMicVoiceFocus,
+            AvatarIDMicVoiceRecognition,
+            AvatarIDMicVoiceFX
         }
 
         /// <summary>

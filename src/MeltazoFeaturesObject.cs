@@ -263,15 +263,15 @@ namespace Meltazo
             FeatureNameList[(int)MeltazoFeaturesID.AdvanceFeatures] = MeltazoUtil.GetResourceString("resStrFtAdvance");
             FeatureNameList[(int)MeltazoFeaturesID.SBUpgradePage] = MeltazoUtil.GetResourceString("resStrFtSBUpgrade");
             FeatureNameList[(int)MeltazoFeaturesID.SBGamingPage] = MeltazoUtil.GetResourceString("resStrFtSBGaming");
-            // The unused IDs get empty strings so every slot is non-null before the uppercase
-            // pass.
-            FeatureNameList[(int)MeltazoFeaturesID.Unused_1099] = "";
-            FeatureNameList[(int)MeltazoFeaturesID.Unused_1100] = "";
-            FeatureNameList[(int)MeltazoFeaturesID.Unused_2000] = "";
-            FeatureNameList[(int)MeltazoFeaturesID.Unused_3000] = "";
+            // The pages without a feature name get empty strings so every slot is non-null before
+            // the uppercase pass.
+            FeatureNameList[(int)MeltazoFeaturesID.THXDemoPage] = "";
+            FeatureNameList[(int)MeltazoFeaturesID.CrystalVoiceDemoPage] = "";
+            FeatureNameList[(int)MeltazoFeaturesID.HWSpkProfile] = "";
+            FeatureNameList[(int)MeltazoFeaturesID.HWMicProfile] = "";
             FeatureNameList[(int)MeltazoFeaturesID.CustomEQ] = MeltazoUtil.GetResourceString("resStrFtSBXEQ");
-            FeatureNameList[(int)MeltazoFeaturesID.Unused_5000] = "";
-            FeatureNameList[(int)MeltazoFeaturesID.Unused_7000] = "";
+            FeatureNameList[(int)MeltazoFeaturesID.ProductPage] = "";
+            FeatureNameList[(int)MeltazoFeaturesID.Profile] = "";
 
             // ToUpper on every slot throws if any enum value was left without a name above.
             if (AIsUpper)

@@ -701,6 +701,4 @@ namespace Meltazo
 			return (SndCoreObject != null) && (SndCoreObject.ValidateParamInfo(MeltazoControlID.ProfileLoadComplete));
 		}
     }
-
-    public delegate void MeltazoHWProfileStatusChangedEventHandler(MeltazoHWProfile AHWProfile, MeltazoHWProfileStatusID AID, bool AUpdateProfileDetailNow);
 }

@@ -251,7 +251,7 @@ namespace Meltazo
 
 			MalCtrl = ACtrl;
 			AudioLibrary = AudioLib;
-			MeltazoProfileList = new List<MaloclomProfileInfo>();
+			MeltazoProfileList = new List<MeltazoAppSavedProfileInfo>();
 		}
 
 		#region Public methods.
@@ -617,11 +617,11 @@ namespace Meltazo
 				// match is adopted instead. This uses the sorted list order.
 				if (LastProfileFound == false && SupportProfileSync)
 				{
-					MaloclomProfileInfo info;
+					MeltazoAppSavedProfileInfo info;
 					
 					info = SearchMatchingProfile();
 					// The default struct value means no profile matched.
-					if (info.Equals(default(MaloclomProfileInfo)) == false)
+					if (info.Equals(default(MeltazoAppSavedProfileInfo)) == false)
 					{
 						CurrentProfileFullName = info.ProfileFileName;
 						// The matched profile's content is copied, so later key conversions on
@@ -660,19 +660,19 @@ namespace Meltazo
 			
 		/// <summary>
 		/// Returns the first profile in list order whose stored settings all equal the live ones,
-		/// or default(MaloclomProfileInfo) if none does. Calling this builds the profile list if
-		/// needed.
+		/// or default(MeltazoAppSavedProfileInfo) if none does. Calling this builds the profile list
+		/// if needed.
 		/// </summary>
-		private MaloclomProfileInfo SearchMatchingProfile()
+		private MeltazoAppSavedProfileInfo SearchMatchingProfile()
 		{									
 			int DefaultIndex = -1;
 
 			Util.PrintDebug(@"Searching for matching profile");
-			List<MaloclomProfileInfo> ProfileList = GetProfileList();
+			List<MeltazoAppSavedProfileInfo> ProfileList = GetProfileList();
 			
 			for (int i = 0; i < ProfileList.Count; i++)
 			{
-				MaloclomProfileInfo info = ProfileList[i];
+				MeltazoAppSavedProfileInfo info = ProfileList[i];
 				if (CompareMeltazoSettings(info.ContentXMLList))
 				{
 					DefaultIndex = i;
@@ -686,7 +686,7 @@ namespace Meltazo
 				return ProfileList[DefaultIndex];
 			}
 
-			return default(MaloclomProfileInfo);
+			return default(MeltazoAppSavedProfileInfo);
 		}
 
 		/// <summary>
@@ -772,7 +772,7 @@ namespace Meltazo
 		//
 		// List comparison functions.
 		//
-		private int ProfileComparisonFunction(MaloclomProfileInfo p1, MaloclomProfileInfo p2)
+		private int ProfileComparisonFunction(MeltazoAppSavedProfileInfo p1, MeltazoAppSavedProfileInfo p2)
 		{
 			// Profile of same type are compared by its display name.
 			if (p1.ProfileType == p2.ProfileType)
@@ -783,7 +783,7 @@ namespace Meltazo
 			}
 			
 			// Standard profile comes first.
-			if (p1.ProfileType == MaloclomProfileType.ProfileTypeStandard)
+			if (p1.ProfileType == MeltazoAppSavedProfileType.ProfileTypeStandard)
 			{
 				// Standard (factory) profiles sort before custom ones.
 				return -1;
@@ -792,7 +792,7 @@ namespace Meltazo
 			return 1;
 		}
 		
-		private int ProfileIDComparisonFunction(MaloclomProfileInfo p1, MaloclomProfileInfo p2)
+		private int ProfileIDComparisonFunction(MeltazoAppSavedProfileInfo p1, MeltazoAppSavedProfileInfo p2)
 		{
 			// Orders by numeric profile_id. Every profile must carry an integer info_profile_id,
 			// or Int32.Parse throws during the sort. It never returns 0, even for equal IDs.
@@ -807,14 +807,14 @@ namespace Meltazo
 		//
 		// Insert profile to profile list sorted by display name.
 		//
-		private void InsertProfileToProfileList(List<MaloclomProfileInfo> AProfileList, MaloclomProfileInfo AProfileInfo)
+		private void InsertProfileToProfileList(List<MeltazoAppSavedProfileInfo> AProfileList, MeltazoAppSavedProfileInfo AProfileInfo)
 		{
 			// Inserts before the first entry that sorts after the new one, so an equal name goes
 			// after existing equals. An empty list gets index 0.
 			int ASortedIndex = AProfileList.Count;
 			for (int i = 0; i < AProfileList.Count; ++i)
 			{
-				MaloclomProfileInfo info = AProfileList[i];
+				MeltazoAppSavedProfileInfo info = AProfileList[i];
 				
 				// Insert to i_th position if ( info > AProfileInfo ).
 				if (ProfileComparisonFunction(info, AProfileInfo) > 0)
@@ -856,7 +856,7 @@ namespace Meltazo
 		//
 		// Get the profile list.  Initialize the list if not initialized.
 		//
-		public List<MaloclomProfileInfo> GetProfileList()
+		public List<MeltazoAppSavedProfileInfo> GetProfileList()
 		{
 			// The flag is set before building, so a failure while building leaves the list as it
 			// is and does not retry on the next call.
@@ -873,7 +873,7 @@ namespace Meltazo
 		/// Adds every readable .xml profile in the folder. A missing folder adds nothing, and an
 		/// exception stops the scan but keeps the entries already added.
 		/// </summary>
-		private void LoadProfileList(string AProfileFolder, List<MaloclomProfileInfo> AList, bool AFactory)
+		private void LoadProfileList(string AProfileFolder, List<MeltazoAppSavedProfileInfo> AList, bool AFactory)
 		{
 			if (Directory.Exists(AProfileFolder) == false)
 			{
@@ -902,7 +902,7 @@ namespace Meltazo
 						// must match the current device.
 						if (CheckValidProfileXML(FileArray[i], ContentList, AFactory, false, ref DisplayName, ref AvatarFileName))
 						{
-							MaloclomProfileInfo info = new MaloclomProfileInfo();
+							MeltazoAppSavedProfileInfo info = new MeltazoAppSavedProfileInfo();
 							info.ProfileFileName = FileArray[i];
                     		info.DisplayName = DisplayName;
 							info.ContentXMLList = ContentList;
@@ -910,11 +910,11 @@ namespace Meltazo
                             
                             if (AFactory)
                             {
-								info.ProfileType = MaloclomProfileType.ProfileTypeStandard;
+								info.ProfileType = MeltazoAppSavedProfileType.ProfileTypeStandard;
 							}
 							else
 							{
-								info.ProfileType = MaloclomProfileType.ProfileTypeCustom;
+								info.ProfileType = MeltazoAppSavedProfileType.ProfileTypeCustom;
                             }
                             
                             AList.Add(info);
@@ -1189,11 +1189,11 @@ namespace Meltazo
 					LoadProfileFromXML(strFilename, MalXMLList, false, false, true);
 
 					// Insert the new one to list.
-					MaloclomProfileInfo info = new MaloclomProfileInfo();
+					MeltazoAppSavedProfileInfo info = new MeltazoAppSavedProfileInfo();
                     info.ProfileFileName = strFilename;
                     info.DisplayName = AName;
                     info.AvatarFileName = this.Avatar;
-                    info.ProfileType = MaloclomProfileType.ProfileTypeCustom;
+                    info.ProfileType = MeltazoAppSavedProfileType.ProfileTypeCustom;
                     // The entry gets its own copy, so later changes to MalXMLList do not reach it.
                     info.ContentXMLList = new Hashtable(MalXMLList);
                     InsertProfileToProfileList(MeltazoProfileList, info);
@@ -1227,7 +1227,7 @@ namespace Meltazo
 			// Only delete custom profile.
 			if (AIndex >= 0 && AIndex < MeltazoProfileList.Count)
 			{
-				if (MeltazoProfileList[AIndex].ProfileType == MaloclomProfileType.ProfileTypeStandard)
+				if (MeltazoProfileList[AIndex].ProfileType == MeltazoAppSavedProfileType.ProfileTypeStandard)
 				{
 					return;
 				}
@@ -1319,10 +1319,10 @@ namespace Meltazo
 
 				if (File.Exists(strFilename))
 				{
-					MaloclomProfileInfo info = new MaloclomProfileInfo();
+					MeltazoAppSavedProfileInfo info = new MeltazoAppSavedProfileInfo();
 					info.ProfileFileName = strFilename;
 					info.DisplayName = DisplayName;
-					info.ProfileType = MaloclomProfileType.ProfileTypeCustom;
+					info.ProfileType = MeltazoAppSavedProfileType.ProfileTypeCustom;
 					info.ContentXMLList = AHashList;
 					info.AvatarFileName = AvatarFileName;
                     InsertProfileToProfileList(MeltazoProfileList, info);
@@ -1343,7 +1343,7 @@ namespace Meltazo
 			for (int i = 0; i < MeltazoProfileList.Count; ++i)
 			{
 				if ((MeltazoProfileList[i].DisplayName.ToLower() == ANewName.ToLower()) &&
-					(MeltazoProfileList[i].ProfileType == MaloclomProfileType.ProfileTypeCustom))
+					(MeltazoProfileList[i].ProfileType == MeltazoAppSavedProfileType.ProfileTypeCustom))
 				{
 					SameNameIndex = i;
 					break;
@@ -1677,25 +1677,26 @@ namespace Meltazo
 			ReplaceHashListKey(AHashList, strXMLDialogPlus + "_" + strXMLEnable, MeltazoControlID.THXDlgPlusEnable);
 			ReplaceHashListKeyWithDecimalCheck(AHashList, strXMLDialogPlus + "_" + strXMLLevel, MeltazoControlID.THXDlgPlusValue);
 			ReplaceHashListKeyWithDecimalCheck(AHashList, strXMLDialogPlus + "_" + strXMLLevel, MeltazoControlID.THXDlgPlusValue);
-			ReplaceHashListKey(AHashList, strXMLSmartVolume + "_" + strXMLMode, MeltazoControlID.THXDlgPlusMode);
+			ReplaceHashListKey(AHashList, strXMLDialogPlus + "_" + strXMLMode, MeltazoControlID.THXDlgPlusMode);
 		    }
 
 			ReplaceHashListKey(AHashList, strXMLVoiceFX + "_" + strXMLEnable, MeltazoControlID.MicVoiceFXEnable);
 			ReplaceHashListKey(AHashList, strXMLVoiceFX + "_" + strXMLPreset, MeltazoControlID.MicVoiceFXActivePreset);
 			
-			ReplaceHashListKey(AHashList, strXMLEqualizer + "_" + strXMLEnable, MeltazoControlID.CustomEQEnable);
-			ReplaceHashListKey(AHashList, strXMLEqualizer + "_" + strXMLPreset, MeltazoControlID.CustomEQActiveMultibandPreset);
-			ReplaceHashListKeyWithDecimalCheck(AHashList, strXMLEqualizer + "_" + strXMLPreamp, MeltazoControlID.CustomEQPreamp);
+			ReplaceHashListKey(AHashList, strXMLEqualizer + "_" + strXMLEnable, MeltazoControlID.EqualizerEnable);
+			ReplaceHashListKey(AHashList, strXMLEqualizer + "_" + strXMLPreset, MeltazoControlID.EqualizerActivePreset);
+			ReplaceHashListKeyWithDecimalCheck(AHashList, strXMLEqualizer + "_" + strXMLPreamp, MeltazoControlID.EqualizerPreamp);
 		   
-			// Only eight of the equalizer bands are mapped here.
-			ReplaceHashListKeyWithDecimalCheck(AHashList, strXMLEqualizer + "_" + strXMLBand1, MeltazoControlID.CustomEQBand1);
-			ReplaceHashListKeyWithDecimalCheck(AHashList, strXMLEqualizer + "_" + strXMLBand2, MeltazoControlID.CustomEQBand2);
-			ReplaceHashListKeyWithDecimalCheck(AHashList, strXMLEqualizer + "_" + strXMLBand3, MeltazoControlID.CustomEQBand3);
-			ReplaceHashListKeyWithDecimalCheck(AHashList, strXMLEqualizer + "_" + strXMLBand4, MeltazoControlID.CustomEQBand4);
-			ReplaceHashListKeyWithDecimalCheck(AHashList, strXMLEqualizer + "_" + strXMLBand5, MeltazoControlID.CustomEQBand5);
-			ReplaceHashListKeyWithDecimalCheck(AHashList, strXMLEqualizer + "_" + strXMLBand6, MeltazoControlID.CustomEQBand6);
-			ReplaceHashListKeyWithDecimalCheck(AHashList, strXMLEqualizer + "_" + strXMLBand7, MeltazoControlID.CustomEQBand7);
-			ReplaceHashListKeyWithDecimalCheck(AHashList, strXMLEqualizer + "_" + strXMLBand8, MeltazoControlID.CustomEQBand8);
+			ReplaceHashListKeyWithDecimalCheck(AHashList, strXMLEqualizer + "_" + strXMLBand1, MeltazoControlID.EqualizerBand1);
+			ReplaceHashListKeyWithDecimalCheck(AHashList, strXMLEqualizer + "_" + strXMLBand2, MeltazoControlID.EqualizerBand2);
+			ReplaceHashListKeyWithDecimalCheck(AHashList, strXMLEqualizer + "_" + strXMLBand3, MeltazoControlID.EqualizerBand3);
+			ReplaceHashListKeyWithDecimalCheck(AHashList, strXMLEqualizer + "_" + strXMLBand4, MeltazoControlID.EqualizerBand4);
+			ReplaceHashListKeyWithDecimalCheck(AHashList, strXMLEqualizer + "_" + strXMLBand5, MeltazoControlID.EqualizerBand5);
+			ReplaceHashListKeyWithDecimalCheck(AHashList, strXMLEqualizer + "_" + strXMLBand6, MeltazoControlID.EqualizerBand6);
+			ReplaceHashListKeyWithDecimalCheck(AHashList, strXMLEqualizer + "_" + strXMLBand7, MeltazoControlID.EqualizerBand7);
+			ReplaceHashListKeyWithDecimalCheck(AHashList, strXMLEqualizer + "_" + strXMLBand8, MeltazoControlID.EqualizerBand8);
+			ReplaceHashListKeyWithDecimalCheck(AHashList, strXMLEqualizer + "_" + strXMLBand9, MeltazoControlID.EqualizerBand9);
+			ReplaceHashListKeyWithDecimalCheck(AHashList, strXMLEqualizer + "_" + strXMLBand10, MeltazoControlID.EqualizerBand10);
 
 			ReplaceHashListKey(AHashList, strXMLvoicingEqualizer + "_" + strXMLPreset, MeltazoControlID.CustomEQActiveVoicingPreset);
 			
@@ -1915,12 +1916,12 @@ namespace Meltazo
 				return false;
 			}
 
-			if (AHashList.ContainsKey(strXMLScoutMode) && CheckIDModified(AHashList, MeltazoControlID.ScoutModeOnOff))
+			if (AHashList.ContainsKey(MeltazoControlID.ScoutModeOnOff) && CheckIDModified(AHashList, MeltazoControlID.ScoutModeOnOff))
 			{
 				return false;
 			}           
 
-			if (AHashList.ContainsKey(strXMLSpkCfg) && CheckIDModified(AHashList, MeltazoControlID.SpkConfig))
+			if (AHashList.ContainsKey(MeltazoControlID.SpkConfig) && CheckIDModified(AHashList, MeltazoControlID.SpkConfig))
 			{
 				return false;
 			}
@@ -2381,8 +2382,7 @@ namespace Meltazo
 				{
 					xmlThxEle.SetAttribute(strXMLMode, tempUint.ToString());
 				}
-				// The plus_mode attribute is filled from THXDlgPlusMode.
-				if (MalCtrl.GetParamInt(MeltazoControlID.THXDlgPlusMode, out tempUint))
+				if (MalCtrl.GetParamInt(MeltazoControlID.THXSmrtVolPlusMode, out tempUint))
 				{
 					xmlThxEle.SetAttribute(strXMLPlusMode, tempUint.ToString());
 				}
@@ -2699,9 +2699,17 @@ namespace Meltazo
 		/// Folder of the factory-provided profiles.
 		/// </summary>
 		private string ProfileFactoryFolder;				// Folder of IDE provided profile.
-		private List<MaloclomProfileInfo> MeltazoProfileList;
+		private List<MeltazoAppSavedProfileInfo> MeltazoProfileList;
 		private bool CheckPresetValueBeforeApply;
 
 		#endregion Private fields.
 	}
+
+	public enum MeltazoProfileStatusID
+	{
+		ProfileChanged,
+		ProfileListChanged
+	}
+
+	public delegate void MeltazoProfileStatusChangedEventHandler<T>(MeltazoProfileStatusID AID);
 }

@@ -72,7 +72,7 @@ namespace Meltazo
             MeltazoLegacy.CTAUDENDPOINTRESULT DeviceFormatResult = 
                 MeltazoLegacy.CSCTGetWindowsAudioEngineDeviceFormatOfAudioOutputEndpoint(AEndpointID,
                     ref CurrentSamplesPerSec, ref CurrentBitsPerSample, ref DevFormatID);
-            if (DeviceFormatResult == MeltazoLegacy.CTAUDENDPOINTRESULT.CTAUDENDPOINTRESULT_SUCCESS)
+            if (DeviceFormatResult == MeltazoLegacy.CTAUDENDPOINTRESULT.CTAUDENDPOINTRESULT_Success)
             {
                 // The device is reconfigured only when it is not already at 48000 Hz and 24-bit.
                 // For example, 44100/16 is changed, while 48000/24 is left alone.
@@ -83,7 +83,7 @@ namespace Meltazo
                         MeltazoLegacy.CSCTSetWindowsAudioEngineDeviceFormatOfAudioOutputEndpoint(AEndpointID, 48000, 24, DevFormatID);
 
                     // Backup format is 16-bit
-                    if (SetDevFormatResult != MeltazoLegacy.CTAUDENDPOINTRESULT.CTAUDENDPOINTRESULT_SUCCESS)
+                    if (SetDevFormatResult != MeltazoLegacy.CTAUDENDPOINTRESULT.CTAUDENDPOINTRESULT_Success)
                     {
                         // The result of this fallback is not checked, so a failure here leaves the
                         // previous format in place without any message.
@@ -109,7 +109,7 @@ namespace Meltazo
                 MeltazoLegacy.CTAUDENDPOINTRESULT DeviceFormatResult =
                     MeltazoLegacy.CSCTGetWindowsAudioEngineDeviceFormatOfAudioOutputEndpoint(AEndpointID,
                         ref CurrentSamplesPerSec, ref CurrentBitsPerSample, ref DevFormatID);
-                if (DeviceFormatResult == MeltazoLegacy.CTAUDENDPOINTRESULT.CTAUDENDPOINTRESULT_SUCCESS)
+                if (DeviceFormatResult == MeltazoLegacy.CTAUDENDPOINTRESULT.CTAUDENDPOINTRESULT_Success)
                 {
                     // The saved format is put back only while the device is still at 48000/24. A
                     // format the user picked during mirroring is not overwritten.
@@ -141,7 +141,7 @@ namespace Meltazo
             var result =
                 MeltazoLegacy.CSCTGetWindowsAudioEngineDeviceFormatOfAudioOutputEndpoint(AEndpointID,
                     ref Samples_Per_Sec, ref Bits_Per_Sample, ref Dev_Format_ID);
-            if (result == MeltazoLegacy.CTAUDENDPOINTRESULT.CTAUDENDPOINTRESULT_SUCCESS)
+            if (result == MeltazoLegacy.CTAUDENDPOINTRESULT.CTAUDENDPOINTRESULT_Success)
             {
                 SetRestoreSpeakerFormat(Samples_Per_Sec, Bits_Per_Sample, ARegPath, ARegSamplesPerSecValueKey, ARegBitsPerSampleValueKey);
             }

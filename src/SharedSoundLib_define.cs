@@ -31,29 +31,6 @@ namespace Meltazo
 	}
 
 	/// <summary>
-	/// The profile record of the older profile manager (MeltazoProfile): MeltazoAppSavedProfileInfo
-	/// without the profile IDs.
-	/// </summary>
-	public struct MaloclomProfileInfo
-	{
-		public MaloclomProfileType ProfileType;
-
-		public string ProfileFileName;
-
-		public string DisplayName;
-
-		public Hashtable ContentXMLList;
-
-		public string AvatarFileName;
-	}
-
-	public enum MaloclomProfileType
-	{
-		ProfileTypeStandard,
-		ProfileTypeCustom
-	}
-
-	/// <summary>
 	/// Defines an MeltazoAppSavedProfileStatusID.
 	/// </summary>
 	public enum MeltazoAppSavedProfileStatusID

@@ -413,7 +413,8 @@ namespace Meltazo
 			EffectsDetailParamData.paramSize = (uint)Marshal.SizeOf(resEffectsDetail);
 			Marshal.StructureToPtr(resEffectsDetail, EffectsDetailParamData.paramData, false);
 			// do actual call and convert data into the struct
-			if (GetParamValueEx(paramValue, ref EffectsDetailParamData) == true)
+			bool bResult = GetParamValueEx(paramValue, ref EffectsDetailParamData);
+			if (bResult == true)
 			{
 				resEffectsDetail = (stProfileEffectsDetail)Marshal.PtrToStructure(EffectsDetailParamData.paramData, typeof(stProfileEffectsDetail));
 				UInt32 uiNumberOfEffectsParam = resEffectsDetail.NumEffectsParam;
@@ -444,7 +445,7 @@ namespace Meltazo
 			// release back memory
 			Marshal.FreeHGlobal(EffectsDetailParamData.paramData);
 
-			return true;
+			return bResult;
 		}
 
 		/// <summary>
@@ -475,7 +476,8 @@ namespace Meltazo
 			EffectsDetailParamData.paramSize = (uint)Marshal.SizeOf(resEffectsDetailEx);
 			Marshal.StructureToPtr(resEffectsDetailEx, EffectsDetailParamData.paramData, false);
 			// do actual call and convert data into the struct
-			if (GetParamValueEx(paramValue, ref EffectsDetailParamData) == true)
+			bool bResult = GetParamValueEx(paramValue, ref EffectsDetailParamData);
+			if (bResult == true)
 			{
 				resEffectsDetailEx = (stProfileEffectsDetailEx)Marshal.PtrToStructure(EffectsDetailParamData.paramData, typeof(stProfileEffectsDetailEx));
 				UInt32 uiNumberOfEffectsParam = resEffectsDetailEx.NumEffectsParam;
@@ -502,7 +504,7 @@ namespace Meltazo
 			// release back memory
 			Marshal.FreeHGlobal(EffectsDetailParamData.paramData);
 
-			return true;
+			return bResult;
 		}
 
 		/// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Text;
 
@@ -112,6 +113,37 @@ namespace Meltazo
         #endregion
 
         #region Profiles
+        /// <summary>
+        /// A new file name in AFolder that no file has yet: APrefix, a GUID and AExtension.
+        /// </summary>
+        public static string GetSaveGuidFullName(string AFolder, string AExtension, string APrefix)
+        {
+            string strFullName;
+            do
+            {
+                strFullName = Path.Combine(AFolder, APrefix + Guid.NewGuid().ToString("N") + AExtension);
+            }
+            while (File.Exists(strFullName));
+            return strFullName;
+        }//GetSaveGuidFullName
+
+        /// <summary>
+        /// 0 when the text is no integer.
+        /// </summary>
+        public static int ConvertStringToInt(string AText)
+        {
+            int nValue;
+            return Int32.TryParse(AText, NumberStyles.Integer, CultureInfo.InvariantCulture, out nValue) ? nValue : 0;
+        }//ConvertStringToInt
+
+        /// <summary>
+        /// Reads "0.5" and the "0,5" older profiles hold alike; 0 when the text is no number.
+        /// </summary>
+        public static float ConvertStringToFloat(string AText)
+        {
+            float flValue;
+            return Single.TryParse(AText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out flValue) ? flValue : 0;
+        }//ConvertStringToFloat
         #endregion
 
         #region Macros

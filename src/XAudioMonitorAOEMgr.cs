@@ -69,7 +69,7 @@ namespace Meltazo
             // The layout value must match the one passed at start, because ResetSpeakerConfig
             // compares against it.
             var result = MalLgcyLib.StopGlobalMonitorAudioOutputEndpoint(strSrcEndpointID, strDstEndpointID);
-            if (result == MeltazoLegacy.CTAUDENDPOINTRESULT.CTAUDENDPOINTRESULT_SUCCESS)
+            if (result == MeltazoLegacy.CTAUDENDPOINTRESULT.CTAUDENDPOINTRESULT_Success)
             {
                 // Restore the speaker configuration back
                 MonitorAOELib.ResetSpeakerConfig(AMalCtrl, 0x0003F03F,

@@ -41,7 +41,6 @@ namespace Meltazo
         public enum CTAUDENDPOINTRESULT
         {
             CTAUDENDPOINTRESULT_Success = 0,
-            CTAUDENDPOINTRESULT_SUCCESS = 0,
             CTAUDENDPOINTRESULT_OperationFailed
         }
 

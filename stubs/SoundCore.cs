@@ -67,6 +67,31 @@ namespace VellaZaAPI
             public List<SoundCore> Engines = new List<SoundCore>();
         }
 
+        /// <summary>
+        /// The effects a firmware profile slot keeps: the engine parameter, the firmware's effect
+        /// (group CMSS3D) and its command number.
+        /// </summary>
+        private static readonly (_etFeature Feature, int Id, etCMSS3DEffect Effect, etMiscellaneousSingleCommandParamType Command)[] SlotEffects = new[]
+        {
+            (_etFeature.eFeature_Effects_CMSS3D, 0, etCMSS3DEffect.eCMSS3DEffect_Speaker_ON_OFF, etMiscellaneousSingleCommandParamType.ParamType_CMSS3DEnable),
+            (_etFeature.eFeature_Effects_CMSS3D, 1, etCMSS3DEffect.eCMSS3DEffect_Speakers_Level, etMiscellaneousSingleCommandParamType.ParamType_CMSS3DImmersion),
+            (_etFeature.eFeature_Effects_CMSS3D, 2, etCMSS3DEffect.eCMSS3DEffect_Surround_Mode, etMiscellaneousSingleCommandParamType.ParamType_CMSS3DMode),
+            (_etFeature.eFeature_Effects_Crystalizer, 0, etCMSS3DEffect.eCMSS3DEffect_Crystalizer_ON_OFF, etMiscellaneousSingleCommandParamType.ParamType_CrystalizerEnable),
+            (_etFeature.eFeature_Effects_Crystalizer, 1, etCMSS3DEffect.eCMSS3DEffect_Crystalizer_Level, etMiscellaneousSingleCommandParamType.ParamType_CrystalizerLevel),
+            (_etFeature.eFeature_Effects_XBass, 0, etCMSS3DEffect.eCMSS3DEffect_BASS_ON_OFF, etMiscellaneousSingleCommandParamType.ParamType_XBassEnable),
+            (_etFeature.eFeature_Effects_XBass, 1, etCMSS3DEffect.eCMSS3DEffect_BASS_Level, etMiscellaneousSingleCommandParamType.ParamType_XBassStrength),
+            (_etFeature.eFeature_Effects_XBass, 2, etCMSS3DEffect.eCMSS3DEffect_BASS_Frequency, etMiscellaneousSingleCommandParamType.ParamType_XBassCrossoverFrequency),
+            (_etFeature.eFeature_Effects_DialogPlus, 0, etCMSS3DEffect.eCMSS3DEffect_DPlus_ON_OFF, etMiscellaneousSingleCommandParamType.ParamType_DialogPlusEnable),
+            (_etFeature.eFeature_Effects_DialogPlus, 1, etCMSS3DEffect.eCMSS3DEffect_DPlus_Level, etMiscellaneousSingleCommandParamType.ParamType_DialogPlusStrength),
+            (_etFeature.eFeature_Effects_DialogPlus, 2, etCMSS3DEffect.eCMSS3DEffect_DigitalPlus_Mode, etMiscellaneousSingleCommandParamType.ParamType_DialogPlusMode),
+            (_etFeature.eFeature_Effects_SmartVolume, 0, etCMSS3DEffect.eCMSS3DEffect_SmartVolume_ON_OFF, etMiscellaneousSingleCommandParamType.ParamType_SVMEnable),
+            (_etFeature.eFeature_Effects_SmartVolume, 1, etCMSS3DEffect.eCMSS3DEffect_SmartVolume_Level, etMiscellaneousSingleCommandParamType.ParamType_SVMStrength),
+            (_etFeature.eFeature_Effects_SmartVolume, 2, etCMSS3DEffect.eCMSS3DEffect_SmartVolume_Mode, etMiscellaneousSingleCommandParamType.ParamType_SVMMode),
+            (_etFeature.eFeature_Effects_GraphicEQ, 0, etCMSS3DEffect.eCMSS3DEffect_Equalizer_ON_OFF, etMiscellaneousSingleCommandParamType.ParamType_GraphicEQEnable),
+            (_etFeature.eFeature_Effects_GraphicEQ, 1, etCMSS3DEffect.eCMSS3DEffect_Equalizer_Gain, etMiscellaneousSingleCommandParamType.ParamType_GraphicEQPreampGain)
+        }.Concat(Enumerable.Range(0, 10).Select(b => (_etFeature.eFeature_Effects_GraphicEQ, 2 + b, etCMSS3DEffect.eCMSS3DEffect_Equalizer_Band_1 + (uint)b,
+            etMiscellaneousSingleCommandParamType.ParamType_GraphicEQBand0Gain + (uint)b))).ToArray();
+
         private const int E_FAIL = unchecked((int)0x80004005);
         private const int PresetEnum = 0x00, PresetActive = 0x02, PresetSave = 0x03, PresetRemove = 0x04;
         private static readonly Dictionary<string, EndpointState> States = new Dictionary<string, EndpointState>();
@@ -292,6 +317,25 @@ namespace VellaZaAPI
                 case _etParamEffectsProfile.eParamEffectsProfile_ActiveProfile:
                     Marshal.StructureToPtr(new stActiveProfile { ProfileIndex = State.ActiveSlot, IsDirty = State.SlotDirty }, buffer, false);
                     break;
+                case _etParamEffectsProfile.eParamEffectsProfile_EffectsDetail:
+                case _etParamEffectsProfile.eParamEffectsProfile_EffectsDetailEx:
+                    // Both requests start with the slot index, the count and the array pointer; the
+                    // caller frees the array with CoTaskMemFree.
+                    stProfileEffectsDetail detail = Marshal.PtrToStructure<stProfileEffectsDetail>(buffer);
+                    GetSlot(detail.ProfileIndex);
+                    int size = Marshal.SizeOf<stEffectsParamDetail>();
+                    detail.NumEffectsParam = (uint)SlotEffects.Length;
+                    detail.EffectsParamDetail = Marshal.AllocCoTaskMem(size * SlotEffects.Length);
+                    for (int i = 0; i < SlotEffects.Length; i++)
+                    {
+                        Param x = Find(SlotEffects[i].Feature, SlotEffects[i].Id);
+                        stEffectsParamDetail effect = new stEffectsParamDetail { ProfileEffectID = (uint)etEffectGroupID.eEffectGroupID_CMSS3D, ProfileEffectParamID = (uint)SlotEffects[i].Effect,
+                            ParamType = x.Type == _etParamType.eParamType_Float ? EFieldValueType.SB_EFFECT_PARAM_FLOAT : EFieldValueType.SB_EFFECT_PARAM_INT,
+                            ParamValue = BitConverter.GetBytes(SlotValue(detail.ProfileIndex, x).dwordVal) };
+                        Marshal.StructureToPtr(effect, detail.EffectsParamDetail + i * size, false);
+                    }
+                    Marshal.StructureToPtr(detail, buffer, false);
+                    break;
                 default:
                     throw new COMException("Not readable", E_FAIL);
             }
@@ -314,7 +358,30 @@ namespace VellaZaAPI
                     Slot source = GetSlot(copy.dwIndexSource), destination = GetSlot(copy.dwIndexDestination);
                     destination.Name = source.Name;
                     destination.AvatarID = source.AvatarID;
-                    destination.Values = new Dictionary<Param, _utParamValue>(source.Values);
+                    destination.Values = State.Params.Where(x => x.Feature != _etFeature.eFeature_EffectsProfile).ToDictionary(x => x, x => SlotValue(copy.dwIndexSource, x));
+                    break;
+                case _etParamEffectsProfile.eParamEffectsProfile_EffectsDetail:
+                case _etParamEffectsProfile.eParamEffectsProfile_EffectsDetailEx:
+                    // The slot takes the commands for the effects it keeps; the active slot's also
+                    // take effect at once.
+                    stVT1728I2CPassthroughProfileDetails commands = Marshal.PtrToStructure<stVT1728I2CPassthroughProfileDetails>(buffer);
+                    Slot target = GetSlot(commands.dwIndex);
+                    for (int i = 0; i < commands.dwCount; i++)
+                    {
+                        stMiscellaneousSingleCommand command = Marshal.PtrToStructure<stMiscellaneousSingleCommand>(commands.ptMiscellaneousSingleCommandArray + i * Marshal.SizeOf<stMiscellaneousSingleCommand>());
+                        int row = Array.FindIndex(SlotEffects, e => (uint)e.Command == command.paramType);
+                        if (row < 0)
+                            continue;
+                        Param x = Find(SlotEffects[row].Feature, SlotEffects[row].Id);
+                        _utParamValue v = new _utParamValue();
+                        if (x.Type == _etParamType.eParamType_Float)
+                            v.floatVal = command.flValue;
+                        else
+                            v.dwordVal = (uint)command.flValue;
+                        target.Values[x] = v;
+                        if (commands.dwIndex == State.ActiveSlot)
+                            x.Value = v;
+                    }
                     break;
                 default:
                     throw new COMException("Not writable", E_FAIL);
@@ -352,6 +419,17 @@ namespace VellaZaAPI
             Raise(_etEventMask.eEvent_ParamChange, p.Feature, (slotIndex << 16) | (uint)p.Id);
         }
 
+        /// <summary>
+        /// What a slot holds of a parameter: the running value for the active slot, else its own
+        /// or the device default.
+        /// </summary>
+        private _utParamValue SlotValue(uint AIndex, Param p)
+        {
+            if (AIndex == State.ActiveSlot)
+                return p.Value;
+            return GetSlot(AIndex).Values.TryGetValue(p, out _utParamValue v) ? v : p.Def;
+        }
+
         private Slot GetSlot(uint AIndex)
         {
             if (AIndex >= State.Slots.Count)
@@ -380,8 +458,12 @@ namespace VellaZaAPI
 
         private Param Find(_stParam AParam)
         {
-            int id = (int)AParam.paramId.paramIdInvalid;
-            Param p = Bound.Params.FirstOrDefault(x => x.Feature == AParam.featureId && x.Id == id);
+            return Find(AParam.featureId, (int)AParam.paramId.paramIdInvalid);
+        }
+
+        private Param Find(_etFeature AFeature, int AId)
+        {
+            Param p = Bound.Params.FirstOrDefault(x => x.Feature == AFeature && x.Id == AId);
             if (p == null)
                 throw new COMException("Unknown parameter", E_FAIL);
             return p;
@@ -514,7 +596,7 @@ namespace VellaZaAPI
                 Add(s, _etFeature.eFeature_Decoder_DolbyDigital, 0, D, 0, 0, 2);
                 _etFeature profile = _etFeature.eFeature_EffectsProfile;
                 Add(s, profile, 0, D, 5, 5, 5);     // number of slots
-                foreach (int id in new[] { 1, 2, 3, 4, 7, 8, 9, 10, 12 })
+                foreach (int id in new[] { 1, 2, 3, 4, 5, 7, 8, 9, 10, 12, 13 })
                     Add(s, profile, id, D, 0, 0, 4);
                 for (uint i = 0; i < 5; i++)
                     s.Slots.Add(new Slot { Info = new stProfileInfo { ProfileIndex = i, IsDefault = true, IsCustomizable = true } });
