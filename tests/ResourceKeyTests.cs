@@ -42,10 +42,11 @@ namespace Meltazo.Tests
         public void EveryKeyTheSourcesLookUpIsShipped()
         {
             var shipped = MergedByApp().SelectMany(KeysOf).ToHashSet();
+            shipped.UnionWith(KeysOf("App.xaml"));
             shipped.UnionWith(typeof(MeltazoUtil).Assembly.GetManifestResourceNames());
             var used = new SortedSet<string>();
             var lookup = new Regex(@"(?:GetResource\w*|GetBrush|ReplaceResource\w*|FindResource|GetLocalResource\w*|CheckAndCreateFactoryAvatar)\(\s*(?:[^;""]*?\?\s*)?""(\w+)""(?:\s*[:,]\s*""(\w+)"")?"
-                + @"|\b(?:ss|patternImgLink|AStrBackground) = ""(\w+)""|""(resStr\w+|Meltazo\.[\w.]+\.ico)""");
+                + @"|\b(?:ss|patternImgLink|AStrBackground) = ""(\w+)""|""(resStr\w+|Meltazo\.[\w.]+\.ico)""|Current\.Resources\[""(\w+)""\]");
             foreach (string file in Directory.GetFiles(Src, "*.cs", SearchOption.AllDirectories))
                 foreach (Match m in lookup.Matches(File.ReadAllText(file)))
                     used.UnionWith(m.Groups.Cast<Group>().Skip(1).Where(g => g.Success).Select(g => g.Value));
