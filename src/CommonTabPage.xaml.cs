@@ -1218,4 +1218,39 @@ namespace Meltazo
 
     }
 
+    /// <summary>
+    /// The group a CommonTabPage shows. MainMenu means "no group yet"; once the group is set it
+    /// also means "keep the current group".
+    /// </summary>
+    public enum SubTabGroupIndex
+    {
+        MainMenu,
+        Sound,
+        Voice,
+        Settings
+    }
+
+    public enum SoundSubTabIndex
+    {
+        None,
+        EQ,
+        THXTruStudioPro,
+        Scout,
+        Dolby
+    }
+
+    public enum VoiceSubTabIndex
+    {
+        None,
+        Clarity,
+        VoiceFx
+    }
+
+    public enum SettingsSubTabIndex
+    {
+        None,
+        General,
+        Device,
+        Access
+    }
 }

@@ -189,16 +189,16 @@ namespace Meltazo
 			{ 
 				switch (AStatus)
 				{
-					case CCTSoftwareUpdate.DownloadStatus.Progressing:
+					case CCTSoftwareUpdate.DownloadStatus.Downloading:
 						UpdateDialog.SetDownloadProgress(AProgressPercent, false); 
 						break;
-                    case CCTSoftwareUpdate.DownloadStatus.Done:
+                    case CCTSoftwareUpdate.DownloadStatus.Completed:
 						UpdateDialog.SetDownloadProgress(100, true);
 						break;
 					case CCTSoftwareUpdate.DownloadStatus.Cancelled:
 						CloseAndReleaseUpdateDialog();
 						break;
-					case CCTSoftwareUpdate.DownloadStatus.Failed:
+					case CCTSoftwareUpdate.DownloadStatus.Interrupted:
 						MeltazoUtil.ShowMessageBox(MeltazoUtil.GetResourceString("resStrMsgFailToDownloadUpdate"), App.AppTitle, 
 										MessageBoxButton.OK, MessageBoxResult.None);
 						CloseAndReleaseUpdateDialog();

@@ -233,9 +233,9 @@ namespace Meltazo
                     (HotKeyObjectList[index].HotKeyVirtualKey != 0))
                 {
                     string hkEndpoint = HotKeyEndpointID;       // assume device playback
-                    // The voice task belongs to the recording device, matched by its localized
-                    // task name; all others use the playback device.
-                    if (HotKeyObjectList[index].HotKeyTaskName == MeltazoUtil.GetResourceString("resStrProfileVoiceFX"))
+                    // The voice task belongs to the recording device; all others use the
+                    // playback device.
+                    if (HotKeyObjectList[index].HotKeyTastID == HotKeyTask.Voice)
                         hkEndpoint = HotKeyRecEndpointID;       // device recording so override playback endpoint
 
                     hotKeyInfoList.Add(new HotKeyInfo()

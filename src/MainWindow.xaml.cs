@@ -16,7 +16,7 @@ using System.Windows.Interop;
 using System.Windows.Threading;
 using Microsoft.Win32;
 using System.Security.Principal;
-
+using static CTHIDRpALibrary;
 using System.Media;
 
 
@@ -2928,7 +2928,7 @@ namespace Meltazo
                     {
                         if ((MB5MenuPageList[(int)AID] as MeltazoPage).HasSubTabs())
                         {
-                            (MB5MenuPageList[(int)AID] as CommonTabPage).SelectGroupOrSubTab(SubTabGroupIndex.None, ASubTabIndex);
+                            (MB5MenuPageList[(int)AID] as CommonTabPage).SelectGroupOrSubTab(SubTabGroupIndex.MainMenu, ASubTabIndex);
                         }
 
                         if(AID == MB5MenuTabIndex.ErrorMsg)
@@ -3072,7 +3072,7 @@ namespace Meltazo
                 BSDev.ReplaceResourceString("resStrModeTruStudio", "resStrModeProStudio");
                 try
                 {
-                    this.Resources["resStrModeTruStudio"] = this.Resources["resStrModeProStudio"];
+                    Application.Current.Resources["resStrModeTruStudio"] = Application.Current.Resources["resStrModeProStudio"];
                 }
                 catch (Exception)
                 {
@@ -3086,8 +3086,8 @@ namespace Meltazo
                 {
                     try
                     {
-                        this.Resources["resStrFtTHXTruStudioPro"] = this.Resources["resStrSound"];
-                        this.Resources["resStrFtEAXAndEQ"] = this.Resources["resStrFtEqualizer"];
+                        Application.Current.Resources["resStrFtTHXTruStudioPro"] = Application.Current.Resources["resStrSound"];
+                        Application.Current.Resources["resStrFtEAXAndEQ"] = Application.Current.Resources["resStrFtEqualizer"];
                         BSDev.ReplaceResourceString("resStrTHXMasterOnOffToolTip", "resStrAcousticEngineOnOffToolTip");
                     }
                     catch (Exception)

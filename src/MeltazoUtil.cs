@@ -734,6 +734,139 @@ namespace Meltazo
         {
             return CurrentColorTheme.Source.ToString().Substring(11, 5);
         }//GetCurrentColorThemeStr
+
+        /// <summary>
+        /// A colour theme to try out: ThemeTest=(theme URI) under [Debug] in Meltazo.ini.
+        /// </summary>
+        public static void SetThemeTest()
+        {
+            string strTheme = "";
+            if (Util.GetProjectIniFlag("Debug", "ThemeTest", "", ref strTheme) && strTheme != "")
+                LoadTheme(strTheme);
+        }//SetThemeTest
+
+        /// <summary>
+        /// The text of the tray menu's run-at-startup item.
+        /// </summary>
+        public static string GetMenuTextRunAtStartup()
+        {
+            return GetResourceString("resStrMenuRunAtStartup");
+        }//GetMenuTextRunAtStartup
+
+        /// <summary>
+        /// Opens a file, program or web address as Windows' shell does.
+        /// </summary>
+        public static void ProcessStart(string AFileName, string AArguments = null)
+        {
+            System.Diagnostics.ProcessStartInfo info = new System.Diagnostics.ProcessStartInfo(AFileName);
+            info.Arguments = AArguments ?? "";
+            info.UseShellExecute = true;
+            System.Diagnostics.Process.Start(info);
+        }//ProcessStart
+
+        public static string GetCurrentUserRegistryKey(string ASubKey, string AName)
+        {
+            return GetCurrentUserRegistryKey(ASubKey, AName, "");
+        }//GetCurrentUserRegistryKey
+
+        public static void SetCurrentUserRegistryKey(string ASubKey, string AName, long AValue)
+        {
+            SetCurrentUserRegistryKey(ASubKey, AName, AValue.ToString());
+        }//SetCurrentUserRegistryKey
+
+        /// <summary>
+        /// A value under HKLM\Software\Fabrikam\(app), or "" when there is none.
+        /// </summary>
+        public static string GetHKLMAppRegistryKey(string AName)
+        {
+            return Util.GetHKLMRegistryKey(GetAppRegistryPath(""), AName) ?? "";
+        }//GetHKLMAppRegistryKey
+
+        private static StDeviceInfo CurrentDevice;
+
+        public static void InitializeCurrentDevice(StDeviceInfo ADevice)
+        {
+            CurrentDevice = ADevice;
+        }//InitializeCurrentDevice
+
+        public static StDeviceInfo GetCurrentDevice()
+        {
+            return CurrentDevice;
+        }//GetCurrentDevice
+
+        /// <summary>
+        /// Fills AList with the audio adapters that have a sound engine and, with
+        /// AIncludeKeyboardMouse, the keyboard and mouse that are plugged in. Returns whether any
+        /// device was found.
+        /// </summary>
+        public static bool GetSupportedDeviceList(List<StDeviceInfo> AList, bool AIncludeKeyboardMouse, ref bool AHasKeyboard, ref bool AHasMouse)
+        {
+            MeltazoLegacy.CTAUDENDPOINT endpoint = new MeltazoLegacy.CTAUDENDPOINT();
+            for (uint i = 0; MeltazoLegacy.CSCTEnumAudioEndpoints(MeltazoLegacy.CTAUDENDPOINTDATAFLOW.CTAUDENDPOINTDATAFLOW_Render, i, ref endpoint) == MeltazoLegacy.CTAUDENDPOINTRESULT.CTAUDENDPOINTRESULT_Success; i++)
+            {
+                string strAdapter = MalLgcyLib.GetEndpointAdapterName(endpoint.lpwszID);
+                if (MalLgcyLib.GetMeltazoCLSID(endpoint.lpwszID) != "" && !AList.Exists(d => d.DeviceID == strAdapter))
+                    AList.Add(new StDeviceInfo() { DeviceID = strAdapter, DisplayName = strAdapter, ShortName = ProductInfo.GetDeviceShortName(strAdapter) });
+            }
+
+            AHasKeyboard = false;
+            AHasMouse = false;
+            if (AIncludeKeyboardMouse)
+            {
+                HIDMonitorControl hidMonitor = new HIDMonitorControl(false, false);
+                string strName = "";
+                bool bNeedUpdate = false;
+                AHasKeyboard = hidMonitor.IsDeviceAvailable(ProductInfo.VID_CREATIVE, ProductInfo.PID_APPO, "", ref strName, ref bNeedUpdate);
+                if (AHasKeyboard)
+                    AList.Add(new StDeviceInfo() { DeviceID = Util.GetDeviceID(ProductInfo.VID_CREATIVE, ProductInfo.PID_APPO), DisplayName = strName, ShortName = ProductInfo.ShortNameAppo });
+                AHasMouse = hidMonitor.IsDeviceAvailable(ProductInfo.VID_CREATIVE, ProductInfo.PID_CODY, "", ref strName, ref bNeedUpdate);
+                if (AHasMouse)
+                    AList.Add(new StDeviceInfo() { DeviceID = Util.GetDeviceID(ProductInfo.VID_CREATIVE, ProductInfo.PID_CODY), DisplayName = strName, ShortName = ProductInfo.ShortNameCody });
+                hidMonitor.Uninitialize();
+            }
+            return AList.Count > 0;
+        }//GetSupportedDeviceList
+
+        /// <summary>
+        /// The firmware version, product name and serial number of the device with that firmware
+        /// update ID (ProductInfo.FW...), read from the device over HID. False when the ID is
+        /// unknown or the device can't be read.
+        /// </summary>
+        public static bool GetFirmwareVersion(MeltazoControl AMeltazoCtrl, string AFirmwareID, ref string AVersion, ref string ADeviceName, ref string ASerialNumber)
+        {
+            uint nProductID;
+            switch (AFirmwareID)
+            {
+                case ProductInfo.FWiRoarGo: nProductID = ProductInfo.PID_iRoarGo; break;
+                case ProductInfo.FWKratos2: nProductID = ProductInfo.PID_Kratos2; break;
+                case ProductInfo.FWAvenger: nProductID = ProductInfo.PID_Avenger; break;
+                case ProductInfo.FWVanguard: nProductID = ProductInfo.PID_APPO; break;
+                case ProductInfo.FWSiege: nProductID = ProductInfo.PID_CODY; break;
+                default: return false;
+            }
+            HIDMonitorControl hidMonitor = new HIDMonitorControl(false, false);
+            bool bResult = hidMonitor.GetFirmwareVersionStringEx(ProductInfo.VID_CREATIVE, nProductID, ref AVersion, ref ADeviceName, ref ASerialNumber);
+            hidMonitor.Uninitialize();
+            return bResult;
+        }//GetFirmwareVersion
+
+        /// <summary>
+        /// A profile's lighting: the factory Neutral lighting, or the user's lighting preset saved
+        /// under the profile's name (MainWindow applies it by that name).
+        /// </summary>
+        public enum etLEDProfileIDs : uint
+        {
+            Neutral = 0xffff0001,
+            Custom = 0xffffffff
+        }
+
+        /// <summary>
+        /// The name of the factory lighting preset the lighting page applies for that ID.
+        /// </summary>
+        public static string GetLightingProfileString(etLEDProfileIDs AID)
+        {
+            return (AID == etLEDProfileIDs.Neutral) ? "Neutral" : "";
+        }//GetLightingProfileString
         #endregion
     }//MeltazoUtil
 }

@@ -56,4 +56,29 @@ namespace Meltazo
         public const ulong CTSSF_SBMORBControlPanel = 0x8;
         public const ulong CTSSF_All = ulong.MaxValue;
     }//CTGetPdtLibrary
+
+    /// <summary>
+    /// A device the main window offers a button for: an audio adapter (ID and display name are the
+    /// adapter's name), the keyboard or the mouse.
+    /// </summary>
+    public struct StDeviceInfo
+    {
+        public string DeviceID;
+        public string DisplayName;
+        public string ShortName;
+    }
+
+    /// <summary>
+    /// Product-specific fixes applied when a device is initialised.
+    /// </summary>
+    public static class ProductUtil
+    {
+        /// <summary>
+        /// The Uoke edition's patch of its playback endpoint; LoadProductInfo accepts no Uoke
+        /// edition, so there is nothing to patch.
+        /// </summary>
+        public static void RunUokePatch(string APlaybackEndpointID)
+        {
+        }//RunUokePatch
+    }//ProductUtil
 }

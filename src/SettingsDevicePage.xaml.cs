@@ -449,7 +449,7 @@ namespace Meltazo
                 {
                     MeltazoUtil.ShowMessageBox(MeltazoUtil.GetResourceString("resStrMsgFailToCheckUpdate"), App.AppTitle, MessageBoxButton.OK, MessageBoxResult.None);
                 }
-                else if (ucStatus == UpdateCheckStatus.UpdateIsNotRequired)
+                else if (ucStatus == UpdateCheckStatus.NoUpdateIsAvailable)
                 {
                     MeltazoUtil.ShowMessageBox(String.Format(MeltazoUtil.GetResourceString("resStrFirmwareIsUpToDate"), strDevName), App.AppTitle, MessageBoxButton.OK, MessageBoxResult.None);
                 }

@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using CTSwUpd;
 #endregion
 
 
@@ -282,7 +283,7 @@ namespace Meltazo
             {
                 MeltazoUtil.ShowMessageBox(MeltazoUtil.GetResourceString("resStrMsgFailToCheckUpdate"), App.AppTitle, MessageBoxButton.OK, MessageBoxResult.None);
             }
-            else if (status == UpdateCheckStatus.UpToDate)
+            else if (status == UpdateCheckStatus.NoUpdateIsAvailable)
             {
                 MeltazoUtil.ShowMessageBox(MeltazoUtil.GetResourceString("resStrMsgAppIsUpToDate"), App.AppTitle, MessageBoxButton.OK, MessageBoxResult.None);
             }

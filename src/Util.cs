@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
@@ -153,6 +154,82 @@ namespace Meltazo
         #endregion
 
         #region Shell and pages
+        /// <summary>
+        /// The installed program's version (DisplayVersion of its uninstall entry, named by
+        /// AAppID), else the version of the running program.
+        /// </summary>
+        public static string GetSoftwareInstalledVersion(string AAppID)
+        {
+            string strVersion = GetHKLMRegistryKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\" + AAppID, "DisplayVersion");
+            if (!String.IsNullOrEmpty(strVersion))
+                return strVersion;
+            return typeof(Util).Assembly.GetName().Version.ToString(3);
+        }//GetSoftwareInstalledVersion
+
+        /// <summary>
+        /// A value under HKEY_LOCAL_MACHINE\ASubKeyPath, or null when there is none.
+        /// </summary>
+        public static string GetHKLMRegistryKey(string ASubKeyPath, string AValueName)
+        {
+            if (!OperatingSystem.IsWindows())
+                return null;
+            using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(ASubKeyPath))
+            {
+                object value = key == null ? null : key.GetValue(AValueName);
+                return value == null ? null : value.ToString();
+            }
+        }//GetHKLMRegistryKey
+
+        /// <summary>
+        /// Splits a command line at blanks; a part in double quotes (the program's path) is one
+        /// argument, without its quotes.
+        /// </summary>
+        public static string[] ParseCmdlineStr(string ACmdline)
+        {
+            List<string> args = new List<string>();
+            foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(ACmdline, "\"([^\"]*)\"|(\\S+)"))
+                args.Add(m.Groups[1].Success ? m.Groups[1].Value : m.Groups[2].Value);
+            return args.ToArray();
+        }//ParseCmdlineStr
+
+        /// <summary>
+        /// "1.5 MB": the size in bytes, KB, MB or GB.
+        /// </summary>
+        public static string ConvertToFileSizeString(long ASize)
+        {
+            string[] units = { "bytes", "KB", "MB", "GB" };
+            double flSize = ASize;
+            int nUnit = 0;
+            while (flSize >= 1024 && nUnit < units.Length - 1)
+            {
+                flSize /= 1024;
+                nUnit++;
+            }
+            return (nUnit == 0 ? ASize.ToString() : flSize.ToString("0.#")) + " " + units[nUnit];
+        }//ConvertToFileSizeString
+
+        public static string GetShortDateTimeString(DateTime ADateTime)
+        {
+            return ADateTime.ToShortDateString() + " " + ADateTime.ToShortTimeString();
+        }//GetShortDateTimeString
+
+        /// <summary>
+        /// The strings of a multi-string: each ends with a NUL, the list with a second NUL.
+        /// </summary>
+        public static List<string> MultiStringToList(char[] AMultiString)
+        {
+            List<string> list = new List<string>();
+            int nStart = 0;
+            for (int i = 0; i < AMultiString.Length && AMultiString[i] != '\0'; i = nStart)
+            {
+                int nEnd = Array.IndexOf(AMultiString, '\0', i);
+                if (nEnd < 0)
+                    nEnd = AMultiString.Length;
+                list.Add(new string(AMultiString, i, nEnd - i));
+                nStart = nEnd + 1;
+            }
+            return list;
+        }//MultiStringToList
         #endregion
     }//Util
 }

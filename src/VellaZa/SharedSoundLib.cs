@@ -447,6 +447,15 @@ namespace Meltazo
 		public bool PagePerformance;
 
 		public bool PageMacros;
+
+		/// <summary>
+		/// Every flag set to AShow.
+		/// </summary>
+		public FEATURE_PAGE_LIST(bool AShow)
+		{
+			PageMessage = PageProfile = PageEQ = PageTHXTruStudioPro = PageDolby = PageClarity = PageVoiceFx = AShow;
+			PageLighting = PageScout = PageAccess = PageGeneral = PageDevice = PagePerformance = PageMacros = AShow;
+		}
 	}
 
     /// <summary>
