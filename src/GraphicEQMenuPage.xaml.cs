@@ -582,11 +582,11 @@ namespace Meltazo
                 {
                     if (AEnumList[i].presetInfo.presetType == 0)
                     {
-                        AddStandardEQComboBoxItem(AComboBoxItemList, AEnumList[i].presetInfo.presetId);
+                        AddStandardEQComboBoxItem(AComboBoxItemList, (int)AEnumList[i].presetInfo.presetId);
                     }
                     else
                     {
-                        AddCustomComboBoxItem(AComboBoxItemList, AEnumList[i].presetInfo.presetId, Util.ConvertToUnicodeString(AEnumList[i].presetInfo.presetName));
+                        AddCustomComboBoxItem(AComboBoxItemList, (int)AEnumList[i].presetInfo.presetId, Util.ConvertToUnicodeString(AEnumList[i].presetInfo.presetName));
                         customPresetIndex = i;
                     }
                 }

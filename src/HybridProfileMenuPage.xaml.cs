@@ -1692,8 +1692,7 @@ namespace Meltazo
 
         private void btnScoutPower_Click(object sender, RoutedEventArgs e)
         {
-            // The ID is cast from its group enum into MeltazoControlID before being written.
-            MalCtrl.SetParamBool((MeltazoControlID)MeltazoControlIDGroup1.ScoutModeOnOff, btnScoutPower.IsChecked == true);
+            MalCtrl.SetParamBool(MeltazoControlID.ScoutModeOnOff, btnScoutPower.IsChecked == true);
         }
 
         private void Scout_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
@@ -1708,7 +1707,7 @@ namespace Meltazo
 
         private void btnVoicePower_Click(object sender, RoutedEventArgs e)
         {
-            MalCtrl.SetParamBool((MeltazoControlID)MeltazoControlIDGroup2.MicMasterOnOff, btnVoicePower.IsChecked == true);
+            MalCtrl.SetParamBool(MeltazoControlID.MicMasterOnOff, btnVoicePower.IsChecked == true);
         }
 
         private void gridClarity_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)

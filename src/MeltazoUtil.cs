@@ -445,6 +445,24 @@ namespace Meltazo
         }//UpdateToggleButtonValue
 
         /// <summary>
+        /// Whether the device has the control.
+        /// </summary>
+        public static bool ValidateFeature(MeltazoControlID AID)
+        {
+            return MeltazoCtrl != null && MeltazoCtrl.ValidateParamInfo(AID);
+        }//ValidateFeature
+
+        /// <summary>
+        /// Shows the element only where the device has the control, and says whether it does.
+        /// </summary>
+        public static bool ValidateControl(MeltazoControlID AID, FrameworkElement AElement)
+        {
+            bool bValid = ValidateFeature(AID);
+            AElement.Visibility = bValid ? Visibility.Visible : Visibility.Collapsed;
+            return bValid;
+        }//ValidateControl
+
+        /// <summary>
         /// The name shown for the user's own preset.
         /// </summary>
         public static string GetCustomPresentName()
@@ -633,6 +651,53 @@ namespace Meltazo
         {
             return CurrentColorTheme.Source.ToString().Substring(11, 5);
         }//GetCurrentColorThemeStr
+
+        /// <summary>
+        /// A mode dial's value as text: Off while the effect is off, else the mode named from the
+        /// control's lowest mode up (Off, Low, High; Dialog Plus has Off, Low, Medium, High and the
+        /// decoder's compression modes run 1..3).
+        /// </summary>
+        public static string GetModeString(MeltazoControlID AID, bool AEnabled, uint AMode)
+        {
+            string[] strModes = (AID == MeltazoControlID.THXDlgPlusMode) ? new string[] { "resStrOff", "resStrLow", "resStrMedium", "resStrHigh" }
+                : new string[] { "resStrOff", "resStrLow", "resStrHigh" };
+            int nIndex = (int)AMode - ((AID == MeltazoControlID.CineDecDRCMode) ? 1 : 0);
+            if (!AEnabled || nIndex < 0 || nIndex >= strModes.Length)
+                return GetResourceString("resStrOff");
+            return GetResourceString(strModes[nIndex]);
+        }//GetModeString
+
+        /// <summary>
+        /// A 0..100 level as text: Off while the effect is off, else Low, Medium or High by thirds.
+        /// </summary>
+        public static string GetOffLowMediumHighString(bool AEnabled, int ALevel)
+        {
+            if (!AEnabled)
+                return GetResourceString("resStrOff");
+            return GetResourceString((ALevel < 34) ? "resStrLow" : (ALevel < 67) ? "resStrMedium" : "resStrHigh");
+        }//GetOffLowMediumHighString
+
+        /// <summary>
+        /// A profile's texts from its stored name: the name in the interface language, and the
+        /// stored name as its short name. No other detail of a profile is kept.
+        /// </summary>
+        public static void GetDetailProfileInfo(string AHardwareID, string AProfileName, ref ProfileInfo AInfo)
+        {
+            AInfo.ProfileName = GetTranslatedUIString(AProfileName);
+            AInfo.ProfileShortName = AProfileName ?? "";
+        }//GetDetailProfileInfo
+
+        /// <summary>
+        /// Whether the sound engine monitors the recording endpoint's microphone itself (the
+        /// device mixer's microphone monitoring switch), and that switch's ID.
+        /// </summary>
+        public static bool CheckIfSoundcoreProprietryInputMonitoringSupported(string AEndpointID, ref MeltazoControlID AID)
+        {
+            if (String.IsNullOrEmpty(AEndpointID) || !ValidateFeature(MeltazoControlID.MixerDirectMonitorMasterMicEnable))
+                return false;
+            AID = MeltazoControlID.MixerDirectMonitorMasterMicEnable;
+            return true;
+        }//CheckIfSoundcoreProprietryInputMonitoringSupported
         #endregion
     }//MeltazoUtil
 }

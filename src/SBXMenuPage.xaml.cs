@@ -17,8 +17,6 @@ namespace Meltazo
         double ChangedValue;
         double flBassMax = 1;  // default [0..1]
 
-        THXEffectWindow winTHXEffect = null;
-
         public SBXMenuPage(MeltazoControl ACtrl, CTAudioLibrary AudioLib, MainWindow mainWinTemp)
         {
             InitializeComponent();

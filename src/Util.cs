@@ -118,9 +118,37 @@ namespace Meltazo
         #endregion
 
         #region Controls and dialogs
+        /// <summary>
+        /// Widens the combo box to its widest item, plus the drop-down button and AMargin.
+        /// </summary>
+        public static void FitComboBoxToContents(ref System.Windows.Controls.ComboBox ACombo, double AMargin)
+        {
+            double flWidth = 0;
+            foreach (object item in ACombo.Items)
+            {
+                System.Windows.UIElement element = item as System.Windows.UIElement ?? new System.Windows.Controls.TextBlock() { Text = "" + item };
+                element.Measure(new System.Windows.Size(double.PositiveInfinity, double.PositiveInfinity));
+                flWidth = Math.Max(flWidth, element.DesiredSize.Width);
+            }
+            ACombo.Width = flWidth + System.Windows.SystemParameters.VerticalScrollBarWidth + AMargin;
+        }//FitComboBoxToContents
         #endregion
 
         #region Shell and pages
+        /// <summary>
+        /// The hotkey modifier bits (as HotKeyMgr and the hotkey library take them).
+        /// </summary>
+        public enum HotKeyMods : uint
+        {
+            ALT = 1,
+            CONTROL = 2,
+            SHIFT = 4
+        }
+
+        public static float RoundFloatValue(float AValue, int ADigits)
+        {
+            return (float)Math.Round(AValue, ADigits);
+        }//RoundFloatValue
         #endregion
     }//Util
 }
