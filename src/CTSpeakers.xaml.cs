@@ -460,8 +460,8 @@ namespace Meltazo
 
         /// <summary>
         /// Picks the orb for the requested location; every demo and noise id reuses btnPlayDemo.
-        /// SpeakerRC has no branch here. For RC, or any other id not listed, CurrentSpkButton keeps
-        /// its previous value, and the IsChecked line below needs it to be non-null.
+        /// For any other id CurrentSpkButton keeps its previous value, and the IsChecked line below
+        /// needs it to be non-null.
         /// </summary>
         public void StartSpeakerTestContinuous(uint SpeakerLocation)
         {
@@ -482,6 +482,8 @@ namespace Meltazo
                 this.CurrentSpkButton = this.btnSpkRL;
             else if (iSpkLocation == SpeakerLocationID.SpeakerRR)
                 this.CurrentSpkButton = this.btnSpkRR;
+            else if (iSpkLocation == SpeakerLocationID.SpeakerRC)
+                this.CurrentSpkButton = this.btnSpkBC;
             else if (iSpkLocation == SpeakerLocationID.SpeakerLFE)
                 this.CurrentSpkButton = this.btnSpkSub;
             else if (iSpkLocation == SpeakerLocationID.SpeakerDEMO)

@@ -1256,7 +1256,7 @@ namespace Meltazo
 
             MalCtrl.SetParamDouble(MeltazoControlID.EqualizerBassLevel, ssctrlBass.Value);
 
-            UpdateCurrentValue(1, ssctrlBass.Value);
+            UpdateCurrentBassValue(ssctrlBass.Value);
 
             bUpdateUI = false;
             ShowValueTips(1, ssctrlBass.Value);
@@ -1364,7 +1364,7 @@ namespace Meltazo
 
             MalCtrl.SetParamDouble(MeltazoControlID.EqualizerTrebleLevel, ssctrlTreble.Value);
 
-            UpdateCurrentValue(8, ssctrlTreble.Value);
+            UpdateCurrentTrebleValue(ssctrlTreble.Value);
 
             bUpdateUI = false;
 
@@ -1483,7 +1483,7 @@ namespace Meltazo
 
                 if (aItem != null)
                 {
-                    nActivePresetID = (uint)aItem.Tag;
+                    nActivePresetID = (uint)(int)aItem.Tag;
                 }
             }
             catch

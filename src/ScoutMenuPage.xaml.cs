@@ -73,6 +73,7 @@ namespace Meltazo
         {
             Util.PrintDebug("******** Hybrid OnHotKeyStatusChanged");
             // Get hotkey info
+            hkeyInfoScout = mainWin.GetHotkeyInfoScout();
             UpdateHotkeyButton();
             UpdateScoutHotkeyInfo();
         }
@@ -396,10 +397,12 @@ namespace Meltazo
 
         /// <summary>
         /// Shows the on or off picture and covers the hotkey row while the shortcut is disabled.
-        /// hkeyInfoScout must not be null here.
         /// </summary>
         private void UpdateScoutHotkeyInfo()
         {
+            if (null == hkeyInfoScout)
+                return;
+
             // update graphic
             Image img = new System.Windows.Controls.Image();
             img.Source = MeltazoUtil.GetResourceImageBrush(hkeyInfoScout.IsEnabled ? "imgHotkeyOn" : "imgHotkeyOff");
