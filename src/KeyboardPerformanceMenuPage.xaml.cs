@@ -98,7 +98,7 @@ namespace Meltazo
             try
             {
                 // Analytics failures are swallowed so they can never stop the page from loading.
-                GoogleAnalytics.CTGA.SendView("Sound Effects");
+                CTGA.SendView("Performance");
             }
             catch { }
 

@@ -760,7 +760,7 @@ namespace Meltazo {
         }
 
         private void click_btKeymap(object sender, RoutedEventArgs e) {
-            if (gridKeyMap.Visibility == Visibility.Collapsed) {
+            if (gridKeyMap.Visibility != Visibility.Visible) {
                 gridKeyMap.Visibility = Visibility.Visible;
             }
             else {

@@ -104,6 +104,10 @@ namespace Meltazo
 
             textbox_Delay.ToolTip = "[" + MIN_REC_DELAY + "~" + MAX_REC_DELAY + "]";
 
+            // The pages set iSelectedMacro after construction and before ShowDialog, so the
+            // chosen recording is selected once the window has loaded.
+            Loaded += (sender, args) => listBoxMacros.SelectedIndex = iSelectedMacro;
+
         }
 
         #endregion " CONSTRUCTOR / DESTROCTOR "
@@ -204,10 +208,10 @@ namespace Meltazo
 
             if (!bAuto)
             {
-                // The container for index 0 is taken right after the insert. The Loaded handler
-                // then opens the inline name editor once the item has been drawn.
-                ListBoxItem lbiTemp = listBoxMacros.ItemContainerGenerator.ContainerFromIndex(0) as ListBoxItem;
-                lbiTemp.Loaded += new RoutedEventHandler(MacroListBoxItem_Loaded);
+                // The container for index 0 is made at the next layout pass, so it is taken when
+                // the generator reports it. The Loaded handler then opens the inline name editor
+                // once the item has been drawn.
+                listBoxMacros.ItemContainerGenerator.StatusChanged += new EventHandler(ItemContainerGenerator_StatusChanged);
             }
 
             RECStepsList.Clear();
@@ -340,7 +344,8 @@ namespace Meltazo
 
         private void mouseDown_listBoxMacros(object sender, MouseButtonEventArgs e)
         {
-            // Clicking the macro that is already selected clears the selection.
+            // The items take their own clicks, so a click that reaches the list (below the
+            // items) clears the selection.
             if (iSelectedMacro == (sender as ListBox).SelectedIndex)
             {
                 iSelectedMacro = -1;
@@ -386,7 +391,7 @@ namespace Meltazo
         private void click_RECButton(object sender, RoutedEventArgs e)
         {
             // Stopping: fRecording is cleared before StopRecording, and bRemovedLastLC is reset so
-            // the next idle mouse status can remove the trailing stop click.
+            // the mouse hook's next Stop status can remove the trailing stop click.
             if (macrosMgr.fRecording)
             {
                 bRemovedLastLC = false;
@@ -619,7 +624,7 @@ namespace Meltazo
 
 
             }
-            else if (eState == CTMacroMgr.CTMACROMGRHOOKSTATE.CTMACROMGRHOOKSTATE_Idle && eDevice == CTMacroMgr.CTMACROMGRHOOKTYPE.CTMACROMGRHOOKTYPE_Mouse)
+            else if (eState == CTMacroMgr.CTMACROMGRHOOKSTATE.CTMACROMGRHOOKSTATE_Stop && eDevice == CTMacroMgr.CTMACROMGRHOOKTYPE.CTMACROMGRHOOKTYPE_Mouse)
             {
                 // The cleanup below needs at least two rows: the last event and the delay row
                 // before it.
@@ -725,9 +730,6 @@ namespace Meltazo
 
             int iEventIdx = 0;
             uint uiEventCode = uint.MaxValue;
-            // This reads row 0 before the real index is known, so it throws when the list is
-            // empty. The value is not used afterwards.
-            CTMacroMgr.CTMACROMGREVENTACTION eEventAction = RECStepsList[iEventIdx].eventAction;
 
             CTMacroMgr.CTMACROMGREDITTYPE eEditType = CTMacroMgr.CTMACROMGREDITTYPE.CTMACROMGREDITTYPE_Unknown;
 
@@ -981,6 +983,8 @@ namespace Meltazo
             RECStepsList.Insert(idx, new RECStep(equivalentMacroIdx, eHookType, code, 0, eEventAction));
             this.listBoxRECSteps.SelectedIndex = idx;
 
+            // The row's container is made by a layout pass, which is run here so it can be taken.
+            this.listBoxRECSteps.UpdateLayout();
             ListBoxItem lbiTemp = this.listBoxRECSteps.ItemContainerGenerator.ContainerFromIndex(idx) as ListBoxItem;
             lbiTemp.Loaded += new RoutedEventHandler(RECStepBoxItem_Loaded);
         }

@@ -58,7 +58,7 @@ namespace Meltazo
 
         private void MousePerformanceMenuPg_Loaded(object sender, RoutedEventArgs e)
         {
-            try { CTGA.SendView("Sound Effects"); } catch { }
+            try { CTGA.SendView("Performance"); } catch { }
 
             if (bFirstLaunch == true)
             {
