@@ -19,20 +19,11 @@ namespace Meltazo
     /// </summary>
     public partial class KeyboardLightingMenuPage : MeltazoPage, INotifyPropertyChanged
     {
-        /// <summary>
-        /// Subscriptions are stored in the ay delegate, so raising the event means invoking ay
-        /// rather than PropertyChanged.
-        /// </summary>
-        public event PropertyChangedEventHandler PropertyChanged
-        {
-            add { ay += value; }
-            remove { ay -= value; }
-        }
         protected void OnPropertyChanged(string propertyName)
         {
-            if (ay != null)
+            if (PropertyChanged != null)
             {
-                ay(this, new PropertyChangedEventArgs(propertyName));
+                PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
             }
         }
 
@@ -104,7 +95,7 @@ namespace Meltazo
         /// <summary>
         /// Sort order for presets. Preset "126" always sorts last. Presets of the same type order
         /// by numeric PresetID, then by numeric SubPresetID, with an empty ID placed after a filled
-        /// one. Presets of different types put Custom first, then Sandbox. For example IDs "3" and
+        /// one. Presets of different types put Custom first, then Factory. For example IDs "3" and
         /// "12" order 3 before 12, not by text.
         /// </summary>
         private int ProfileIDComparisonFunction(LEDPresetInfo p1, LEDPresetInfo p2)
@@ -151,13 +142,13 @@ namespace Meltazo
                 if (p2.PresetType == LEDPresetType.PresetTypeCustom)
                     return 1;
 
-                if (p1.PresetType == LEDPresetType.PresetTypeSandbox)
+                if (p1.PresetType == LEDPresetType.PresetTypeFactory)
                     return -1;
-                if (p2.PresetType == LEDPresetType.PresetTypeSandbox)
+                if (p2.PresetType == LEDPresetType.PresetTypeFactory)
                     return 1;
             }
 
-            // Reached for type pairs that neither Custom nor Sandbox decides, and for the same
+            // Reached for type pairs that neither Custom nor Factory decides, and for the same
             // type when SubPresetID parses equal but does not reach the branch above. Returning -1
             // here does not depend on which preset comes first.
             return -1;
@@ -280,7 +271,7 @@ namespace Meltazo
                     CurrentImageJPGName = "Pulsate.png";
                     break;
 
-                case ((int)ActivePattenIndex.Plasma):
+                case ((int)ActivePattenIndex.Morph):
                     strImagePath = "/Images/LightingImage/but30_light_mood_off.png";
                     CurrentImageJPGName = "Mood.png";
                     break;
@@ -315,12 +306,9 @@ namespace Meltazo
             DecideGloabalOrIndividual();
         }
 
-        /// <summary>
-        /// Chooses by the pattern field, not by the LightingPattern argument.
-        /// </summary>
         public void ChoosingImageForProfileDepfendOnPattern(int LightingPattern)
         {
-            switch (pattern)
+            switch (LightingPattern)
             {
                 case (int)ActivePattenIndex.Wave:
                     CurrentProfileImage = ImageWave;

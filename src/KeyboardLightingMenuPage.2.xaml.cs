@@ -481,9 +481,9 @@ namespace Meltazo
                 bool bSelectedNameAlreadyExists = false;
                 for (int i = 0; i < listLEDProfiles.Count; i++)
                 {
-                    // Matches ignore case and skip system presets, so a user preset may share a
-                    // name with a system preset without asking to overwrite it.
-                    if (listLEDProfiles[i].DisplayName.ToLower() == strResult.ToLower() && listLEDProfiles[i].PresetType != LEDPresetType.PresetTypeSystem)
+                    // Matches ignore case and skip factory presets, so a user preset may share a
+                    // name with a factory preset without asking to overwrite it.
+                    if (listLEDProfiles[i].DisplayName.ToLower() == strResult.ToLower() && listLEDProfiles[i].PresetType != LEDPresetType.PresetTypeFactory)
                     {
                         bSelectedNameAlreadyExists = true;
                     }
@@ -884,7 +884,7 @@ namespace Meltazo
 
             for (int i = listLEDProfiles.Count - 1; i >= 0; i--)
             {
-                if (string.Equals(listLEDProfiles[i].DisplayName, profileName, StringComparison.OrdinalIgnoreCase) && listLEDProfiles[i].PresetType != LEDPresetType.PresetTypeSystem)
+                if (string.Equals(listLEDProfiles[i].DisplayName, profileName, StringComparison.OrdinalIgnoreCase) && listLEDProfiles[i].PresetType != LEDPresetType.PresetTypeFactory)
                 {
                     DeleteLEDXMLFile(listLEDProfiles[i].FileName);   
                     // The list box item at index i is removed along with the profile, so both

@@ -16,6 +16,26 @@ namespace Meltazo
     public partial class KeyboardLightingMenuPage : MeltazoPage, INotifyPropertyChanged
     {
         /// <summary>
+        /// The Wave preview: the 21 columns of WaveLeftRightBouncing, repeating until the next
+        /// preview. Clockwise runs the ring groups in the left-to-right order, anticlockwise in the
+        /// right-to-left order. The bouncing preview runs the same storyboards once per step, so the
+        /// repeat is set back after they have begun.
+        /// </summary>
+        public void WaveLeftRightAndClockwiseAntiClockwise(Color Ctemp0, Color Ctemp1, Color Ctemp2, Color Ctemp3, Color Ctemp4, Color Ctemp5, Color Ctemp6, int time, CTLED_PatternDirection nPattern)
+        {
+            if (nPattern == CTLED_PatternDirection.CTLED_PatternDirection_Clockwise)
+                nPattern = CTLED_PatternDirection.CTLED_PatternDirection_LeftToRight;
+            else if (nPattern == CTLED_PatternDirection.CTLED_PatternDirection_Anticlockwise)
+                nPattern = CTLED_PatternDirection.CTLED_PatternDirection_RightToLeft;
+
+            foreach (Storyboard storyBoard in storyBoardsWLRB)
+                storyBoard.RepeatBehavior = RepeatBehavior.Forever;
+            WaveLeftRightBouncing(Ctemp0, Ctemp1, Ctemp2, Ctemp3, Ctemp4, Ctemp5, Ctemp6, time, nPattern);
+            foreach (Storyboard storyBoard in storyBoardsWLRB)
+                storyBoard.RepeatBehavior = new RepeatBehavior(1);
+        }
+
+        /// <summary>
         /// Builds and starts the bouncing-wave preview across 21 key columns. Each column k, from 0
         /// to 20, gets its own SolidColorBrush, registered under its own name, and its own
         /// storyboard storyBoardsWLRB[k], which is given 21 colour animations. Ctemp0 to Ctemp6 are
@@ -1712,11 +1732,6 @@ namespace Meltazo
                         }
                     }
                 }
-                // Completed is raised later, when the storyboard's clock runs out, not during
-                // Begin, so subscribing after the loop still catches it. The handler is attached
-                // even when the group had no keys and nothing was begun; in that case it does not
-                // fire.
-                storyBoardsWLRB[0].Completed += new EventHandler(storyBoardWLRB_Completed);
             }
             else if (nPattern == CTLED_PatternDirection.CTLED_PatternDirection_RightToLeft)
             {
@@ -1733,7 +1748,6 @@ namespace Meltazo
                         }
                     }
                 }
-                storyBoardsWLRB[0].Completed += new EventHandler(storyBoardWLRB_Completed);
             }
             // Start column 1 on group 1 left to right, or group 19 right to left, matching its
             // brush section.
@@ -1751,7 +1765,6 @@ namespace Meltazo
                         }
                     }
                 }
-                storyBoardsWLRB[1].Completed += new EventHandler(storyBoardWLRB_Completed);
             }
             else if (nPattern == CTLED_PatternDirection.CTLED_PatternDirection_RightToLeft)
             {
@@ -1767,7 +1780,6 @@ namespace Meltazo
                         }
                     }
                 }
-                storyBoardsWLRB[1].Completed += new EventHandler(storyBoardWLRB_Completed);
             }
             // Start column 2 on group 2 left to right, or group 18 right to left.
             if (nPattern == CTLED_PatternDirection.CTLED_PatternDirection_LeftToRight)
@@ -1784,7 +1796,6 @@ namespace Meltazo
                         }
                     }
                 }
-                storyBoardsWLRB[2].Completed += new EventHandler(storyBoardWLRB_Completed);
             }
             else if (nPattern == CTLED_PatternDirection.CTLED_PatternDirection_RightToLeft)
             {
@@ -1800,7 +1811,6 @@ namespace Meltazo
                         }
                     }
                 }
-                storyBoardsWLRB[2].Completed += new EventHandler(storyBoardWLRB_Completed);
             }
             // Start column 3 on group 3 left to right, or group 17 right to left.
             if (nPattern == CTLED_PatternDirection.CTLED_PatternDirection_LeftToRight)
@@ -1817,7 +1827,6 @@ namespace Meltazo
                         }
                     }
                 }
-                storyBoardsWLRB[3].Completed += new EventHandler(storyBoardWLRB_Completed);
             }
             else if (nPattern == CTLED_PatternDirection.CTLED_PatternDirection_RightToLeft)
             {
@@ -1833,7 +1842,6 @@ namespace Meltazo
                         }
                     }
                 }
-                storyBoardsWLRB[3].Completed += new EventHandler(storyBoardWLRB_Completed);
             }
             // Start column 4 on group 4 left to right, or group 16 right to left.
             if (nPattern == CTLED_PatternDirection.CTLED_PatternDirection_LeftToRight)
@@ -1850,7 +1858,6 @@ namespace Meltazo
                         }
                     }
                 }
-                storyBoardsWLRB[4].Completed += new EventHandler(storyBoardWLRB_Completed);
             }
             else if (nPattern == CTLED_PatternDirection.CTLED_PatternDirection_RightToLeft)
             {
@@ -1866,7 +1873,6 @@ namespace Meltazo
                         }
                     }
                 }
-                storyBoardsWLRB[4].Completed += new EventHandler(storyBoardWLRB_Completed);
             }
             // Start column 5 on group 5 left to right, or group 15 right to left.
             if (nPattern == CTLED_PatternDirection.CTLED_PatternDirection_LeftToRight)
@@ -1883,7 +1889,6 @@ namespace Meltazo
                         }
                     }
                 }
-                storyBoardsWLRB[5].Completed += new EventHandler(storyBoardWLRB_Completed);
             }
             else if (nPattern == CTLED_PatternDirection.CTLED_PatternDirection_RightToLeft)
             {
@@ -1899,7 +1904,6 @@ namespace Meltazo
                         }
                     }
                 }
-                storyBoardsWLRB[5].Completed += new EventHandler(storyBoardWLRB_Completed);
             }
             // Start column 6 on group 6 left to right, or group 14 right to left.
             if (nPattern == CTLED_PatternDirection.CTLED_PatternDirection_LeftToRight)
@@ -1916,7 +1920,6 @@ namespace Meltazo
                         }
                     }
                 }
-                storyBoardsWLRB[6].Completed += new EventHandler(storyBoardWLRB_Completed);
             }
             else if (nPattern == CTLED_PatternDirection.CTLED_PatternDirection_RightToLeft)
             {
@@ -1932,7 +1935,6 @@ namespace Meltazo
                         }
                     }
                 }
-                storyBoardsWLRB[6].Completed += new EventHandler(storyBoardWLRB_Completed);
             }
             // Start column 7 on group 7 left to right, or group 13 right to left.
             if (nPattern == CTLED_PatternDirection.CTLED_PatternDirection_LeftToRight)
@@ -1949,7 +1951,6 @@ namespace Meltazo
                         }
                     }
                 }
-                storyBoardsWLRB[7].Completed += new EventHandler(storyBoardWLRB_Completed);
             }
             else if (nPattern == CTLED_PatternDirection.CTLED_PatternDirection_RightToLeft)
             {
@@ -1965,7 +1966,6 @@ namespace Meltazo
                         }
                     }
                 }
-                storyBoardsWLRB[7].Completed += new EventHandler(storyBoardWLRB_Completed);
             }
             // Start column 8 on group 8 left to right, or group 12 right to left.
             if (nPattern == CTLED_PatternDirection.CTLED_PatternDirection_LeftToRight)
@@ -1982,7 +1982,6 @@ namespace Meltazo
                         }
                     }
                 }
-                storyBoardsWLRB[8].Completed += new EventHandler(storyBoardWLRB_Completed);
             }
             else if (nPattern == CTLED_PatternDirection.CTLED_PatternDirection_RightToLeft)
             {
@@ -1998,7 +1997,6 @@ namespace Meltazo
                         }
                     }
                 }
-                storyBoardsWLRB[8].Completed += new EventHandler(storyBoardWLRB_Completed);
             }
             // Start column 9 on group 9 left to right, or group 11 right to left.
             if (nPattern == CTLED_PatternDirection.CTLED_PatternDirection_LeftToRight)
@@ -2015,7 +2013,6 @@ namespace Meltazo
                         }
                     }
                 }
-                storyBoardsWLRB[9].Completed += new EventHandler(storyBoardWLRB_Completed);
             }
             else if (nPattern == CTLED_PatternDirection.CTLED_PatternDirection_RightToLeft)
             {
@@ -2031,7 +2028,6 @@ namespace Meltazo
                         }
                     }
                 }
-                storyBoardsWLRB[9].Completed += new EventHandler(storyBoardWLRB_Completed);
             }
             // Start column 10 on group 10; both branches use the same group because it is the
             // middle column.
@@ -2049,7 +2045,6 @@ namespace Meltazo
                         }
                     }
                 }
-                storyBoardsWLRB[10].Completed += new EventHandler(storyBoardWLRB_Completed);
             }
             else if (nPattern == CTLED_PatternDirection.CTLED_PatternDirection_RightToLeft)
             {
@@ -2065,7 +2060,6 @@ namespace Meltazo
                         }
                     }
                 }
-                storyBoardsWLRB[10].Completed += new EventHandler(storyBoardWLRB_Completed);
             }
             // Start column 11 on group 11 left to right, or group 9 right to left.
             if (nPattern == CTLED_PatternDirection.CTLED_PatternDirection_LeftToRight)
@@ -2082,7 +2076,6 @@ namespace Meltazo
                         }
                     }
                 }
-                storyBoardsWLRB[11].Completed += new EventHandler(storyBoardWLRB_Completed);
             }
             else if (nPattern == CTLED_PatternDirection.CTLED_PatternDirection_RightToLeft)
             {
@@ -2098,7 +2091,6 @@ namespace Meltazo
                         }
                     }
                 }
-                storyBoardsWLRB[11].Completed += new EventHandler(storyBoardWLRB_Completed);
             }
             // Start column 12 on group 12 left to right, or group 8 right to left.
             if (nPattern == CTLED_PatternDirection.CTLED_PatternDirection_LeftToRight)
@@ -2115,7 +2107,6 @@ namespace Meltazo
                         }
                     }
                 }
-                storyBoardsWLRB[12].Completed += new EventHandler(storyBoardWLRB_Completed);
             }
             else if (nPattern == CTLED_PatternDirection.CTLED_PatternDirection_RightToLeft)
             {
@@ -2131,7 +2122,6 @@ namespace Meltazo
                         }
                     }
                 }
-                storyBoardsWLRB[12].Completed += new EventHandler(storyBoardWLRB_Completed);
             }
             // Start column 13 on group 13 left to right, or group 7 right to left.
             if (nPattern == CTLED_PatternDirection.CTLED_PatternDirection_LeftToRight)
@@ -2148,7 +2138,6 @@ namespace Meltazo
                         }
                     }
                 }
-                storyBoardsWLRB[13].Completed += new EventHandler(storyBoardWLRB_Completed);
             }
             else if (nPattern == CTLED_PatternDirection.CTLED_PatternDirection_RightToLeft)
             {
@@ -2164,7 +2153,6 @@ namespace Meltazo
                         }
                     }
                 }
-                storyBoardsWLRB[13].Completed += new EventHandler(storyBoardWLRB_Completed);
             }
             // Start column 14 on group 14 left to right, or group 6 right to left.
             if (nPattern == CTLED_PatternDirection.CTLED_PatternDirection_LeftToRight)
@@ -2181,7 +2169,6 @@ namespace Meltazo
                         }
                     }
                 }
-                storyBoardsWLRB[14].Completed += new EventHandler(storyBoardWLRB_Completed);
             }
             else if (nPattern == CTLED_PatternDirection.CTLED_PatternDirection_RightToLeft)
             {
@@ -2197,7 +2184,6 @@ namespace Meltazo
                         }
                     }
                 }
-                storyBoardsWLRB[14].Completed += new EventHandler(storyBoardWLRB_Completed);
             }
             // Start column 15 on group 15 left to right, or group 5 right to left.
             if (nPattern == CTLED_PatternDirection.CTLED_PatternDirection_LeftToRight)
@@ -2214,7 +2200,6 @@ namespace Meltazo
                         }
                     }
                 }
-                storyBoardsWLRB[15].Completed += new EventHandler(storyBoardWLRB_Completed);
             }
             else if (nPattern == CTLED_PatternDirection.CTLED_PatternDirection_RightToLeft)
             {
@@ -2230,7 +2215,6 @@ namespace Meltazo
                         }
                     }
                 }
-                storyBoardsWLRB[15].Completed += new EventHandler(storyBoardWLRB_Completed);
             }
             // Start column 16 on group 16 left to right, or group 4 right to left.
             if (nPattern == CTLED_PatternDirection.CTLED_PatternDirection_LeftToRight)
@@ -2247,7 +2231,6 @@ namespace Meltazo
                         }
                     }
                 }
-                storyBoardsWLRB[16].Completed += new EventHandler(storyBoardWLRB_Completed);
             }
             else if (nPattern == CTLED_PatternDirection.CTLED_PatternDirection_RightToLeft)
             {
@@ -2263,7 +2246,6 @@ namespace Meltazo
                         }
                     }
                 }
-                storyBoardsWLRB[16].Completed += new EventHandler(storyBoardWLRB_Completed);
             }
             // Start column 17 on group 17 left to right, or group 3 right to left.
             if (nPattern == CTLED_PatternDirection.CTLED_PatternDirection_LeftToRight)
@@ -2280,7 +2262,6 @@ namespace Meltazo
                         }
                     }
                 }
-                storyBoardsWLRB[17].Completed += new EventHandler(storyBoardWLRB_Completed);
             }
             else if (nPattern == CTLED_PatternDirection.CTLED_PatternDirection_RightToLeft)
             {
@@ -2296,7 +2277,6 @@ namespace Meltazo
                         }
                     }
                 }
-                storyBoardsWLRB[17].Completed += new EventHandler(storyBoardWLRB_Completed);
             }
             // Start column 18 on group 18 left to right, or group 2 right to left.
             if (nPattern == CTLED_PatternDirection.CTLED_PatternDirection_LeftToRight)
@@ -2313,7 +2293,6 @@ namespace Meltazo
                         }
                     }
                 }
-                storyBoardsWLRB[18].Completed += new EventHandler(storyBoardWLRB_Completed);
             }
             else if (nPattern == CTLED_PatternDirection.CTLED_PatternDirection_RightToLeft)
             {
@@ -2329,7 +2308,6 @@ namespace Meltazo
                         }
                     }
                 }
-                storyBoardsWLRB[18].Completed += new EventHandler(storyBoardWLRB_Completed);
             }
             // Start column 19 on group 19 left to right, or group 1 right to left.
             if (nPattern == CTLED_PatternDirection.CTLED_PatternDirection_LeftToRight)
@@ -2346,7 +2324,6 @@ namespace Meltazo
                         }
                     }
                 }
-                storyBoardsWLRB[19].Completed += new EventHandler(storyBoardWLRB_Completed);
             }
             else if (nPattern == CTLED_PatternDirection.CTLED_PatternDirection_RightToLeft)
             {
@@ -2362,7 +2339,6 @@ namespace Meltazo
                         }
                     }
                 }
-                storyBoardsWLRB[19].Completed += new EventHandler(storyBoardWLRB_Completed);
             }
             // Start column 20 on group 20 left to right, or group 0 right to left. This is the
             // last of the 21 storyboards started in this pass.
@@ -2380,7 +2356,6 @@ namespace Meltazo
                         }
                     }
                 }
-                storyBoardsWLRB[20].Completed += new EventHandler(storyBoardWLRB_Completed);
             }
             else if (nPattern == CTLED_PatternDirection.CTLED_PatternDirection_RightToLeft)
             {
@@ -2396,7 +2371,6 @@ namespace Meltazo
                         }
                     }
                 }
-                storyBoardsWLRB[20].Completed += new EventHandler(storyBoardWLRB_Completed);
             }
         }
     }

@@ -260,11 +260,11 @@ namespace Meltazo
                     }
 
                     bNeedToSavePersonal = true;
-                    // Per-key colouring is used only when no key zone option is selected. With All
+                    // Per-key colouring is used only in the Custom key zone. With All
                     // zones the keyboard is switched to solo grouping and then read back, so the
                     // page shows what the device now holds. Any other zone option only records the
                     // pending save.
-                    if (bSetIndividualKeys && GetKeyZoneOptionFromUI() == KeyZoneOptions.None)
+                    if (bSetIndividualKeys && GetKeyZoneOptionFromUI() == KeyZoneOptions.Custom)
                     {
                         ApplyColorToIndividualKeys();
                     }
@@ -340,7 +340,7 @@ namespace Meltazo
                 bool LEDState = false;
                 // The LED on/off state is queried only when the toggle is shown; the on/off mode
                 // is updated either way.
-                hidCtrl.GetIsKeyboardLEDOn(out LEDState);
+                hidCtrl.GetIsKeyboardLEDOn(ref LEDState);
 
                 cbLEDONOF.IsChecked = LEDState;
             }
@@ -349,7 +349,8 @@ namespace Meltazo
 
             // The return value only decides whether the debug line is printed. bIsGlobal is used
             // below whether or not the query succeeded.
-            if (hidCtrl.GetIsLEDPatternModeGlobal(out bool bIsGlobal))
+            bool bIsGlobal = false;
+            if (hidCtrl.GetIsLEDPatternModeGlobal(ref bIsGlobal))
             {
                 Util.PrintDebug($"bGlobalPatternMode ={bIsGlobal}");
             }

@@ -466,7 +466,6 @@ namespace Meltazo
                 // was registered above. isControllable lets the storyboard be controlled after it
                 // starts.
                 storyBoard_Cosmic.Begin(KeyBody, true);
-                storyBoard_Cosmic.Completed += new EventHandler(storyBoardCosmic_Completed);
             }
         }
         void storyBoardCosmic_Completed(object sender, EventArgs e)

@@ -42,7 +42,7 @@ namespace Meltazo
             {
                 // Only the leading group is blanked here. The other groups each get a fresh brush
                 // of their own further down.
-                foreach (CTHIDRpALibrary.CTKEYBOARD_LEDIndex element in KeyboardLightingMenuPage.AButtonID7Group0)
+                foreach (CTHIDRpALibrary.CTKEYBOARD_LEDIndex element in AButtonID7Group0)
                 {
                     // ToString on an enum gives the member name, or the number for an undefined
                     // value. The key elements must therefore be named exactly after
@@ -74,7 +74,7 @@ namespace Meltazo
             }
             else if (CTHIDRpALibrary.CTLED_PatternDirection.CTLED_PatternDirection_BottomToTop == nDirection || CTHIDRpALibrary.CTLED_PatternDirection.CTLED_PatternDirection_Anticlockwise == nDirection)
             {
-                foreach (CTHIDRpALibrary.CTKEYBOARD_LEDIndex element in KeyboardLightingMenuPage.AButtonID7Group5)
+                foreach (CTHIDRpALibrary.CTKEYBOARD_LEDIndex element in AButtonID7Group5)
                 {
                     name = element.ToString();
                     if (String.IsNullOrEmpty(name) == false)
@@ -170,7 +170,7 @@ namespace Meltazo
             // bottom-up.
             if (CTHIDRpALibrary.CTLED_PatternDirection.CTLED_PatternDirection_TopToBottom == nDirection || CTHIDRpALibrary.CTLED_PatternDirection.CTLED_PatternDirection_Clockwise == nDirection)
             {
-                foreach (CTHIDRpALibrary.CTKEYBOARD_LEDIndex element in KeyboardLightingMenuPage.AButtonID7Group1)
+                foreach (CTHIDRpALibrary.CTKEYBOARD_LEDIndex element in AButtonID7Group1)
                 {
                     name2 = element.ToString();
                     if (String.IsNullOrEmpty(name2) == false)
@@ -190,7 +190,7 @@ namespace Meltazo
             }
             else if (CTHIDRpALibrary.CTLED_PatternDirection.CTLED_PatternDirection_BottomToTop == nDirection || CTHIDRpALibrary.CTLED_PatternDirection.CTLED_PatternDirection_Anticlockwise == nDirection)
             {
-                foreach (CTHIDRpALibrary.CTKEYBOARD_LEDIndex element in KeyboardLightingMenuPage.AButtonID7Group4)
+                foreach (CTHIDRpALibrary.CTKEYBOARD_LEDIndex element in AButtonID7Group4)
                 {
                     name2 = element.ToString();
                     if (String.IsNullOrEmpty(name2) == false)
@@ -275,7 +275,7 @@ namespace Meltazo
             // bottom-up.
             if (CTHIDRpALibrary.CTLED_PatternDirection.CTLED_PatternDirection_TopToBottom == nDirection || CTHIDRpALibrary.CTLED_PatternDirection.CTLED_PatternDirection_Clockwise == nDirection)
             {
-                foreach (CTHIDRpALibrary.CTKEYBOARD_LEDIndex element in KeyboardLightingMenuPage.AButtonID7Group2)
+                foreach (CTHIDRpALibrary.CTKEYBOARD_LEDIndex element in AButtonID7Group2)
                 {
                     name2 = element.ToString();
                     if (String.IsNullOrEmpty(name2) == false)
@@ -295,7 +295,7 @@ namespace Meltazo
             }
             else if (CTHIDRpALibrary.CTLED_PatternDirection.CTLED_PatternDirection_BottomToTop == nDirection || CTHIDRpALibrary.CTLED_PatternDirection.CTLED_PatternDirection_Anticlockwise == nDirection)
             {
-                foreach (CTHIDRpALibrary.CTKEYBOARD_LEDIndex element in KeyboardLightingMenuPage.AButtonID7Group3)
+                foreach (CTHIDRpALibrary.CTKEYBOARD_LEDIndex element in AButtonID7Group3)
                 {
                     name2 = element.ToString();
                     if (String.IsNullOrEmpty(name2) == false)
@@ -374,7 +374,7 @@ namespace Meltazo
             // bottom-up.
             if (CTHIDRpALibrary.CTLED_PatternDirection.CTLED_PatternDirection_TopToBottom == nDirection || CTHIDRpALibrary.CTLED_PatternDirection.CTLED_PatternDirection_Clockwise == nDirection)
             {
-                foreach (CTHIDRpALibrary.CTKEYBOARD_LEDIndex element in KeyboardLightingMenuPage.AButtonID7Group3)
+                foreach (CTHIDRpALibrary.CTKEYBOARD_LEDIndex element in AButtonID7Group3)
                 {
                     name2 = element.ToString();
                     if (String.IsNullOrEmpty(name2) == false)
@@ -394,7 +394,7 @@ namespace Meltazo
             }
             else if (CTHIDRpALibrary.CTLED_PatternDirection.CTLED_PatternDirection_BottomToTop == nDirection || CTHIDRpALibrary.CTLED_PatternDirection.CTLED_PatternDirection_Anticlockwise == nDirection)
             {
-                foreach (CTHIDRpALibrary.CTKEYBOARD_LEDIndex element in KeyboardLightingMenuPage.AButtonID7Group2)
+                foreach (CTHIDRpALibrary.CTKEYBOARD_LEDIndex element in AButtonID7Group2)
                 {
                     name2 = element.ToString();
                     if (String.IsNullOrEmpty(name2) == false)
@@ -473,7 +473,7 @@ namespace Meltazo
             // bottom-up.
             if (CTHIDRpALibrary.CTLED_PatternDirection.CTLED_PatternDirection_TopToBottom == nDirection || CTHIDRpALibrary.CTLED_PatternDirection.CTLED_PatternDirection_Clockwise == nDirection)
             {
-                foreach (CTHIDRpALibrary.CTKEYBOARD_LEDIndex element in KeyboardLightingMenuPage.AButtonID7Group4)
+                foreach (CTHIDRpALibrary.CTKEYBOARD_LEDIndex element in AButtonID7Group4)
                 {
                     name2 = element.ToString();
                     if (String.IsNullOrEmpty(name2) == false)
@@ -493,7 +493,7 @@ namespace Meltazo
             }
             else if (CTHIDRpALibrary.CTLED_PatternDirection.CTLED_PatternDirection_BottomToTop == nDirection || CTHIDRpALibrary.CTLED_PatternDirection.CTLED_PatternDirection_Anticlockwise == nDirection)
             {
-                foreach (CTHIDRpALibrary.CTKEYBOARD_LEDIndex element in KeyboardLightingMenuPage.AButtonID7Group1)
+                foreach (CTHIDRpALibrary.CTKEYBOARD_LEDIndex element in AButtonID7Group1)
                 {
                     name2 = element.ToString();
                     if (String.IsNullOrEmpty(name2) == false)
@@ -570,7 +570,7 @@ namespace Meltazo
             // This is the trailing group: Group5 for top-down, Group0 for bottom-up.
             if (CTHIDRpALibrary.CTLED_PatternDirection.CTLED_PatternDirection_TopToBottom == nDirection || CTHIDRpALibrary.CTLED_PatternDirection.CTLED_PatternDirection_Clockwise == nDirection)
             {
-                foreach (CTHIDRpALibrary.CTKEYBOARD_LEDIndex element in KeyboardLightingMenuPage.AButtonID7Group5)
+                foreach (CTHIDRpALibrary.CTKEYBOARD_LEDIndex element in AButtonID7Group5)
                 {
                     name2 = element.ToString();
                     if (String.IsNullOrEmpty(name2) == false)
@@ -590,7 +590,7 @@ namespace Meltazo
             }
             else if (CTHIDRpALibrary.CTLED_PatternDirection.CTLED_PatternDirection_BottomToTop == nDirection || CTHIDRpALibrary.CTLED_PatternDirection.CTLED_PatternDirection_Anticlockwise == nDirection)
             {
-                foreach (CTHIDRpALibrary.CTKEYBOARD_LEDIndex element in KeyboardLightingMenuPage.AButtonID7Group0)
+                foreach (CTHIDRpALibrary.CTKEYBOARD_LEDIndex element in AButtonID7Group0)
                 {
                     name2 = element.ToString();
                     if (String.IsNullOrEmpty(name2) == false)
@@ -675,7 +675,7 @@ namespace Meltazo
                 // The groups are started from leading to trailing, all within this one call. The
                 // one-step lags therefore come only from each storyboard's own BeginTimes, not
                 // from the order of starting.
-                foreach (CTHIDRpALibrary.CTKEYBOARD_LEDIndex element in KeyboardLightingMenuPage.AButtonID7Group0)
+                foreach (CTHIDRpALibrary.CTKEYBOARD_LEDIndex element in AButtonID7Group0)
                 {
                     name1 = element.ToString();
                     if (String.IsNullOrEmpty(name1) == false)
@@ -698,7 +698,7 @@ namespace Meltazo
             }
             else if (CTHIDRpALibrary.CTLED_PatternDirection.CTLED_PatternDirection_BottomToTop == nDirection || CTHIDRpALibrary.CTLED_PatternDirection.CTLED_PatternDirection_Anticlockwise == nDirection)
             {
-                foreach (CTHIDRpALibrary.CTKEYBOARD_LEDIndex element in KeyboardLightingMenuPage.AButtonID7Group5)
+                foreach (CTHIDRpALibrary.CTKEYBOARD_LEDIndex element in AButtonID7Group5)
                 {
                     name1 = element.ToString();
                     if (String.IsNullOrEmpty(name1) == false)
@@ -716,7 +716,7 @@ namespace Meltazo
 
             if (CTHIDRpALibrary.CTLED_PatternDirection.CTLED_PatternDirection_TopToBottom == nDirection || CTHIDRpALibrary.CTLED_PatternDirection.CTLED_PatternDirection_Clockwise == nDirection)
             {
-                foreach (CTHIDRpALibrary.CTKEYBOARD_LEDIndex element in KeyboardLightingMenuPage.AButtonID7Group1)
+                foreach (CTHIDRpALibrary.CTKEYBOARD_LEDIndex element in AButtonID7Group1)
                 {
                     name1 = element.ToString();
                     if (String.IsNullOrEmpty(name1) == false)
@@ -731,7 +731,7 @@ namespace Meltazo
             }
             else if (CTHIDRpALibrary.CTLED_PatternDirection.CTLED_PatternDirection_BottomToTop == nDirection || CTHIDRpALibrary.CTLED_PatternDirection.CTLED_PatternDirection_Anticlockwise == nDirection)
             {
-                foreach (CTHIDRpALibrary.CTKEYBOARD_LEDIndex element in KeyboardLightingMenuPage.AButtonID7Group4)
+                foreach (CTHIDRpALibrary.CTKEYBOARD_LEDIndex element in AButtonID7Group4)
                 {
                     name1 = element.ToString();
                     if (String.IsNullOrEmpty(name1) == false)
@@ -747,7 +747,7 @@ namespace Meltazo
 
             if (CTHIDRpALibrary.CTLED_PatternDirection.CTLED_PatternDirection_TopToBottom == nDirection || CTHIDRpALibrary.CTLED_PatternDirection.CTLED_PatternDirection_Clockwise == nDirection)
             {
-                foreach (CTHIDRpALibrary.CTKEYBOARD_LEDIndex element in KeyboardLightingMenuPage.AButtonID7Group2)
+                foreach (CTHIDRpALibrary.CTKEYBOARD_LEDIndex element in AButtonID7Group2)
                 {
                     name1 = element.ToString();
                     if (String.IsNullOrEmpty(name1) == false)
@@ -762,7 +762,7 @@ namespace Meltazo
             }
             else if (CTHIDRpALibrary.CTLED_PatternDirection.CTLED_PatternDirection_BottomToTop == nDirection || CTHIDRpALibrary.CTLED_PatternDirection.CTLED_PatternDirection_Anticlockwise == nDirection)
             {
-                foreach (CTHIDRpALibrary.CTKEYBOARD_LEDIndex element in KeyboardLightingMenuPage.AButtonID7Group3)
+                foreach (CTHIDRpALibrary.CTKEYBOARD_LEDIndex element in AButtonID7Group3)
                 {
                     name1 = element.ToString();
                     if (String.IsNullOrEmpty(name1) == false)
@@ -778,7 +778,7 @@ namespace Meltazo
 
             if (CTHIDRpALibrary.CTLED_PatternDirection.CTLED_PatternDirection_TopToBottom == nDirection || CTHIDRpALibrary.CTLED_PatternDirection.CTLED_PatternDirection_Clockwise == nDirection)
             {
-                foreach (CTHIDRpALibrary.CTKEYBOARD_LEDIndex element in KeyboardLightingMenuPage.AButtonID7Group3)
+                foreach (CTHIDRpALibrary.CTKEYBOARD_LEDIndex element in AButtonID7Group3)
                 {
                     name1 = element.ToString();
                     if (String.IsNullOrEmpty(name1) == false)
@@ -793,7 +793,7 @@ namespace Meltazo
             }
             else if (CTHIDRpALibrary.CTLED_PatternDirection.CTLED_PatternDirection_BottomToTop == nDirection || CTHIDRpALibrary.CTLED_PatternDirection.CTLED_PatternDirection_Anticlockwise == nDirection)
             {
-                foreach (CTHIDRpALibrary.CTKEYBOARD_LEDIndex element in KeyboardLightingMenuPage.AButtonID7Group2)
+                foreach (CTHIDRpALibrary.CTKEYBOARD_LEDIndex element in AButtonID7Group2)
                 {
                     name1 = element.ToString();
                     if (String.IsNullOrEmpty(name1) == false)
@@ -809,7 +809,7 @@ namespace Meltazo
 
             if (CTHIDRpALibrary.CTLED_PatternDirection.CTLED_PatternDirection_TopToBottom == nDirection || CTHIDRpALibrary.CTLED_PatternDirection.CTLED_PatternDirection_Clockwise == nDirection)
             {
-                foreach (CTHIDRpALibrary.CTKEYBOARD_LEDIndex element in KeyboardLightingMenuPage.AButtonID7Group4)
+                foreach (CTHIDRpALibrary.CTKEYBOARD_LEDIndex element in AButtonID7Group4)
                 {
                     name1 = element.ToString();
                     if (String.IsNullOrEmpty(name1) == false)
@@ -824,7 +824,7 @@ namespace Meltazo
             }
             else if (CTHIDRpALibrary.CTLED_PatternDirection.CTLED_PatternDirection_BottomToTop == nDirection || CTHIDRpALibrary.CTLED_PatternDirection.CTLED_PatternDirection_Anticlockwise == nDirection)
             {
-                foreach (CTHIDRpALibrary.CTKEYBOARD_LEDIndex element in KeyboardLightingMenuPage.AButtonID7Group1)
+                foreach (CTHIDRpALibrary.CTKEYBOARD_LEDIndex element in AButtonID7Group1)
                 {
                     name1 = element.ToString();
                     if (String.IsNullOrEmpty(name1) == false)
@@ -842,7 +842,7 @@ namespace Meltazo
             // Ctemp2.
             if (CTHIDRpALibrary.CTLED_PatternDirection.CTLED_PatternDirection_TopToBottom == nDirection || CTHIDRpALibrary.CTLED_PatternDirection.CTLED_PatternDirection_Clockwise == nDirection)
             {
-                foreach (CTHIDRpALibrary.CTKEYBOARD_LEDIndex element in KeyboardLightingMenuPage.AButtonID7Group5)
+                foreach (CTHIDRpALibrary.CTKEYBOARD_LEDIndex element in AButtonID7Group5)
                 {
                     name1 = element.ToString();
                     if (String.IsNullOrEmpty(name1) == false)
@@ -857,7 +857,7 @@ namespace Meltazo
             }
             else if (CTHIDRpALibrary.CTLED_PatternDirection.CTLED_PatternDirection_BottomToTop == nDirection || CTHIDRpALibrary.CTLED_PatternDirection.CTLED_PatternDirection_Anticlockwise == nDirection)
             {
-                foreach (CTHIDRpALibrary.CTKEYBOARD_LEDIndex element in KeyboardLightingMenuPage.AButtonID7Group0)
+                foreach (CTHIDRpALibrary.CTKEYBOARD_LEDIndex element in AButtonID7Group0)
                 {
                     name1 = element.ToString();
                     if (String.IsNullOrEmpty(name1) == false)

@@ -157,6 +157,13 @@ namespace Meltazo
         {
             InitializeComponent();
 
+            storyBoard_Cosmic.Completed += new EventHandler(storyBoardCosmic_Completed);
+            for (int k = 0; k < storyBoardsWLRB.Length; k++)
+            {
+                storyBoardsWLRB[k] = new Storyboard();
+                storyBoardsWLRB[k].Completed += new EventHandler(storyBoardWLRB_Completed);
+            }
+
             SldStaticSpeed.EllipseMarker.Fill = MeltazoUtil.GetResourceSolidColorBrush("CircularSliderDisableBrush");
 
             df = new Default();
@@ -567,7 +574,7 @@ namespace Meltazo
                 AGlobalPattern = hidCtrl.activeKBPattern;
                 activeDirection = hidCtrl.activeKBPatternDirection;
                 activeDirectionFlag = hidCtrl.activeKBDirectionFlag;
-                activePatternindex = (ActivePattenIndex)pattern;
+                activePatternindex = (ActivePattenIndex)AGlobalPattern;
             }
             CurrentPersonalImage = GetAvatarImageWithPattern((int)AGlobalPattern);
             SimulatePatternsOnUI(AGlobalPattern);

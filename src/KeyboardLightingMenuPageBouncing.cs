@@ -18,23 +18,11 @@ namespace Meltazo
     public partial class KeyboardLightingMenuPage : MeltazoPage, INotifyPropertyChanged
     {        
         #region Bouncing Pattern
-        /// <summary>
-        /// Created once on the first SimulateBouncing call and reused afterwards, so the Tick
-        /// handler is attached only once. A Windows Forms timer raises Tick on the UI thread.
-        /// </summary>
-        System.Windows.Forms.Timer NotifybouncingTimer;
-        int countbouncing = 0;
-        private bool bBouncingLeftToRight = true;
-        private int timingBouncing = 0;        
-        private Color colorBouncing0;
-        private Color colorBouncing1;
-        private Color colorBouncing2;
-        private Color colorBouncing3;
-        private Color colorBouncing4;
-        private Color colorBouncing5;
-        private Color colorBouncing6;
-        
-
+        private enum LedPatternDirectionType : uint
+        {
+            CTLED_PatternDirectionLeftRight = 1,
+            CTLED_PatternDirectionRightLeft = 2
+        }
 
         public void SimulateBouncing()
         {

@@ -10,7 +10,7 @@ using System.Windows.Media;
 using System.ComponentModel;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
-using WPF.ServiceProviders.UI;
+using static CTHIDRpALibrary;
 
 namespace Meltazo
 {
@@ -70,7 +70,6 @@ namespace Meltazo
         private ActiveSlotColor activeColorForPersonal;
         private ObservableCollection<Task> tasks;
         private ObservableCollection<Task1> tasksCurrentSlotListBox;
-        private ListBoxDragDropManager<Task1> dragMgr;
         private Task1 selectedProfile;
         private int LoadingCount;
         private int count23;
@@ -677,7 +676,7 @@ namespace Meltazo
             // The name is not trimmed, so "Night" and "Night " are different presets. This way a
             // stray space cannot silently replace an existing preset.
             if (MeltazoUtil.GetPresetSaveName(0, 0, MeltazoControl.MaxGeneralProfileChars,
-                    MeltazoUtil.InvalidNameChars, out strNewName))
+                    MeltazoUtil.InvalidNameChars, ref strNewName))
             {
                 bProceedToSaveProfile = CanProceedToSaveProfile(strNewName, nLightingMainID);
             }
@@ -1106,11 +1105,11 @@ namespace Meltazo
             }
 
             // uploading firmware slot profile names to listbox1
-            hidCtrl.GetCreativeLedSlotProfileName(SlodID0, out SlotProfileName0);
-            hidCtrl.GetCreativeLedSlotProfileName(SlodID1, out SlotProfileName1);
-            hidCtrl.GetCreativeLedSlotProfileName(SlodID2, out SlotProfileName2);
-            hidCtrl.GetCreativeLedSlotProfileName(SlodID3, out SlotProfileName3);
-            hidCtrl.GetCreativeLedSlotProfileName(SlodID4, out SlotProfileName4);
+            hidCtrl.GetCreativeLedSlotProfileName(SlodID0, ref SlotProfileName0);
+            hidCtrl.GetCreativeLedSlotProfileName(SlodID1, ref SlotProfileName1);
+            hidCtrl.GetCreativeLedSlotProfileName(SlodID2, ref SlotProfileName2);
+            hidCtrl.GetCreativeLedSlotProfileName(SlodID3, ref SlotProfileName3);
+            hidCtrl.GetCreativeLedSlotProfileName(SlodID4, ref SlotProfileName4);
 
             tasksCurrentSlotListBox = null;
             Task1.DeleteAllMyItemDepentOnNumber();// Change listbox status. 
@@ -1732,6 +1731,7 @@ namespace Meltazo
                 if (pattern == (int)CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_ColourCycle ||
                     pattern == (int)CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_Aurora)
                 {
+                    bUpdateUI = false;
                     return;
                 }
                 GetcolorForPersonal((int)nSlotIndex);
@@ -1745,6 +1745,7 @@ namespace Meltazo
             if (LedPattern == (int)CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_ColourCycle ||
                 LedPattern == (int)CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_Aurora)
             {
+                bUpdateUI = false;
                 return;
             }
             GetColorFromHID();
@@ -1768,7 +1769,7 @@ namespace Meltazo
 
             if (hidCtrl.GetCurrentActiveLEDPatternDirectionFlag(
                     CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_Wave,
-                    out actDirectionFlag, out actDirection))
+                    ref actDirectionFlag, ref actDirection))
             {
                 uint uiFlag = actDirectionFlag;
                 uint uiDirection = actDirection;
@@ -1786,7 +1787,7 @@ namespace Meltazo
             uint uitMin = 0, uitMax = 0, uitStep = 0;
             if (hidCtrl.GetCurrentActiveLEDPatternMaxMinStep(
                 CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_ColourCycle,
-                out uitMin, out uitMax, out uitStep))
+                ref uitMin, ref uitMax, ref uitStep))
             {
                 NotificationOn = true;
                 SldAuroraSpeed.Maximum1 = (int)uitMax;
@@ -1806,7 +1807,7 @@ namespace Meltazo
             uint uitMin = 0, uitMax = 0, uitStep = 0;
             if (hidCtrl.GetCurrentActiveLEDPatternMaxMinStep(
                 CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_Wave,
-                out uitMin, out uitMax, out uitStep))
+                ref uitMin, ref uitMax, ref uitStep))
             {
                 NotificationOn = true;
                 SldAuroraSpeed.Maximum1 = (int)uitMax;
@@ -1822,7 +1823,7 @@ namespace Meltazo
             uint uitMin = 0, uitMax = 0, uitStep = 0;
             if (hidCtrl.GetCurrentActiveLEDPatternMaxMinStep(
                 CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_Pulsate,
-                out uitMin, out uitMax, out uitStep))
+                ref uitMin, ref uitMax, ref uitStep))
             {
                 NotificationOn = true;
                 SldAuroraSpeed.Maximum1 = (int)uitMax;
@@ -1838,7 +1839,7 @@ namespace Meltazo
             uint uitMin = 0, uitMax = 0, uitStep = 0;
             if (hidCtrl.GetCurrentActiveLEDPatternMaxMinStep(
                 CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_Blink,
-                out uitMin, out uitMax, out uitStep))
+                ref uitMin, ref uitMax, ref uitStep))
             {
                 NotificationOn = true;
                 SldAuroraSpeed.Maximum1 = (int)uitMax;
@@ -1854,7 +1855,7 @@ namespace Meltazo
             uint uitMin = 0, uitMax = 0, uitStep = 0;
             if (hidCtrl.GetCurrentActiveLEDPatternMaxMinStep(
                 CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_Morph,
-                out uitMin, out uitMax, out uitStep))
+                ref uitMin, ref uitMax, ref uitStep))
             {
                 NotificationOn = true;
                 SldAuroraSpeed.Maximum1 = (int)uitMax;
@@ -1870,7 +1871,7 @@ namespace Meltazo
             uint uitMin = 0, uitMax = 0, uitStep = 0;
             if (hidCtrl.GetCurrentActiveLEDPatternMaxMinStep(
                 CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_Aurora,
-                out uitMin, out uitMax, out uitStep))
+                ref uitMin, ref uitMax, ref uitStep))
             {
                 NotificationOn = true;
                 SldAuroraSpeed.Maximum1 = (int)uitMax;
@@ -1889,7 +1890,7 @@ namespace Meltazo
         {
             TimeSpeed = 0;
             if (hidCtrl.GetCurrentActiveLEDPatternTiming(
-                                CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_ColourCycle, out TimeSpeed))
+                                CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_ColourCycle, ref TimeSpeed))
             {
                 NotificationOn = true;
                 bool bPrevState = bUpdateUI;
@@ -1914,7 +1915,7 @@ namespace Meltazo
         {
             TimeSpeed = 0;
             if (hidCtrl.GetCurrentActiveLEDPatternTiming(
-                                CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_Wave, out TimeSpeed))
+                                CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_Wave, ref TimeSpeed))
             {
                 NotificationOn = true;
                 bool bPrevState = bUpdateUI;
@@ -1935,7 +1936,7 @@ namespace Meltazo
         {
             TimeSpeed = 0;
             if (hidCtrl.GetCurrentActiveLEDPatternTiming(
-                                CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_Pulsate, out TimeSpeed))
+                                CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_Pulsate, ref TimeSpeed))
             {
                 NotificationOn = true;
                 bool bPrevState = bUpdateUI;
@@ -1956,7 +1957,7 @@ namespace Meltazo
         {
             TimeSpeed = 0;
             if (hidCtrl.GetCurrentActiveLEDPatternTiming(
-                                CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_Blink, out TimeSpeed))
+                                CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_Blink, ref TimeSpeed))
             {
                 NotificationOn = true;
                 bool bPrevState = bUpdateUI;
@@ -1977,7 +1978,7 @@ namespace Meltazo
         {
             TimeSpeed = 0;
             if (hidCtrl.GetCurrentActiveLEDPatternTiming(
-                                CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_Morph, out TimeSpeed))
+                                CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_Morph, ref TimeSpeed))
             {
                 NotificationOn = true;
                 bool bPrevState = bUpdateUI;
@@ -1998,7 +1999,7 @@ namespace Meltazo
         {
             TimeSpeed = 0;
             if (hidCtrl.GetCurrentActiveLEDPatternTiming(
-                                CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_Aurora, out TimeSpeed))
+                                CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_Aurora, ref TimeSpeed))
             {
                 NotificationOn = true;
                 bool bPrevState = bUpdateUI;
@@ -2100,7 +2101,7 @@ namespace Meltazo
             iSlot = hidCtrl.GetCurrentLEDActiveSlot();
             string profileNameFromHid = "";
             string profileName = "";
-            if (hidCtrl.GetCreativeLedSlotProfileName((uint)iSlot, out profileNameFromHid))
+            if (hidCtrl.GetCreativeLedSlotProfileName((uint)iSlot, ref profileNameFromHid))
             {
                 profileName = profileNameFromHid;
             }
@@ -2211,7 +2212,7 @@ namespace Meltazo
                 checkedPatternSlot(pattern);
 
                 string profileName = "";
-                hidCtrl.GetCreativeLedSlotProfileName((uint)i, out profileName);
+                hidCtrl.GetCreativeLedSlotProfileName((uint)i, ref profileName);
 
                 CheckHighLighting();
                 if (cbLEDONOF.IsChecked == true)
@@ -2588,7 +2589,7 @@ namespace Meltazo
                     CurrentImageJPGName = "Wave.png";
                     if (hidCtrl.GetCurrentActiveLEDPatternDirectionFlag(
                         CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_Wave,
-                        out dFlagePersonalU, out dDirectionPersonalU))
+                        ref dFlagePersonalU, ref dDirectionPersonalU))
                     {
                         dFlagePersonal = dFlagePersonalU.ToString();
                         dDirectionPersonal = dDirectionPersonalU.ToString();
@@ -2661,7 +2662,7 @@ namespace Meltazo
                     strImage = "/Images/LightingImage/Cycle.png";
                     break;
                 case (int)CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_Static:
-                    hidCtrl.GetLEDGroupNum(CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_Static, out NumColorGroup);
+                    hidCtrl.GetLEDGroupNum(CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_Static, ref NumColorGroup);
                     if (NumColorGroup == 1)
                     {
                         strImage = "/Images/LightingImage/Solo.png";
@@ -2754,7 +2755,7 @@ namespace Meltazo
                     CurrentProfileImage = ImageCycle;
                     break;
                 case (int)CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_Static:
-                    hidCtrl.GetLEDGroupNum(CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_Static, out NumColorGroup);
+                    hidCtrl.GetLEDGroupNum(CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_Static, ref NumColorGroup);
                     if (NumColorGroup == 1)
                     {
                         CurrentProfileImage = ImageSolo;
@@ -2868,7 +2869,7 @@ namespace Meltazo
             hidCtrl.CopyLEDProfile(5, nSlotNum);
 
             string profileName = "";
-            if (hidCtrl.GetCreativeLedSlotProfileName(5, out profileName))
+            if (hidCtrl.GetCreativeLedSlotProfileName(5, ref profileName))
             {
                 Util.PrintDebug("InstallToFirmware, GetCreativeLedSlotProfileName = "
                     + profileName);
@@ -3580,7 +3581,7 @@ namespace Meltazo
             {
                 if (pattern == (int)CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_Static)
                 {
-                    hidCtrl.GetLEDGroupNum(CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_Static, out NumColorGroup);
+                    hidCtrl.GetLEDGroupNum(CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_Static, ref NumColorGroup);
                 }
                 if (pattern == (int)CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_Static
                     && NumColorGroup == 1)
@@ -3721,7 +3722,7 @@ namespace Meltazo
             {
                 if (pattern == (int)CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_Static)
                 {
-                    hidCtrl.GetLEDGroupNum(CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_Static, out NumColorGroup);
+                    hidCtrl.GetLEDGroupNum(CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_Static, ref NumColorGroup);
                 }
                 if (pattern == (int)CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_Static
                     && NumColorGroup == 1)

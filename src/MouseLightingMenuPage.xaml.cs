@@ -1485,9 +1485,7 @@ namespace Meltazo
 
         public void ChoosingImageForProfileDepfendOnPattern(int LightingPattern)
         { 
-            // This switches on the field pattern, not on the argument, and the field is never
-            // assigned.
-            switch (pattern)
+            switch (LightingPattern)
                 {
                     case (int)CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_ColourCycle:
                         CurrentProfileImage = ImageCycle;
@@ -2007,7 +2005,7 @@ namespace Meltazo
         }
 
         // Using a DependencyProperty as the backing store for FillColorA.  This enables animation, styling, binding, etc...
-        public static readonly DependencyProperty FillColorProperty = DependencyProperty.Register("MouseFillColor", typeof(Color), typeof(LightingMenuPage), new PropertyMetadata(Colors.LightGray));
+        public static readonly DependencyProperty FillColorProperty = DependencyProperty.Register("MouseFillColor", typeof(Color), typeof(MouseLightingMenuPage), new PropertyMetadata(Colors.LightGray));
         #region Color Picker
         private Nullable<bool> dialogResult;
 
