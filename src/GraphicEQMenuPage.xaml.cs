@@ -582,11 +582,11 @@ namespace Meltazo
                 {
                     if (AEnumList[i].presetInfo.presetType == 0)
                     {
-                        AddStandardEQComboBoxItem(AComboBoxItemList, AEnumList[i].presetInfo.presetId);
+                        AddStandardEQComboBoxItem(AComboBoxItemList, (int)AEnumList[i].presetInfo.presetId);
                     }
                     else
                     {
-                        AddCustomComboBoxItem(AComboBoxItemList, AEnumList[i].presetInfo.presetId, Util.ConvertToUnicodeString(AEnumList[i].presetInfo.presetName));
+                        AddCustomComboBoxItem(AComboBoxItemList, (int)AEnumList[i].presetInfo.presetId, Util.ConvertToUnicodeString(AEnumList[i].presetInfo.presetName));
                         customPresetIndex = i;
                     }
                 }
@@ -1256,7 +1256,7 @@ namespace Meltazo
 
             MalCtrl.SetParamDouble(MeltazoControlID.EqualizerBassLevel, ssctrlBass.Value);
 
-            UpdateCurrentValue(1, ssctrlBass.Value);
+            UpdateCurrentBassValue(ssctrlBass.Value);
 
             bUpdateUI = false;
             ShowValueTips(1, ssctrlBass.Value);
@@ -1364,7 +1364,7 @@ namespace Meltazo
 
             MalCtrl.SetParamDouble(MeltazoControlID.EqualizerTrebleLevel, ssctrlTreble.Value);
 
-            UpdateCurrentValue(8, ssctrlTreble.Value);
+            UpdateCurrentTrebleValue(ssctrlTreble.Value);
 
             bUpdateUI = false;
 
@@ -1483,7 +1483,7 @@ namespace Meltazo
 
                 if (aItem != null)
                 {
-                    nActivePresetID = (uint)aItem.Tag;
+                    nActivePresetID = (uint)(int)aItem.Tag;
                 }
             }
             catch

@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Text;
 
@@ -112,15 +113,74 @@ namespace Meltazo
         #endregion
 
         #region Profiles
+        /// <summary>
+        /// A new file name in AFolder that no file has yet: APrefix, a GUID and AExtension.
+        /// </summary>
+        public static string GetSaveGuidFullName(string AFolder, string AExtension, string APrefix)
+        {
+            string strFullName;
+            do
+            {
+                strFullName = Path.Combine(AFolder, APrefix + Guid.NewGuid().ToString("N") + AExtension);
+            }
+            while (File.Exists(strFullName));
+            return strFullName;
+        }//GetSaveGuidFullName
+
+        /// <summary>
+        /// 0 when the text is no integer.
+        /// </summary>
+        public static int ConvertStringToInt(string AText)
+        {
+            int nValue;
+            return Int32.TryParse(AText, NumberStyles.Integer, CultureInfo.InvariantCulture, out nValue) ? nValue : 0;
+        }//ConvertStringToInt
+
+        /// <summary>
+        /// Reads "0.5" and the "0,5" older profiles hold alike; 0 when the text is no number.
+        /// </summary>
+        public static float ConvertStringToFloat(string AText)
+        {
+            float flValue;
+            return Single.TryParse(AText.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out flValue) ? flValue : 0;
+        }//ConvertStringToFloat
         #endregion
 
         #region Macros
         #endregion
 
         #region Controls and dialogs
+        /// <summary>
+        /// Widens the combo box to its widest item, plus the drop-down button and AMargin.
+        /// </summary>
+        public static void FitComboBoxToContents(ref System.Windows.Controls.ComboBox ACombo, double AMargin)
+        {
+            double flWidth = 0;
+            foreach (object item in ACombo.Items)
+            {
+                System.Windows.UIElement element = item as System.Windows.UIElement ?? new System.Windows.Controls.TextBlock() { Text = "" + item };
+                element.Measure(new System.Windows.Size(double.PositiveInfinity, double.PositiveInfinity));
+                flWidth = Math.Max(flWidth, element.DesiredSize.Width);
+            }
+            ACombo.Width = flWidth + System.Windows.SystemParameters.VerticalScrollBarWidth + AMargin;
+        }//FitComboBoxToContents
         #endregion
 
         #region Shell and pages
+        /// <summary>
+        /// The hotkey modifier bits (as HotKeyMgr and the hotkey library take them).
+        /// </summary>
+        public enum HotKeyMods : uint
+        {
+            ALT = 1,
+            CONTROL = 2,
+            SHIFT = 4
+        }
+
+        public static float RoundFloatValue(float AValue, int ADigits)
+        {
+            return (float)Math.Round(AValue, ADigits);
+        }//RoundFloatValue
         #endregion
     }//Util
 }
