@@ -699,21 +699,6 @@ namespace Meltazo
         #endregion
 
         #region Shell and pages
-        /// <summary>
-        /// The brush resource of that key, or null.
-        /// </summary>
-        public static SolidColorBrush GetResourceSolidColorBrush(string AKey)
-        {
-            try
-            {
-                return (SolidColorBrush)Application.Current.FindResource(AKey);
-            }
-            catch (Exception)
-            {
-                return null;
-            }
-        }//GetResourceSolidColorBrush
-
         public const string MalThemeBlue = "Skins/Main/Blue.xaml";
         public const string MalThemeRed = "Skins/Main/Red.xaml";
         public const string MalThemeGamma = "Skins/Main/Gamma.xaml";
