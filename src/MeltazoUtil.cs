@@ -66,26 +66,12 @@ namespace Meltazo
         /// </summary>
         public static ImageSource GetResourceImageBrush(string AKey)
         {
-            try
-            {
-                return (ImageSource)Application.Current.FindResource(AKey);
-            }
-            catch (Exception)
-            {
-                return null;
-            }
+            return Application.Current.TryFindResource(AKey) as ImageSource;
         }//GetResourceImageBrush
 
         public static Style GetResourceStyle(string AKey)
         {
-            try
-            {
-                return (Style)Application.Current.FindResource(AKey);
-            }
-            catch (Exception)
-            {
-                return null;
-            }
+            return Application.Current.TryFindResource(AKey) as Style;
         }//GetResourceStyle
 
         /// <summary>
