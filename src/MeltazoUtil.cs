@@ -898,13 +898,16 @@ namespace Meltazo
         }//GetOffLowMediumHighString
 
         /// <summary>
-        /// A profile's texts from its stored name: the name in the interface language, and the
-        /// stored name as its short name. No other detail of a profile is kept.
+        /// A profile's texts from its stored name: the name in the interface language, the stored
+        /// name as its short name, and the lighting it shows. No other detail of a profile is kept.
         /// </summary>
         public static void GetDetailProfileInfo(string AHardwareID, string AProfileName, ref ProfileInfo AInfo)
         {
             AInfo.ProfileName = GetTranslatedUIString(AProfileName);
             AInfo.ProfileShortName = AProfileName ?? "";
+            // The neutral profile shows the factory lighting; any other profile, the lighting
+            // saved under its own name (LightingMenuPage.SaveLightingProfile).
+            AInfo.LEDProfileIndex = (uint)((AProfileName == GetLightingProfileString(etLEDProfileIDs.Neutral)) ? etLEDProfileIDs.Neutral : etLEDProfileIDs.Custom);
         }//GetDetailProfileInfo
 
         /// <summary>
