@@ -158,11 +158,6 @@ namespace Meltazo
             InitializeComponent();
 
             storyBoard_Cosmic.Completed += new EventHandler(storyBoardCosmic_Completed);
-            for (int k = 0; k < storyBoardsWLRB.Length; k++)
-            {
-                storyBoardsWLRB[k] = new Storyboard();
-                storyBoardsWLRB[k].Completed += new EventHandler(storyBoardWLRB_Completed);
-            }
 
             SldStaticSpeed.EllipseMarker.Fill = MeltazoUtil.GetResourceSolidColorBrush("CircularSliderDisableBrush");
 
@@ -250,6 +245,7 @@ namespace Meltazo
             for (int i = 0; i < storyBoardsWLRB.Length; ++i)
             {
                 storyBoardsWLRB[i] = new Storyboard();
+                storyBoardsWLRB[i].Completed += new EventHandler(storyBoardWLRB_Completed);
             }
         }
 

@@ -126,6 +126,12 @@ public class HidTests
         Assert.True(m.LEDGrouping_PatternForKeyboard(true, CTLED_Pattern.CTLED_Pattern_Pulsate, CTLED_PatternDirection.CTLED_PatternDirection_Unknown, CTLED_PatternDirectionFlag.CTLED_PatternDirectionFlag_Looping, 45));
         Assert.True(m.GetIsLEDPatternModeGlobal(ref global));
         Assert.False(global);
+
+        // The speed dial sends the active pattern again with its new timing.
+        uint bpm = 0;
+        Assert.True(m.SetKeyboadPatternAllKey(false, CTLED_Pattern.CTLED_Pattern_Pulsate, true, CTLED_PatternDirection.CTLED_PatternDirection_Unknown, false, 90, true));
+        Assert.True(m.GetGlobalLEDTimeByPatternForKeyboard(true, CTLED_Pattern.CTLED_Pattern_Pulsate, ref bpm));
+        Assert.Equal(90u, bpm);
     }
 
     [Fact]
