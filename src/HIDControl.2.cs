@@ -100,7 +100,7 @@ namespace Meltazo
                     }
                     break;
                 default:        // Hanuman
-                    break;
+                    return false;
             }
             
             // The pattern is read only after the grouping table is built. An Aurora or Colour

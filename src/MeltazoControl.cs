@@ -3562,7 +3562,7 @@ namespace Meltazo
                 AStrProfileName = new string(profileName.szName);
                 // The name is cut at the first NUL. When the NUL is at index 0, the string is left
                 // at full length rather than emptied.
-                int index = AStrProfileName.IndexOf("\0");
+                int index = AStrProfileName.IndexOf('\0');
                 if (index > 0)
                 {
                     AStrProfileName = AStrProfileName.Substring(0, index);
