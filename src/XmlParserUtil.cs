@@ -17,8 +17,6 @@ namespace Meltazo
         public static bool LoadXmlFile(string AFilename, Hashtable AHashList)
         {
             XmlDocument doc = new XmlDocument();
-            // External entities and DTDs are not resolved.
-            doc.XmlResolver = null;
             try
             {
                 doc.Load(AFilename);

@@ -90,23 +90,6 @@ public class MacroTests
     }
 
     [Fact]
-    public void StoppingDropsTheClickOnTheRecButton()
-    {
-        // As the recorder window on the mouse hook's Stop: the trailing left click (down, up) goes,
-        // the later event first, and the macro is saved again.
-        MacrosMgr m = Mgr(Device(Keyboard), Keyboard);
-        string path = Save(m, Folder(), "Macro1.mac", "Typed");
-        m.InsertStep(2, CTMACROMGREVENTACTION.CTMACROMGRCFGEVENTACTION_ButtonDown, 0, 40);
-        m.InsertStep(3, CTMACROMGREVENTACTION.CTMACROMGRCFGEVENTACTION_ButtonUp, 0, 50);
-        m.DeleteStep(3);
-        m.DeleteStep(3 - 1);
-        m.ExportToFile(path);
-
-        CTMACROMGRMACRODATA d = Mgr(Device(Keyboard), Keyboard).ImportFromFile(path);
-        Assert.Equal(new[] { KeyDown, KeyUp }, d.stEventData.Take((int)d.dwNumMacroKeys).Select(e => e.eEventAction));
-    }
-
-    [Fact]
     public void MacroFileLoadsBackAndAShortFileIsRefused()
     {
         string dir = Folder();

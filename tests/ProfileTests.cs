@@ -180,7 +180,7 @@ public class ProfileTests : IDisposable
         Assert.Equal(new uint[] { 1, 2, 3, 4 }, FWMgr.GetFWSavedProfileList().Select(s => s.ProfileIndex));
         Assert.Equal(3, FWMgr.FWSavedProfileCount);
 
-        Ctrl.SetParamBool(MeltazoControlID.THXCrystalEnable, true);
+        Ctrl.SetParamBool(MeltazoControlID.ScoutModeOnOff, true);
         stCopyProfile copy = new stCopyProfile { dwIndexSource = 0, dwIndexDestination = 2 };
         Ctrl.CopyProfile(ref copy);
         Ctrl.RestoreDefault();
@@ -188,7 +188,7 @@ public class ProfileTests : IDisposable
         Assert.True(FWMgr.SelectFWSavedProfile(1));
         Assert.Equal(new[] { MeltazoFWSavedProfileStatusID.ProfileLoadStarted, MeltazoFWSavedProfileStatusID.ProfileLoadCompleted }, FWEvents);
         Assert.Equal(2, FWMgr.GetCurrentActiveProfileIndex());
-        Assert.True(On(MeltazoControlID.THXCrystalEnable));
+        Assert.True(On(MeltazoControlID.ScoutModeOnOff));
 
         // As selecting an app profile does on this device.
         AppMgr.SaveProfileDetailToFirmwareEx(Index("Concert"), MeltazoAppSavedProfile.SetProfileIfoEx_GenreBitwiseMask_Bit1_Speaker, 3, true);
