@@ -36,6 +36,8 @@ namespace Meltazo
             // before anything uses them.
             if (!ProductInfo.LoadProductInfo())
                 Util.PrintDebug("App: LoadProductInfo failed");
+            // The edition's variables, before the theme (GetDefaultTheme) reads them.
+            ProductInfo.SetApplicationVariables();
             AppTitle = AppID;
 
             bool bFirstInstance;

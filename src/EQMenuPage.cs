@@ -135,6 +135,7 @@ namespace Meltazo
                         MeltazoUtil.UpdateCheckboxValue(MeltazoControlID.CustomEQEnable, btnEqualizer);
                         UpdateEQVoicing();
                         GetCurrentEqualizerPreset();
+                        EnableEQDeleteButton();
                         break;
                     
                     case MeltazoControlID.CustomEQActiveMultibandPreset:
@@ -1113,6 +1114,7 @@ namespace Meltazo
             }
 
             TurnOnEQ();
+            EnableEQDeleteButton();
 
             Mouse.OverrideCursor = cursor;
             return;                            
@@ -1280,7 +1282,7 @@ namespace Meltazo
         }
 
         /// <summary>
-        /// Removes every list entry drawn in the custom colour, whatever its name. It walks
+        /// Removes the list entries drawn in the custom colour under the custom name. It walks
         /// backwards and always returns true, so the caller's save proceeds even if a removal
         /// fails.
         /// </summary>
@@ -1293,7 +1295,7 @@ namespace Meltazo
                 ComboBoxItem cboxItem = (ComboBoxItem)cboxEqualizer.Items[i];
                 try
                 {
-                    if (cboxItem.Foreground == MeltazoUtil.GetCustomPresetTextColor())
+                    if (cboxItem.Foreground == MeltazoUtil.GetCustomPresetTextColor() && (string)cboxItem.Content == MeltazoUtil.GetCustomPresentName())
                     {
                         nPresetId = (int)cboxItem.Tag;
                         DeleteEQPresetIndex(nPresetId);

@@ -122,6 +122,7 @@ namespace Meltazo
                             // While the equaliser is off, the cover rectangle lies over the bands;
                             // clicking it turns the equaliser on.
                             rectCoverBand.Visibility = ((btnEqualizer.IsChecked == true) ? Visibility.Hidden : Visibility.Visible);
+                            EnableEQDeleteButton();
                             break;
                         case MeltazoControlID.EqualizerActivePreset:
                             GetCurrentEqualizerPreset();
@@ -1107,6 +1108,7 @@ namespace Meltazo
             }
 
             TurnOnEQ();
+            EnableEQDeleteButton();
         }
 
         static public void TrackEQActivePreset(int nID, long AValue)
@@ -1222,7 +1224,7 @@ namespace Meltazo
             return true;
         }
 
-        // Deletes all custom equalizer presets
+        // Deletes the saved "Custom" equalizer preset
         private bool CheckAndDeleteCustomGraphicEQPreset()
         {
             int nDuplicatePresetIndex = -1;
@@ -1232,7 +1234,7 @@ namespace Meltazo
 
                 try
                 {
-                    if (item.Foreground == MeltazoUtil.GetCustomPresetTextColor())
+                    if (item.Foreground == MeltazoUtil.GetCustomPresetTextColor() && (string)item.Content == MeltazoUtil.GetCustomPresentName())
                     {
                         nDuplicatePresetIndex = (int)item.Tag;
                         DeleteEQPresetIndex(nDuplicatePresetIndex);
@@ -1818,8 +1820,8 @@ namespace Meltazo
             {
                 String APresetName = "Custom";
 
-                // Every preset shown in the custom colour is removed first, so only one saved
-                // "Custom" entry results.
+                // The saved "Custom" entry (shown under the custom name) is removed first, so only
+                // one saved "Custom" entry results.
                 if (CheckAndDeleteCustomGraphicEQPreset() == true)
                 {
                     MalCtrl.SavePreset(MeltazoControlID.EqualizerSavePreset, APresetName);

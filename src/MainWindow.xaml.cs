@@ -2241,7 +2241,7 @@ namespace Meltazo
                     string[] sArgs = Util.ParseCmdlineStr(hklmRegistryKeyValue);
                     if (sArgs.Length > 0)
                     {
-                        string sCurrentExe = System.Reflection.Assembly.GetExecutingAssembly().Location;
+                        string sCurrentExe = Environment.ProcessPath;
 
                         // must add checking if run from startup registry entry is the same as current executable!
                         // cannot rely on subkey name

@@ -1,10 +1,12 @@
 // Stand-in for the media-session COM object (CTMFSessMgr behind ICTMFSession) that plays a sound
 // file to an audio endpoint for the speaker test and the media player. Its CLSID is not part of
 // this repository, so the program creates this managed class. It doesn't render sound: a WAV
-// file "plays" for the length its header gives, then the session reports its end.
+// file "plays" for the length its header gives, then the session reports its end. Like an
+// apartment COM object it calls back on the thread that created it (that thread's dispatcher).
 using System;
 using System.IO;
 using System.Threading;
+using System.Windows.Threading;
 
 namespace Meltazo
 {
@@ -24,6 +26,7 @@ namespace Meltazo
 			DateTime StartedAt;
 			TimeSpan Remaining;
 			readonly object Lock = new object();
+			readonly SynchronizationContext CreatorContext = SynchronizationContext.Current as DispatcherSynchronizationContext;
 
 			const int S_OK = 0;
 			const int E_FAIL = unchecked((int)0x80004005);
@@ -167,7 +170,9 @@ namespace Meltazo
 			void Notify(CTMFSESSIONPROCMSG AMsg)
 			{
 				PFNCTMFSESSIONPROC cb = Callback;
-				if (cb != null)
+				if (cb != null && CreatorContext != null)
+					CreatorContext.Post(state => cb(AMsg, 0, UserData), null);
+				else if (cb != null)
 					cb(AMsg, 0, UserData);
 			}
 

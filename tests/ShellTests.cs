@@ -59,9 +59,12 @@ public class ShellTests
     [Fact]
     public void AppUpdateIsOfferedOnlyWhenNewerAndAFailedCheckIsReported()
     {
+        // The shipped Meltazo.dat, where the program reads it: beside it as <exe name>.dat.
+        string dir = AppContext.BaseDirectory;
+        File.Copy(Path.Combine(dir, "Meltazo.dat"), Path.Combine(dir, Util.GetAppExeNameWithoutExt() + ".dat"), true);
         Version running = new Version(Util.GetSoftwareInstalledVersion(App.AppID));
-        AppUpdateManager.SetSoftwareSubID("KATANA");
-        string id = ProductInfo.GetSoftwareID() + "_KATANA";
+        AppUpdateManager.SetSoftwareSubID("");   // as the settings page and MainWindow set it
+        string id = "MELTAZO";   // the program's software ID, as the update description names it
         string ver, verEx;
         long size;
 
