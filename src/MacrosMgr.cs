@@ -887,8 +887,8 @@ namespace Meltazo
         }
 
         /// <summary>
-        /// Returns false only when ExecuteCommand throws. An error HRESULT is not checked, so this
-        /// still returns true. The buffer is freed on both paths.
+        /// Returns false when ExecuteCommand throws, as it does for an error HRESULT (ICTMacroMgr
+        /// is declared without PreserveSig). The buffer is freed on both paths.
         /// </summary>
         public bool EditDelay(uint eventIdx, uint dwDelayInMs)
         {

@@ -12,6 +12,8 @@
 //       hook type (ushort), event action (ushort)
 // Turning a hook on or off reports the hook's new state (Start or Stop) to the registered callback.
 // Capturing live keyboard and mouse input is the host's work, so no hook events are raised.
+// ICTMacroMgr is declared without PreserveSig, so a failing HRESULT of the real recorder reaches the
+// program as a COMException; a call that fails here throws the COMException for E_FAIL likewise.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
@@ -45,13 +47,13 @@ namespace Meltazo
         public uint Initialize(uint dwInterfaceVersion, uint dwFlag)
         {
             bInitialized = dwInterfaceVersion == DEFINITION_CTMacroMgr_Interface_Version;
-            return bInitialized ? S_OK : E_FAIL;
+            return bInitialized ? S_OK : throw Fail();
         }
 
         public uint Open(ushort usVendorID, ushort usProductID, string lpcwszSerialNumber, uint dwFlag)
         {
             bOpen = bInitialized;
-            return bOpen ? S_OK : E_FAIL;
+            return bOpen ? S_OK : throw Fail();
         }
 
         public uint RegisterNotificationCallback(PFNCTMACROMGRNOTIFYPROC pfnCTMacroMgrNotifyProc, IntPtr lparamUserData, uint dwFlag)
@@ -82,7 +84,7 @@ namespace Meltazo
         public uint ExecuteCommand(CTMACROMGRCMD cmd, IntPtr lparam, uint dwFlag)
         {
             if (!bOpen || (lparam == IntPtr.Zero && cmd != CTMACROMGRCMD.CTMACROMGRCMD_MacroDataDeleteAll))
-                return E_FAIL;
+                throw Fail();
             switch (cmd)
             {
                 case CTMACROMGRCMD.CTMACROMGRCMD_SetHookState:
@@ -138,7 +140,7 @@ namespace Meltazo
                         byte[] b = Marshal.PtrToStructure<CTMACROMGRMACRORAWDATA>(lparam).buffer;
                         uint n = U(b, 48);
                         if (n > MaxEvents)
-                            return E_FAIL;
+                            throw Fail();
                         name = Name(b);
                         cfg.dwNumLoops = U(b, 40);
                         cfg.eExecutionType = (CTMACROMGRCFGEXECUTIONTYPE)U(b, 44);
@@ -175,7 +177,7 @@ namespace Meltazo
                     {
                         uint i = Marshal.PtrToStructure<CTMACROMGRCMDPARAM>(lparam).dwData1;
                         if (i >= events.Count)
-                            return E_FAIL;
+                            throw Fail();
                         events.RemoveAt((int)i);
                         break;
                     }
@@ -187,7 +189,7 @@ namespace Meltazo
                         // Key and Mouse set the event code, Delay the delay, the *WithDelay types both.
                         CTMACROMGREDITPARAM e = Marshal.PtrToStructure<CTMACROMGREDITPARAM>(lparam);
                         if (e.dwIndex >= events.Count || e.eEditType > CTMACROMGREDITTYPE.CTMACROMGREDITTYPE_MouseWithDelay)
-                            return E_FAIL;
+                            throw Fail();
                         EventData ev = events[(int)e.dwIndex];
                         if (e.eEditType != CTMACROMGREDITTYPE.CTMACROMGREDITTYPE_Delay)
                             ev.dwEventCode = e.dwEventCode;
@@ -200,7 +202,7 @@ namespace Meltazo
                     {
                         CTMACROMGRINSERTPARAM ins = Marshal.PtrToStructure<CTMACROMGRINSERTPARAM>(lparam);
                         if (ins.dwIndex > events.Count || events.Count >= MaxEvents || ins.eEventAction > CTMACROMGREVENTACTION.CTMACROMGRCFGEVENTACTION_WheelUp)
-                            return E_FAIL;
+                            throw Fail();
                         events.Insert((int)ins.dwIndex, new EventData
                         {
                             eHookType = ins.eEventAction <= CTMACROMGREVENTACTION.CTMACROMGRCFGEVENTACTION_KeyUp ? CTMACROMGRHOOKTYPE.CTMACROMGRHOOKTYPE_Keyboard : CTMACROMGRHOOKTYPE.CTMACROMGRHOOKTYPE_Mouse,
@@ -211,10 +213,12 @@ namespace Meltazo
                         break;
                     }
                 default:
-                    return E_FAIL;
+                    throw Fail();
             }
             return S_OK;
         }
+
+        static COMException Fail() { return new COMException(null, unchecked((int)E_FAIL)); }
 
         void Notify(CTMACROMGRHOOKSTATUS AStatus)
         {

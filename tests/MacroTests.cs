@@ -90,6 +90,23 @@ public class MacroTests
     }
 
     [Fact]
+    public void FullRecorderRefusesAnInsertedStep()
+    {
+        MacrosMgr m = Mgr(Device(Keyboard), Keyboard);
+        m.ClearAllEvents();
+        for (uint i = 0; i < 166; i++)
+            m.InsertStep(i, i % 2 == 0 ? KeyDown : KeyUp, KeyA, i + 1);
+        CTMACROMGRMACRODATA before = m.GetMacroDataFromRecorder();
+        Assert.Equal(166u, before.dwNumMacroKeys);
+
+        // The recorder window's Insert: a new key step above the selected event.
+        Assert.False(m.InsertStep(1, KeyDown, uint.MaxValue, 1));
+        CTMACROMGRMACRODATA after = m.GetMacroDataFromRecorder();
+        Assert.Equal(166u, after.dwNumMacroKeys);
+        Assert.Equal(before.stEventData, after.stEventData);
+    }
+
+    [Fact]
     public void MacroFileLoadsBackAndAShortFileIsRefused()
     {
         string dir = Folder();
