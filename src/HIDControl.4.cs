@@ -24,6 +24,9 @@ namespace Meltazo
             // The master LED state is honoured only when the device reports keyboard on/off
             // support. Otherwise the request asks the device to ignore it.
             lPattern.fIgnoreMasterLedState = bKeyboardOnOffAvailable ? false : true;
+            // Colour is un-ignored, so the groups come back and the key's pattern can be read
+            // from them.
+            lPattern.fIgnoreColour = false;
 
             IntPtr patternData = Marshal.AllocHGlobal(Marshal.SizeOf(lPattern));
             Marshal.StructureToPtr(lPattern, patternData, false);
@@ -505,10 +508,9 @@ namespace Meltazo
                     ASlotProfileName = new string(slotName.szName);
 
                     // The name buffer is fixed-size and NUL-padded, so the text is cut at the
-                    // first NUL. A name whose first character is NUL keeps the whole buffer,
-                    // because only a position greater than 0 trims.
+                    // first NUL. An unnamed slot, NUL from the start, reads as "".
                     int Pos = ASlotProfileName.IndexOf('\0');
-                    if (Pos > 0)
+                    if (Pos >= 0)
                     {
                         ASlotProfileName = ASlotProfileName.Substring(0, Pos);
                     }

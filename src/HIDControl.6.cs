@@ -20,18 +20,6 @@ namespace Meltazo
             Keyboard = 0x00000001,
             Mouse = 0x00000002
         }
-        /// <summary>
-        /// Feature group and mask passed to IsFeatureAvailable for the lighting tab: group 1,
-        /// FeatureBitwiseMask1_LEDControl.
-        /// </summary>
-        public enum DeviceType : uint
-        {
-            CreativeBtAdapter = 1
-        }
-        public enum FeatureBitmask : uint
-        {
-            LED = DEFINITION_GETDEVICECONTROLPARAM_GetFeatureMask_FeatureBitwiseMask1_LEDControl
-        }
         public enum FeatureAvailability
         {
             Supported = 0,

@@ -218,7 +218,7 @@ namespace Meltazo
         public bool NeedFWUpdate()
         {
 			// Keyboards, mice and product 0x30CA rely only on the flag set during Open. Product
-			// 0x3247 needs an update when bit 2 of feature group 2 is missing. Every other device
+			// 0x3247 needs an update when mask 0x2 of feature group 2 is missing. Every other device
 			// reports no update.
 			if (nDeviceCategory == DeviceCategory.Keyboard || nDeviceCategory == DeviceCategory.Mouse || nProductID == 0x30CA)
 			{

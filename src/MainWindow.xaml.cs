@@ -1304,7 +1304,7 @@ namespace Meltazo
 
                         if (hidCtrl != null)
                         {
-                            if (hidCtrl.IsFeatureAvailable((uint)HIDControl.DeviceType.CreativeBtAdapter, (uint)HIDControl.FeatureBitmask.LED))
+                            if (hidCtrl.IsFeatureAvailable((uint)CTLED_AvailableFeatCmd_SetFeatMask.CTLED_AVAIL_FEAT_SETTING_ALL, (uint)CTLED_AvailableFeatCmd_SetFeatCmd.CTLED_USER_NOTI_LOCALIZED_STRING_AVAIL))
                             {
                                 featurePageList.PageLighting = true;
                             }

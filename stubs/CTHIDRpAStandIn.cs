@@ -74,6 +74,7 @@ namespace Meltazo
             public CTLED_Pattern Active = CTLED_Pattern.CTLED_Pattern_ColourCycle;
             public Group[] V2Groups;
             public SortedDictionary<uint, Group> Keys = new SortedDictionary<uint, Group>();
+            public uint[] KeyLeds = new uint[0];    // the LEDs of the per-key view, in order
             // Performance values in GETGENERALCONTROL_Msg order from GetPerformanceActiveDpiPreset.
             public uint[] Perf = { 0, 800, 1600, 3200, 800, 800, 1600, 1600, 3200, 3200, 0, 0, 1000, 2, 0, 400, 400, 400 };
             public Dictionary<uint, uint[]> Assignments = new Dictionary<uint, uint[]>();
@@ -99,12 +100,15 @@ namespace Meltazo
             Device d = new Device();
             switch (AProductID)
             {
-                case 0x3126: d.Product = "Meltazo Keyboard"; d.KeyboardOrMouse = true; break;
-                case 0x3127: d.Product = "Meltazo Mouse"; d.KeyboardOrMouse = true; break;
+                case 0x3126: d.Product = "Meltazo Keyboard"; d.KeyboardOrMouse = true;
+                    d.KeyLeds = Enumerable.Range(0, 127).Select(i => (uint)i).ToArray(); break;
+                // The mouse's LEDs as its colour groups map them: 0-10, then the logo.
+                case 0x3127: d.Product = "Meltazo Mouse"; d.KeyboardOrMouse = true;
+                    d.KeyLeds = Enumerable.Range(0, 11).Select(i => (uint)i).Concat(new uint[] { 0x80000001 }).ToArray(); break;
                 case 0x30E3: d.Product = "Meltazo Speaker"; break;
                 case 0x30CA: d.Product = "Meltazo Speaker LED"; d.SlotLed = true; d.NumLeds = 8; break;
                 case 0x3247: d.Product = "Meltazo Headset LED"; d.SlotLed = true; d.NumLeds = 49;
-                    d.Features[2] = 0x00000004; break;     // firmware that needs no update
+                    d.Features[2] = 0x00000002; break;     // firmware that needs no update (NeedFWUpdate asks group 2 for 0x2)
                 default: return null;
             }
             if (!d.KeyboardOrMouse)
@@ -390,7 +394,14 @@ namespace Meltazo
                             return E_FAIL;
                         // Pattern target: the colours of that pattern in the active slot.
                         Slot sl = d.Slots[b.Target == 1 ? b.Slot : d.ActiveSlot];
-                        sl.Colours[b.Target == 1 ? sl.Pattern : b.Pattern] = b.Groups;
+                        CTLED_Pattern p = b.Target == 1 ? sl.Pattern : b.Pattern;
+                        Group[] old;
+                        if (!sl.Colours.TryGetValue(p, out old))
+                            old = DefaultGroups(d.NumLeds);
+                        // Groups sent without colours (a regroup) keep the colour their first LED had.
+                        foreach (Group g in b.Groups.Where(g => g.Layers.Length == 0 && g.Leds.Length > 0))
+                            g.Layers = old.FirstOrDefault(o => o.Leds.Length == 0 || o.Leds.Contains(g.Leds[0]))?.Layers ?? g.Layers;
+                        sl.Colours[p] = b.Groups;
                         break;
                     }
                 case SETDEVICECONTROL_Msg.SETDEVICECONTROL_Msg_SetCreativeLedSlotProfileName:
@@ -461,9 +472,11 @@ namespace Meltazo
                             g.dwPeriodicTimeInCyclesPerMinute = m.Cpm;
                         }
                         Colours r;
-                        // The global layout as last written, or one group per key in key order.
+                        // The global layout as last written, or one group per LED in the model's
+                        // order: its own setting, or FollowGlobal when it has none.
                         if (!g.fIgnoreColour && readers.TryGetValue(lparam + 76, out r))
-                            r.Groups = g.fGlobal ? d.V2Groups : d.Keys.Values.ToArray();
+                            r.Groups = g.fGlobal ? d.V2Groups : d.KeyLeds.Select(id => d.Keys.ContainsKey(id) ? d.Keys[id]
+                                : new Group { Pattern = CTLED_Pattern.CTLED_Pattern_FollowGlobal, Leds = new[] { id }, Layers = new CTColour[0] }).ToArray();
                         Marshal.StructureToPtr(g, lparam, false);
                         break;
                     }

@@ -8,7 +8,7 @@ using static CTHIDRpALibrary;
 // run, so each test sets what it reads back.
 public class HidTests
 {
-    const uint Keyboard = 0x3126, Mouse = 0x3127, SlotLed = 0x30CA, Speaker = 0x30E3;
+    const uint Keyboard = 0x3126, Mouse = 0x3127, SlotLed = 0x30CA, Speaker = 0x30E3, Headset = 0x3247;
 
     static HIDControl Open(uint pid)
     {
@@ -40,6 +40,14 @@ public class HidTests
         Assert.NotEqual("", name);
         mon.Uninitialize();
         Assert.False(mon.GetFirmwareVersionStringEx(0x041E, Mouse, ref fw, ref name, ref sn));
+    }
+
+    [Fact]
+    public void HeadsetFirmwareNeedsNoUpdate()
+    {
+        HIDControl h = Open(Headset);
+        Assert.True(h.DeviceOpenSucceeded());
+        Assert.False(h.NeedFWUpdate());
     }
 
     [Fact]
@@ -89,6 +97,21 @@ public class HidTests
     }
 
     [Fact]
+    public void SoloKeepsTheFirstLedsColour()
+    {
+        HIDControl h = Open(SlotLed);
+        h.SetCurrentActiveLEDPattern(CTLED_Pattern.CTLED_Pattern_Static);
+        h.FillClolorByGroup("ColorGroupZero", 255, 40, 50, 60);
+        Assert.True(h.LEDGrouping_ForAvenger("Krato2", "NormalColorFill"));
+        // Solo as LightingMenuPage picks it: one group, sent without colours.
+        Assert.True(h.SetLEDGroupNum(CTLED_Pattern.CTLED_Pattern_Static, 1));
+        h.SetCurrentActiveLEDPattern(CTLED_Pattern.CTLED_Pattern_Static);
+        HIDControl r = Open(SlotLed);
+        Assert.True(r.GetLEDColor());
+        Assert.Equal(new byte[] { 255, 40, 50, 60 }, new[] { r.GroupAlpha, r.GroupRed, r.GroupGreen, r.GroupBlue });
+    }
+
+    [Fact]
     public void SlotAndProfileNames()
     {
         HIDControl h = Open(SlotLed);
@@ -99,6 +122,8 @@ public class HidTests
         Assert.False(h.SetCreativeLedSlotProfileName(2, new string('x', max + 1)));
         Assert.True(h.GetCreativeLedSlotProfileName(2, ref s));
         Assert.Equal("Night", s);
+        Assert.True(h.GetCreativeLedSlotProfileName(7, ref s));
+        Assert.Equal("", s);
         Assert.True(h.SetCreativeAudioSlotProfileName(1, "Personal"));
         Assert.True(h.GetCreativeAudioSlotProfileName(1, ref s));
         Assert.Equal("Personal", s);
@@ -132,6 +157,21 @@ public class HidTests
         Assert.True(m.SetKeyboadPatternAllKey(false, CTLED_Pattern.CTLED_Pattern_Pulsate, true, CTLED_PatternDirection.CTLED_PatternDirection_Unknown, false, 90, true));
         Assert.True(m.GetGlobalLEDTimeByPatternForKeyboard(true, CTLED_Pattern.CTLED_Pattern_Pulsate, ref bpm));
         Assert.Equal(90u, bpm);
+    }
+
+    [Fact]
+    public void KeyPatternReadsBackAfterGlobalAndZoneWrites()
+    {
+        HIDControl k = Open(Keyboard);
+        CTLED_Pattern p = CTLED_Pattern.CTLED_Pattern_Unknown;
+        uint bpm = 0;
+        Assert.True(k.LEDGrouping_PatternForKeyboard(true, CTLED_Pattern.CTLED_Pattern_Pulsate, CTLED_PatternDirection.CTLED_PatternDirection_Unknown, CTLED_PatternDirectionFlag.CTLED_PatternDirectionFlag_Looping, 75));
+        // The eight zones give their keys a pattern of their own; LED 101 is in none.
+        Assert.True(k.LEDGrouping_PatternForKeyboard(false, CTLED_Pattern.CTLED_Pattern_Blink, CTLED_PatternDirection.CTLED_PatternDirection_Unknown, CTLED_PatternDirectionFlag.CTLED_PatternDirectionFlag_Looping, 60));
+        Assert.True(k.GetIndividualLEDPatternTimingForKeyboard((CTKEYBOARD_LEDIndex)100, ref p, ref bpm));
+        Assert.Equal((CTLED_Pattern.CTLED_Pattern_Blink, 60u), (p, bpm));
+        k.GetIndividualLEDPatternTimingForKeyboard((CTKEYBOARD_LEDIndex)101, ref p, ref bpm);
+        Assert.Equal(CTLED_Pattern.CTLED_Pattern_FollowGlobal, p);
     }
 
     [Fact]
