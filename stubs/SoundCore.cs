@@ -132,7 +132,7 @@ namespace VellaZaAPI
 
         /// <summary>
         /// LastState switches to the context; AllDefault also resets every parameter and the
-        /// active presets to the device's defaults.
+        /// active presets to the device's defaults, reporting each one it changes.
         /// </summary>
         public void SetContext(_etContext context, _etRestoreState restoreState)
         {
@@ -141,9 +141,9 @@ namespace VellaZaAPI
             if (restoreState == _etRestoreState.eRestoreState_AllDefault)
             {
                 foreach (Param p in State.Params)
-                    p.Value = p.Def;
+                    Change(p, p.Def);
                 foreach (var key in State.ActivePreset.Keys.ToList())
-                    State.ActivePreset[key] = 0;
+                    ChangePreset(key, 0);
             }
             State.Context = context;
             Raise(_etEventMask.eEvent_ContextChange, _etFeature.eFeature_Invalid, 0);
@@ -184,7 +184,8 @@ namespace VellaZaAPI
         }
 
         /// <summary>
-        /// The value must have the parameter's type and lie in its range.
+        /// The value must have the parameter's type and lie in its range. Moving a level that the
+        /// feature's presets set leaves no preset active (0).
         /// </summary>
         public void SetParamValue(_stParam param, _stParamValue paramValue)
         {
@@ -200,9 +201,12 @@ namespace VellaZaAPI
                 SetProfileCommand(p, paramValue.paramVal.dwordVal);
                 return;
             }
+            bool moved = p.Value.dwordVal != paramValue.paramVal.dwordVal;
             p.Value = paramValue.paramVal;
             State.SlotDirty = true;
             Raise(_etEventMask.eEvent_ParamChange, p.Feature, (uint)p.Id);
+            if (moved && State.Presets.TryGetValue((p.Feature, 1), out List<Preset> presets) && presets[0].Values.ContainsKey(p.Id))
+                ChangePreset((p.Feature, 1), 0);
         }
 
         public void GetParamValueEx_unsafe(_stParam param, ref _PARAM_DATA paramData)
@@ -356,6 +360,8 @@ namespace VellaZaAPI
                 case _etParamEffectsProfile.eParamEffectsProfile_CopyProfile:
                     stCopyProfile copy = Marshal.PtrToStructure<stCopyProfile>(buffer);
                     Slot source = GetSlot(copy.dwIndexSource), destination = GetSlot(copy.dwIndexDestination);
+                    destination.Info = source.Info;
+                    destination.Info.ProfileIndex = copy.dwIndexDestination;
                     destination.Name = source.Name;
                     destination.AvatarID = source.AvatarID;
                     destination.Values = State.Params.Where(x => x.Feature != _etFeature.eFeature_EffectsProfile).ToDictionary(x => x, x => SlotValue(copy.dwIndexSource, x));
@@ -363,7 +369,7 @@ namespace VellaZaAPI
                 case _etParamEffectsProfile.eParamEffectsProfile_EffectsDetail:
                 case _etParamEffectsProfile.eParamEffectsProfile_EffectsDetailEx:
                     // The slot takes the commands for the effects it keeps; the active slot's also
-                    // take effect at once.
+                    // take effect at once and are reported.
                     stVT1728I2CPassthroughProfileDetails commands = Marshal.PtrToStructure<stVT1728I2CPassthroughProfileDetails>(buffer);
                     Slot target = GetSlot(commands.dwIndex);
                     for (int i = 0; i < commands.dwCount; i++)
@@ -380,7 +386,7 @@ namespace VellaZaAPI
                             v.dwordVal = (uint)command.flValue;
                         target.Values[x] = v;
                         if (commands.dwIndex == State.ActiveSlot)
-                            x.Value = v;
+                            Change(x, v);
                     }
                     break;
                 default:
@@ -390,9 +396,9 @@ namespace VellaZaAPI
         }
 
         /// <summary>
-        /// ProfileLoad applies a slot and reports ProfileLoadComplete with the slot in the high 16
-        /// bits; ProfileSave keeps the current values in a slot; RestoreProfile gives a slot back
-        /// its factory values.
+        /// ProfileLoad applies a slot, reporting each value it changes, then ActiveProfile and
+        /// ProfileLoadComplete with the slot in the high 16 bits; ProfileSave keeps the current
+        /// values in a slot; RestoreProfile gives a slot back its factory values.
         /// </summary>
         private void SetProfileCommand(Param p, uint slotIndex)
         {
@@ -401,9 +407,10 @@ namespace VellaZaAPI
             {
                 case _etParamEffectsProfile.eParamEffectsProfile_ProfileLoad:
                     foreach (Param x in State.Params.Where(x => x.Feature != _etFeature.eFeature_EffectsProfile))
-                        x.Value = slot.Values.TryGetValue(x, out _utParamValue v) ? v : x.Def;
+                        Change(x, slot.Values.TryGetValue(x, out _utParamValue v) ? v : x.Def);
                     State.ActiveSlot = slotIndex;
                     State.SlotDirty = false;
+                    Raise(_etEventMask.eEvent_ParamChange, p.Feature, (slotIndex << 16) | (uint)_etParamEffectsProfile.eParamEffectsProfile_ActiveProfile);
                     Raise(_etEventMask.eEvent_ParamChange, p.Feature, (slotIndex << 16) | (uint)_etParamEffectsProfile.eParamEffectsProfile_ProfileLoadComplete);
                     return;
                 case _etParamEffectsProfile.eParamEffectsProfile_ProfileSave:
@@ -506,6 +513,29 @@ namespace VellaZaAPI
                 engine.Callback?.EventCallback(info);
         }
 
+        /// <summary>
+        /// A value the engine sets itself (a slot load or detail write, a restore), reported when
+        /// it changes.
+        /// </summary>
+        private void Change(Param p, _utParamValue AValue)
+        {
+            if (p.Value.dwordVal == AValue.dwordVal)
+                return;
+            p.Value = AValue;
+            Raise(_etEventMask.eEvent_ParamChange, p.Feature, (uint)p.Id);
+        }
+
+        /// <summary>
+        /// The same for a preset bank's active preset.
+        /// </summary>
+        private void ChangePreset((_etFeature Feature, int Bank) AKey, uint APresetID)
+        {
+            if (State.ActivePreset[AKey] == APresetID)
+                return;
+            State.ActivePreset[AKey] = APresetID;
+            Raise(_etEventMask.eEvent_ParamChange, AKey.Feature, (uint)(AKey.Bank << 8 | PresetActive));
+        }
+
         private static ushort[] Text(string AText, int ALength)
         {
             ushort[] text = new ushort[ALength];
@@ -577,7 +607,7 @@ namespace VellaZaAPI
                 _etFeature dialog = _etFeature.eFeature_Effects_DialogPlus;
                 Add(s, dialog, 0, B, 0); Add(s, dialog, 1, F, 0.5f, 0, 1, 0.01f); Add(s, dialog, 2, D, 1, 0, 3);
                 _etFeature volume = _etFeature.eFeature_Effects_SmartVolume;
-                Add(s, volume, 0, B, 0); Add(s, volume, 1, F, 0.5f, 0, 1, 0.01f); Add(s, volume, 2, D, 0, 0, 2); Add(s, volume, 3, D, 0, 0, 1);
+                Add(s, volume, 0, B, 0); Add(s, volume, 1, F, 0.5f, 0, 1, 0.01f); Add(s, volume, 2, D, 0, 0, 2); Add(s, volume, 3, D, 0, 0, 2);
                 _etFeature eq = _etFeature.eFeature_Effects_GraphicEQ;
                 Add(s, eq, 0, B, 0);
                 for (int band = 1; band <= 11; band++)
@@ -593,7 +623,7 @@ namespace VellaZaAPI
                     new float[] { -3, -2, 0, 3, 5, 5, 3, 0, -2, -3 },
                     new float[] { 8, 7, 5, 2, 0, 0, 0, 0, 0, 0 },
                     new float[] { 2, 2, 1, 0, -1, -1, 0, 1, 2, 2 } });
-                Add(s, _etFeature.eFeature_Decoder_DolbyDigital, 0, D, 0, 0, 2);
+                Add(s, _etFeature.eFeature_Decoder_DolbyDigital, 0, D, 1, 1, 3);   // 1 = off
                 _etFeature profile = _etFeature.eFeature_EffectsProfile;
                 Add(s, profile, 0, D, 5, 5, 5);     // number of slots
                 foreach (int id in new[] { 1, 2, 3, 4, 5, 7, 8, 9, 10, 12, 13 })

@@ -121,11 +121,43 @@ public class EngineTests : IDisposable
     }
 
     [Fact]
+    public void MovingAnEqualizerBandLeavesNoPresetActive()
+    {
+        // As GraphicEQMenuPage: a preset chosen, then a band slider moved.
+        Ctrl.SetActivePreset(MeltazoControlID.EqualizerActivePreset, 2);
+        Events.Clear();
+        Ctrl.SetParamDouble(MeltazoControlID.EqualizerBand1, 1.5);
+        Assert.True(Ctrl.GetActivePreset(MeltazoControlID.EqualizerActivePreset, out uint preset) && preset == 0);
+        Assert.Contains((_etEventMask.eEvent_ParamChange, MeltazoControlID.EqualizerActivePreset, 0u, Play), Events);
+    }
+
+    [Fact]
+    public void SmartVolumeModeDialReachesHigh()
+    {
+        // SBXMenuPage takes the dial's range from the engine; the dashboard labels it Off/Low/High.
+        Assert.True(Ctrl.GetParamInfoRange(MeltazoControlID.THXSmrtVolPlusMode, out _, out double min, out double max, out _, out _));
+        Assert.Equal((0.0, 2.0), (min, max));
+        Assert.True(Ctrl.SetParamInt(MeltazoControlID.THXSmrtVolPlusMode, 2));
+    }
+
+    [Fact]
+    public void DolbyDecoderStartsOffAndTakesModesOneToThree()
+    {
+        // The dashboard reads mode 1 as off; its switch turns the decoder on with mode 2 or 3.
+        Assert.True(Ctrl.GetParamInt(MeltazoControlID.CineDecDRCMode, out uint mode) && mode == 1);
+        Assert.True(Ctrl.SetParamInt(MeltazoControlID.CineDecDRCMode, 3));
+    }
+
+    [Fact]
     public void RestoreDefaultsAndControlPermission()
     {
         Ctrl.SetParamBool(MeltazoControlID.THXCrystalEnable, true);
         Ctrl.SetParamBool(MeltazoControlID.MicEchoEnable, true);
+        Events.Clear();
         Assert.True(Ctrl.RestoreDefault());
+        // The pages refresh on the change events of the values the restore changed.
+        Assert.Contains((_etEventMask.eEvent_ParamChange, MeltazoControlID.THXCrystalEnable, 0u, Play), Events);
+        Assert.Contains((_etEventMask.eEvent_ParamChange, MeltazoControlID.MicEchoEnable, 0u, Rec), Events);
         Assert.True(Ctrl.GetParamBool(MeltazoControlID.THXCrystalEnable, out bool on) && !on);
         Assert.True(Ctrl.GetParamBool(MeltazoControlID.MicEchoEnable, out on) && !on);
 

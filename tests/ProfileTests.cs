@@ -180,20 +180,22 @@ public class ProfileTests : IDisposable
         Assert.Equal(new uint[] { 1, 2, 3, 4 }, FWMgr.GetFWSavedProfileList().Select(s => s.ProfileIndex));
         Assert.Equal(3, FWMgr.FWSavedProfileCount);
 
+        // As selecting an app profile and installing it to the first slot do on this device.
+        uint scratch = FWMgr.GetScratchSlotProfileIndex();
+        FWMgr.SelectFWSavedProfileByProfileIndex(scratch);
+        AppMgr.SaveProfileDetailToFirmwareEx(Index("Concert"), MeltazoAppSavedProfile.SetProfileIfoEx_GenreBitwiseMask_Bit1_Speaker, (int)scratch, true);
         Ctrl.SetParamBool(MeltazoControlID.ScoutModeOnOff, true);
-        stCopyProfile copy = new stCopyProfile { dwIndexSource = 0, dwIndexDestination = 2 };
+        stCopyProfile copy = new stCopyProfile { dwIndexSource = scratch, dwIndexDestination = FWMgr.GetProfileIndexByEnumIndex(0) };
         Ctrl.CopyProfile(ref copy);
+        Assert.Equal("Concert", FWMgr.GetProfileNameByEnumIndex(0));
         Ctrl.RestoreDefault();
         FWEvents.Clear();
-        Assert.True(FWMgr.SelectFWSavedProfile(1));
-        Assert.Equal(new[] { MeltazoFWSavedProfileStatusID.ProfileLoadStarted, MeltazoFWSavedProfileStatusID.ProfileLoadCompleted }, FWEvents);
-        Assert.Equal(2, FWMgr.GetCurrentActiveProfileIndex());
+        Assert.True(FWMgr.SelectFWSavedProfile(0));
+        Assert.Equal(new[] { MeltazoFWSavedProfileStatusID.ProfileLoadStarted, MeltazoFWSavedProfileStatusID.ProfileSelectedChanged, MeltazoFWSavedProfileStatusID.ProfileLoadCompleted }, FWEvents);
+        Assert.Equal(0, FWMgr.GetEnumIndexOfCurrentActiveProfile());
         Assert.True(On(MeltazoControlID.ScoutModeOnOff));
 
-        // As selecting an app profile does on this device.
-        AppMgr.SaveProfileDetailToFirmwareEx(Index("Concert"), MeltazoAppSavedProfile.SetProfileIfoEx_GenreBitwiseMask_Bit1_Speaker, 3, true);
-        Assert.Equal("Concert", FWMgr.GetProfileNameByEnumIndex(2));
-        Assert.Equal("Concert", AppMgr.GetMatchedProfileNameFromFWDetail(3));
+        Assert.Equal("Concert", AppMgr.GetMatchedProfileNameFromFWDetail(scratch));
         // A slot whose detail can't be read matches no profile.
         Assert.Equal("", AppMgr.GetMatchedProfileNameFromFWDetail(9));
     }
@@ -207,14 +209,19 @@ public class ProfileTests : IDisposable
         AppMgr.SaveProfileDetailToFirmware(Index("Concert"), 2, true);
         Assert.False(slot2.HasInitialized);
         Assert.True(slot3.HasInitialized);
+        AppMgr.SaveProfileDetailToFirmware(Index("Neutral"), 3, true);
 
-        FWMgr.SelectFWSavedProfile(0);
-        FWMgr.UpdateCurrentFWSavedProfileIndex(false);
+        FWMgr.SelectFWSavedProfile(1);
         Assert.False(FWMgr.IfCurrentProfileModified());
         FWEvents.Clear();
-        Ctrl.SetParamBool(MeltazoControlID.THXCrystalEnable, true);
+        Ctrl.SetParamBool(MeltazoControlID.THXCrystalEnable, false);
         Assert.Equal(new[] { MeltazoFWSavedProfileStatusID.MeltazoFeatureChanged }, FWEvents);
         Assert.True(FWMgr.IfCurrentProfileModified());
+        // A load and a detail write to the active slot report the values they change.
+        FWMgr.SelectFWSavedProfile(2);
+        Assert.False(FWMgr.IfCurrentProfileModified());
+        AppMgr.SaveProfileDetailToFirmware(Index("Concert"), 3, true);
+        Assert.False(FWMgr.IfCurrentProfileModified());
     }
 
     [Fact]
