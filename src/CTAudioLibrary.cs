@@ -151,7 +151,14 @@ namespace Meltazo
             MeltazoLegacy.CTAUDENDPOINTROLE role = MeltazoLegacy.CTAUDENDPOINTROLE.CTAUDENDPOINTROLE_Console;
             // The console render default is read again on each call, overwriting any ID set
             // earlier.
-            WindowsPlaybackEndptID = MalLgcyLib.GetWindowDefaultEndpointID(MeltazoLegacy.CTAUDENDPOINTDATAFLOW.CTAUDENDPOINTDATAFLOW_Render, role);
+            String DefaultPlaybackEndptID = MalLgcyLib.GetWindowDefaultEndpointID(MeltazoLegacy.CTAUDENDPOINTDATAFLOW.CTAUDENDPOINTDATAFLOW_Render, role);
+            // A native callback on a different endpoint is removed so it is registered again below.
+            if (DefaultPlaybackEndptID != WindowsPlaybackEndptID && WindowsPlaybackVolHandle != IntPtr.Zero)
+            {
+                MeltazoLegacy.CSCTUnregisterVolumeCallback(WindowsPlaybackVolHandle);
+                WindowsPlaybackVolHandle = IntPtr.Zero;
+            }
+            WindowsPlaybackEndptID = DefaultPlaybackEndptID;
             MeltazoLegacy.CTAUDENDPOINTRESULT result;
             // With no default playback endpoint the handler is not added and false is returned.
             if (WindowsPlaybackEndptID != "")
