@@ -47,6 +47,7 @@ namespace Meltazo
         /// </summary>
         private static bool m_bDebug = false;
         private const string m_dTAG = "CTGA";
+        private static TextWriterTraceListener m_TraceListener = null;
 
         // Category
         public const String strGAUsage                  = "Usage";
@@ -230,10 +231,18 @@ namespace Meltazo
                 // not as a full path.
                 string strFile = Environment.ExpandEnvironmentVariables("%userprofile%") + @"\Desktop\" + spath;
 
+                if (m_TraceListener != null)
+                {
+                    Trace.Listeners.Remove(m_TraceListener);
+                    m_TraceListener.Close();
+                    m_TraceListener = null;
+                }
+
                 // Append mode, so each run adds to the same trace file instead of replacing it.
                 FileStream outputStream = new FileStream(strFile, FileMode.Append, FileAccess.Write);
                 TextWriterTraceListener textListener = new TextWriterTraceListener(outputStream);
                 Trace.Listeners.Add(textListener);
+                m_TraceListener = textListener;
             }
 
             // This must follow GetDebugOutputFile above, because that call is what sets m_bDebug.
@@ -310,6 +319,8 @@ namespace Meltazo
             {
                 trackerManager.CloseTracker(theTracker);
             }
+
+            theTracker = null;
         }
 
         /// <summary>
