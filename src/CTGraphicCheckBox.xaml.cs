@@ -12,7 +12,12 @@ namespace Meltazo
     {
         public static readonly DependencyProperty IsCheckedProperty =
             DependencyProperty.Register("IsChecked", typeof(bool?),
-            typeof(CTGraphicCheckBox));
+            typeof(CTGraphicCheckBox), new PropertyMetadata(OnIsCheckedChanged));
+
+        private static void OnIsCheckedChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            ((CTGraphicCheckBox)d).MainCheckBox.IsChecked = (bool?)e.NewValue;
+        }
 
         public string CheckBoxText { get { return (string)ContentLabel.Content; } set { ContentLabel.Content = value; } }
         public bool CheckBoxLogoIsVisible
@@ -27,8 +32,8 @@ namespace Meltazo
         public double CheckBoxLogoHeight { get { return LogoImage.Height; } set { LogoImage.Height = value; } }
 
         /// <summary>
-        /// The inner CheckBox is the source of the value; the dependency property only mirrors what
-        /// this setter writes, so clicks do not update it.
+        /// The inner CheckBox is the source of the value; the dependency property is kept in sync
+        /// with it in both directions.
         /// </summary>
         public bool? IsChecked { 
             get
@@ -54,6 +59,7 @@ namespace Meltazo
         /// </summary>
         private void MainCheckBox_Click(object sender, RoutedEventArgs e)
         {
+            SetCurrentValue(IsCheckedProperty, MainCheckBox.IsChecked);
             if (CheckBoxClick != null)
                 CheckBoxClick(this, e);
         }
