@@ -148,6 +148,7 @@ namespace Meltazo
 		CTMFSessLibrary.CTMFSessMgr mfSMgr;
 		CTMFSessLibrary.ICTMFSession mfSCtrl;
 		bool mfsHasInitialize = false;
+		PFNCTMFSESSIONPROC mfSProc;
 
 		public CTMFSessControl()
 		{
@@ -165,7 +166,8 @@ namespace Meltazo
 				mfSMgr = new CTMFSessLibrary.CTMFSessMgr();
 				mfSCtrl = ((CTMFSessLibrary.ICTMFSession)mfSMgr);
 
-				if (mfSCtrl.Initialize(AHandle, APFNCTMFSESSIONPROC, 0, AHandle) == MalConst.S_OK)
+				mfSProc = APFNCTMFSESSIONPROC;
+				if (mfSCtrl.Initialize(AHandle, mfSProc, 0, AHandle) == MalConst.S_OK)
 				{
 					mfsHasInitialize = true;
 				}
