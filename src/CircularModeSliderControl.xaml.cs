@@ -55,6 +55,7 @@ namespace Meltazo
         private int TimerAngleInc;
         private int TimerFinalAngle;
         private bool bMustPrint;
+        private bool isAnimatingMarker;
 
         public bool ThickStroke
         {
@@ -166,6 +167,7 @@ namespace Meltazo
             set
             {
                 SetValue(MaximumProperty, value);
+                CalculateProgressAndValueAngles();
             }
             get
             {
@@ -178,6 +180,7 @@ namespace Meltazo
             set
             {
                 SetValue(MinimumProperty, value);
+                CalculateProgressAndValueAngles();
             }
             get
             {
@@ -201,9 +204,9 @@ namespace Meltazo
                     {
                         SetValue(ValueProperty, value);
                     }
-                    // During a drag the marker follows the mouse, and Value only follows the
-                    // marker. Moving the angle here would fight the drag.
-                    if (!isDraggingMarker)
+                    // During a drag or the snap animation the marker leads, and Value only follows
+                    // the marker. Moving the angle here would fight the drag or the animation.
+                    if (!isDraggingMarker && !isAnimatingMarker)
                     { // D-2000
                         MoveCurrentAngleValue(false);
                     }
@@ -223,8 +226,8 @@ namespace Meltazo
                 {
                     Util.PrintDebug("Step******");
                 }
-                // Both angle lists depend on Step, Minimum and Maximum. Only a Step change
-                // rebuilds them here, so Step should be set after the range.
+                // Both angle lists depend on Step, Minimum and Maximum, so a change to any of
+                // them rebuilds them.
                 CalculateProgressAndValueAngles();
             }
             get
@@ -411,7 +414,7 @@ namespace Meltazo
             var radius = horizontalToVerticalCenterDistance * 0.9;
             this.allowedWheelMarkerPositions = CreateCirclePath(center, radius);
             // CurrentAngle indexes allowedWheelMarkerPositions, which stays null until this first
-            // runs, so nothing may set CurrentAngle before the first layout.
+            // runs, so the marker is placed here for any angle set before the first layout.
             this.SetWheelMarkerPosition(this.CurrentAngle);
         }
 
@@ -608,6 +611,7 @@ namespace Meltazo
                     }
                     else
                     {
+                        SliderTimer.Stop();
                         CurrentAngle = nAngle;
                         HandleValueChangeCompleted();
                     }
@@ -643,7 +647,9 @@ namespace Meltazo
                     bFinished = true;
                 }
             }
+            isAnimatingMarker = true;
             CurrentAngle = nAngle;
+            isAnimatingMarker = false;
             if (bFinished)
             {
                 HandleValueChangeCompleted();
@@ -656,8 +662,11 @@ namespace Meltazo
         /// </summary>
         private void UpdateCurrentAngleValue(int AAngle)
         {
-            Point pos = allowedWheelMarkerPositions[AAngle];
-            SetMarkerPosition(pos);
+            if (allowedWheelMarkerPositions != null)
+            {
+                Point pos = allowedWheelMarkerPositions[AAngle];
+                SetMarkerPosition(pos);
+            }
             var nIndex = 0;
             for (var i = 0; i < ValuePieAngles.Count; i++)
             {
@@ -670,6 +679,7 @@ namespace Meltazo
             // This writes Value back from the angle. The Value setter moves the angle only when no
             // drag is active, so during a drag this does not feed back into CurrentAngle.
             this.Value = (nIndex) * Step + Minimum;
+            HandleSliderValueChanged();
             if (bMustPrint)
             {
                 Util.PrintDebug("UpdateCurrentAngleValue, AAngle = " + AAngle.ToString() + ", nIndex = " + nIndex.ToString() + ", ValuePieAngles[i]=" + ValuePieAngles[nIndex].ToString() + ", Value = " + Value.ToString());
