@@ -44,6 +44,7 @@ namespace Meltazo
             set
             {
                 SetValue(MaximumProperty1, value);
+                CalculateProgressAndValueAngles();
             }
         }
 
@@ -54,6 +55,7 @@ namespace Meltazo
             set
             {
                 SetValue(MinimumProperty1, value);
+                CalculateProgressAndValueAngles();
             }
         }
 
@@ -81,7 +83,7 @@ namespace Meltazo
             {
                 SetValue(StepProperty1, value);
                 // Step1 changes how many values fit on the arc, so the angle tables are rebuilt.
-                // Maximum1 and Minimum1 do not trigger this rebuild.
+                // Maximum1 and Minimum1 trigger this rebuild as well.
                 CalculateProgressAndValueAngles();
             }
 
@@ -591,6 +593,7 @@ namespace Meltazo
             // Assigning Value1 only takes effect inside Minimum1..Maximum1 and when the value
             // differs; while dragging, it does not move the marker back.
             Value1 =  nIndex * Step1 + Minimum1;
+            HandleSliderValueChanged();
             if (bMustPrint)
                 Util.PrintDebug("UpdateCurrentAngleValue, AAngle = " + AAngle.ToString() +
                     ", nIndex = " + nIndex.ToString() + ", ValuePieAngles[i]=" + ValuePieAngles[nIndex].ToString() +
