@@ -1152,6 +1152,8 @@ namespace Meltazo
 
             }
 
+            CurrentSubTabIndex = 0;
+
         }
 
 
