@@ -365,13 +365,14 @@ namespace Meltazo
 		// Check whether the time to check fw update is now
 		//
 		// Return
-		// bool		if true, the time to check is now
+		// bool		if true, auto check is enabled and the time to check is now
 		//
 		//-----------------------------------------------------------------------------
 		public static bool IsAutoCheckFirmwareUpdateNow()
 		{
 			DateTime last = GetLastCheckFirmwareUpdateDate();
-			return ((DateTime.Now - last).TotalDays > 14 || last > DateTime.Now );
+			return (MeltazoUtil.GetCurrentUserRegistryKey("", RegKeyCheckFWUpdate, "1") != "0") &&
+				((DateTime.Now - last).TotalDays > 14 || last > DateTime.Now );
 		}
 
 
