@@ -426,7 +426,7 @@ namespace Meltazo
 			{
 				int iNumLEDKeys = (int)nButtonIDCount;
 				
-				CTColour [,] KBColour = new CTColour[nArray_LedGrouping, nArray_LedColourLayer ];
+				CTColour [,] KBColour = new CTColour[nArray_LedGrouping, Math.Max( nArray_LedColourLayer, 7 ) ];
 				for ( int iGroupArray = 0; iGroupArray < nArray_LedGrouping; iGroupArray++ )
 				{
 					int[]	LEDGrouping		= new int[iNumLEDKeys];
