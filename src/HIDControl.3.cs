@@ -179,6 +179,7 @@ namespace Meltazo
 
 				HIDCtrl.DeallocateLedV2GroupingPatternAndColour( SetLEDSettings + 76, nFlags );
 			}
+			Marshal.FreeHGlobal( SetLEDSettings );
 			
 			if ( nResult == HRes.S_OK )
 			{
@@ -358,6 +359,7 @@ namespace Meltazo
 
 				HIDCtrl.DeallocateLedV2GroupingPatternAndColour( SetLEDSettings + 76 , nFlags );
 			}
+			Marshal.FreeHGlobal( SetLEDSettings );
 			
 			if ( nResult == HRes.S_OK )
 			{
@@ -525,6 +527,8 @@ namespace Meltazo
 																		   (uint)nArray_LedColourLayer,
 																		   pArray_LedColourLayer,
 																		   nFlags );
+					Marshal.FreeHGlobal( pArray_LedGrouping );
+					Marshal.FreeHGlobal( pArray_LedColourLayer );
 					if ( nResult != HRes.S_OK )
 					{
 						break;
@@ -532,9 +536,6 @@ namespace Meltazo
 					
 				}
 				
-				Marshal.FreeHGlobal( pArray_LedGrouping );
-				Marshal.FreeHGlobal( pArray_LedColourLayer );
-
 				if ( nResult == HRes.S_OK )
 				{
 					nResult = HIDCtrl.SetGeneralControlParam( SETGENERALCONTROL_Msg.SETGENERALCONTROL_Msg_SetLedV2Settings, SetLEDSettings, nFlags );
@@ -542,6 +543,7 @@ namespace Meltazo
 
 				HIDCtrl.DeallocateLedV2GroupingPatternAndColour( SetLEDSettings + 76 , nFlags );
 			}
+			Marshal.FreeHGlobal( SetLEDSettings );
 			
 			if ( nResult == HRes.S_OK )
 			{
@@ -563,7 +565,7 @@ namespace Meltazo
 			Marshal.StructureToPtr( GetLEDSettingsData, GetLEDSettings, false );
 
 			// The colour structure inside the buffer is initialised before the read and released
-			// when the read fails.
+			// after it.
 			nResult = HIDCtrl.InitialiseLedV2ColourStructure( GetLEDSettings + 76, nFlags );
 
 			try
@@ -572,6 +574,7 @@ namespace Meltazo
 				if ( nResult != HRes.S_OK )
 				{
 					HIDCtrl.ReleaseLedV2ColourStructure( GetLEDSettings + 76, nFlags );
+					Marshal.FreeHGlobal( GetLEDSettings );
 					// UInt32.MaxValue in both IDs marks a failed read for callers.
 					nMainID = UInt32.MaxValue;
 					nSubID = UInt32.MaxValue;
@@ -582,6 +585,8 @@ namespace Meltazo
 			catch (Exception ex)
 			{
 				Util.PrintDebug(ex.Message);
+				HIDCtrl.ReleaseLedV2ColourStructure( GetLEDSettings + 76, nFlags );
+				Marshal.FreeHGlobal( GetLEDSettings );
 				nMainID = UInt32.MaxValue;
 				nSubID = UInt32.MaxValue;
 				return false;
@@ -590,6 +595,8 @@ namespace Meltazo
 			// Results are read back from the unmanaged buffer, not from the local structure,
 			// because the device writes there.
 			GetLEDSettingsData = (GETGENERALCONTROLPARAM_GetLedV2Settings)Marshal.PtrToStructure( GetLEDSettings, typeof( GETGENERALCONTROLPARAM_GetLedV2Settings ));
+			HIDCtrl.ReleaseLedV2ColourStructure( GetLEDSettings + 76, nFlags );
+			Marshal.FreeHGlobal( GetLEDSettings );
 			
 			// The fetched IDs are cached, so later set calls send this profile when bSetProfileID
 			// is set.
@@ -626,16 +633,21 @@ namespace Meltazo
 			if ( nResult != HRes.S_OK )
 			{
 				HIDCtrl.ReleaseLedV2ColourStructure( GetLEDSettings + 76, nFlags );
+				Marshal.FreeHGlobal( GetLEDSettings );
 				return false;
 			}
 			}
 			catch (Exception ex)
 			{
 				Util.PrintDebug(ex.Message);
+				HIDCtrl.ReleaseLedV2ColourStructure( GetLEDSettings + 76, nFlags );
+				Marshal.FreeHGlobal( GetLEDSettings );
 				return false;
 			}
 
 			GetLEDSettingsData = (GETGENERALCONTROLPARAM_GetLedV2Settings)Marshal.PtrToStructure( GetLEDSettings, typeof( GETGENERALCONTROLPARAM_GetLedV2Settings ));
+			HIDCtrl.ReleaseLedV2ColourStructure( GetLEDSettings + 76, nFlags );
+			Marshal.FreeHGlobal( GetLEDSettings );
 			// Only a state of exactly 1 counts as on. Any other value reads as off.
 			ALightingOn = GetLEDSettingsData.dwMasterLedState == 1 ? true : false;
 			bKeyboardOnOffAvailable = true;
@@ -662,6 +674,7 @@ namespace Meltazo
 				if ( nResult != HRes.S_OK )
 				{
 					HIDCtrl.ReleaseLedV2ColourStructure( GetLEDSettings + 76, nFlags );
+					Marshal.FreeHGlobal( GetLEDSettings );
 					return false;
 				}
 
@@ -669,10 +682,14 @@ namespace Meltazo
 			catch (Exception ex)
 			{
 				Util.PrintDebug(ex.Message);
+				HIDCtrl.ReleaseLedV2ColourStructure( GetLEDSettings + 76, nFlags );
+				Marshal.FreeHGlobal( GetLEDSettings );
 				return false;
 			}
 
 			GetLEDSettingsData = (GETGENERALCONTROLPARAM_GetLedV2Settings)Marshal.PtrToStructure( GetLEDSettings, typeof( GETGENERALCONTROLPARAM_GetLedV2Settings ));
+			HIDCtrl.ReleaseLedV2ColourStructure( GetLEDSettings + 76, nFlags );
+			Marshal.FreeHGlobal( GetLEDSettings );
 			// Refreshes the cached mode from the device, replacing whatever the last set call
 			// stored.
 			bGlobalPatternMode = GetLEDSettingsData.fGlobalPatternMode;

@@ -44,6 +44,8 @@ namespace Meltazo
             catch (Exception ex)
             {
                 Util.PrintDebug(ex.Message);
+                HIDCtrl.ReleaseLedV2ColourStructure(patternData + 76, ReservedParam);
+                Marshal.FreeHGlobal(patternData);
                 return false;
             }
 
@@ -80,6 +82,8 @@ namespace Meltazo
                     // The pattern from the first query goes into the request, so the timing that
                     // comes back belongs to that pattern.
                     lPattern.patternLed = APattern;
+                    HIDCtrl.ReleaseLedV2ColourStructure(patternData + 76, ReservedParam);
+                    Marshal.FreeHGlobal(patternData);
                     // patternData is replaced by a fresh block here, so the release after the loop
                     // works on this second block and not the first one.
                     patternData = Marshal.AllocHGlobal(Marshal.SizeOf(lPattern));
@@ -95,10 +99,13 @@ namespace Meltazo
                     nTimingBPS = lPattern.dwPeriodicTimeInCyclesPerMinute;
                 }
                 HIDCtrl.ReleaseLedV2ColourStructure(patternData + 76, ReservedParam);
+                Marshal.FreeHGlobal(patternData);
             }
             else
             {
                 Util.PrintDebug("GETGENERALCONTROL_Msg_GetLedV2Settings FAILED.");
+                HIDCtrl.ReleaseLedV2ColourStructure(patternData + 76, ReservedParam);
+                Marshal.FreeHGlobal(patternData);
             }
 
             // The result reflects the last device call made, which is the second settings query
@@ -133,7 +140,10 @@ namespace Meltazo
             // A pattern value of 0 means no active pattern was obtained. In that case the method
             // returns before the colour structure is initialised.
             if ((uint)ActivePattern == 0)
+            {
+                Marshal.FreeHGlobal(SetLedSlotParamPtr);
                 return false;
+            }
 
             hResult = HIDCtrl.InitialiseLedColourStructure(SetLedSlotParamPtr, paramIndex, slotIndex, ActivePattern, ReservedParam);
 
@@ -147,6 +157,7 @@ namespace Meltazo
                 catch (Exception ex)
                 {
                     Util.PrintDebug(ex.Message);
+                    Marshal.FreeHGlobal(SetLedSlotParamPtr);
                     return false;
                 }
 
@@ -236,6 +247,7 @@ namespace Meltazo
                                     break;
                             }
                         }
+                        Marshal.FreeHGlobal(ctc);
                     }
 
                 }
@@ -244,6 +256,7 @@ namespace Meltazo
             {
                 hResult = HRes.E_FAIL;
             }
+            Marshal.FreeHGlobal(SetLedSlotParamPtr);
 
             // hResult here holds the last per-LED colour retrieval. With zero groups it holds the
             // group-count result instead.
@@ -296,6 +309,7 @@ namespace Meltazo
                 catch (Exception ex)
                 {
                     Util.PrintDebug(ex.Message);
+                    Marshal.FreeHGlobal(SetLedSlotParamPtr);
                     return false;
                 }
 
@@ -372,6 +386,7 @@ namespace Meltazo
                                     break;
                             }
                         }
+                        Marshal.FreeHGlobal(ctc);
                     }
 
                 }
@@ -380,6 +395,7 @@ namespace Meltazo
             {
                 hResult = HRes.E_FAIL;
             }
+            Marshal.FreeHGlobal(SetLedSlotParamPtr);
 
             if (hResult == HRes.S_OK)
             {
@@ -406,7 +422,7 @@ namespace Meltazo
                 uint hResult = HIDCtrl.SetDeviceControlParam(SETDEVICECONTROL_Msg.SETDEVICECONTROL_Msg_CopyCreativeLedSlotProfile, profilePtr, dwReserved);
                 if (hResult != HRes.S_OK)
                 {
-                    return true;
+                    return false;
                 }
                 else { return true; }
             }
@@ -414,6 +430,10 @@ namespace Meltazo
             {
                 Util.PrintDebug(ex.Message);
                 return false;
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(profilePtr);
             }
 
         }
@@ -436,7 +456,7 @@ namespace Meltazo
                 uint hResult = HIDCtrl.SetDeviceControlParam(CTHIDRpALibrary.SETDEVICECONTROL_Msg.SETDEVICECONTROL_Msg_SwapCreativeLedSlotProfile, profilePtr, dwReserved);
                 if (hResult != HRes.S_OK)
                 {
-                    return true;
+                    return false;
                 }
 
             }
@@ -444,6 +464,10 @@ namespace Meltazo
             {
                 Util.PrintDebug(ex.Message);
                 return false;
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(profilePtr);
             }
 
             return true;
@@ -671,7 +695,7 @@ namespace Meltazo
                                                            patternData, dwReserved);
                 if (hResult != HRes.S_OK)
                 {
-                    return true;
+                    return false;
                 }
 
             }
@@ -679,6 +703,10 @@ namespace Meltazo
             {
                 Util.PrintDebug(ex.Message);
                 return false;
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(patternData);
             }
             return true;
         }
@@ -710,7 +738,7 @@ namespace Meltazo
                                                            patternData, dwReserved);
                 if (hResult != HRes.S_OK)
                 {
-                    return true;
+                    return false;
                 }
 
             }
@@ -718,6 +746,10 @@ namespace Meltazo
             {
                 Util.PrintDebug(ex.Message);
                 return false;
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(patternData);
             }
             return true;
         }
@@ -774,12 +806,20 @@ namespace Meltazo
                 {
                     activeKBTimingBPM = Timing;
                 }
+                if (hResult != HRes.S_OK)
+                {
+                    return false;
+                }
 
             }
             catch (Exception ex)
             {
                 Util.PrintDebug(ex.Message);
                 return false;
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(patternData);
             }
             return true;
         }
@@ -843,6 +883,7 @@ namespace Meltazo
             {
                 Util.PrintDebug(ex.Message);
             }
+            Marshal.FreeHGlobal(GetSpkVolPtr);
 
             // If the read fails, bState keeps its default from the new structure, so the method
             // returns that default instead of throwing.
@@ -878,6 +919,10 @@ namespace Meltazo
             {
                 Util.PrintDebug(ex.Message);
             }
+            finally
+            {
+                Marshal.FreeHGlobal(SetAudioPromptCtrlPtr);
+            }
 
         }
 
@@ -911,6 +956,7 @@ namespace Meltazo
             {
                 Util.PrintDebug(ex.Message);
             }
+            Marshal.FreeHGlobal(GetSpkVolPtr);
 
             if (bRes)
             {

@@ -112,6 +112,12 @@ public class HidTests
     }
 
     [Fact]
+    public void CopyToAMissingSlotFails()
+    {
+        Assert.False(Open(SlotLed).CopyLEDProfile(0, 8));
+    }
+
+    [Fact]
     public void SlotAndProfileNames()
     {
         HIDControl h = Open(SlotLed);
