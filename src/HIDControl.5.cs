@@ -661,6 +661,7 @@ namespace Meltazo
         public void SetNeutralLightingProfileToSlotID(UInt32 SlotID)
         {
             CTLED_Pattern pattern = CTLED_Pattern.CTLED_Pattern_ColourCycle;
+            SetCurrentLEDActiveSlot(SlotID);
             SetCurrentActiveLEDPattern(pattern);
             SetCurrentActiveLEDPatternTiming(pattern, 120);
             // Turning the lights off comes last, so the pattern and timing are already stored when

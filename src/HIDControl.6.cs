@@ -48,6 +48,7 @@ namespace Meltazo
 
         public void SetLightingUserProfileToSloid(uint SlotID, LEDPresetInfo AnLEDPreset)
         {
+            SetCurrentLEDActiveSlot(SlotID);
             CTHIDRpALibrary.CTLED_Pattern dwPattern = (CTLED_Pattern)AnLEDPreset.Pattern;
             // The group count must be set before the pattern is activated. It is 1 for a
             // single-colour static preset and 7 for any other static preset. Non-static patterns

@@ -112,6 +112,16 @@ public class HidTests
     }
 
     [Fact]
+    public void NeutralProfileGoesToTheSlotAsked()
+    {
+        HIDControl h = Open(SlotLed);
+        h.SetCurrentLEDActiveSlot(0);
+        h.SetLEDPatternBySlotIndex(CTLED_Pattern.CTLED_Pattern_Wave, 2);
+        h.SetNeutralLightingProfileToSlotID(2);
+        Assert.Equal((int)CTLED_Pattern.CTLED_Pattern_ColourCycle, h.GetLEDPatternBySlotIndex(2));
+    }
+
+    [Fact]
     public void CopyToAMissingSlotFails()
     {
         Assert.False(Open(SlotLed).CopyLEDProfile(0, 8));
