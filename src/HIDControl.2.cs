@@ -324,6 +324,7 @@ namespace Meltazo
                         // The grouping structure is released on the exception path too, before
                         // returning.
                         HIDCtrl.DeallocateLedGroupingPatternAndColour(pHidParamBuffer, dwCategory);
+                        Marshal.FreeHGlobal(pHidParamBuffer);
                         Util.PrintDebug(ex.Message);
                         return false;
                     }
@@ -331,6 +332,7 @@ namespace Meltazo
                 // The grouping structure is released after the send, whether it succeeded or not.
                 HIDCtrl.DeallocateLedGroupingPatternAndColour(pHidParamBuffer, dwCategory);
             }
+            Marshal.FreeHGlobal(pHidParamBuffer);
             
             if (dwResult == HRes.S_OK)
             {
@@ -404,9 +406,11 @@ namespace Meltazo
                     // as it was.
                     dwNumLedGroup = 1;
                     Util.PrintDebug(ex.Message);
+                    Marshal.FreeHGlobal(pHidParamBuffer);
                     return false;
                 }
             }
+            Marshal.FreeHGlobal(pHidParamBuffer);
 
             // If initialisation failed, this returns the unchanged cache, normally 0, together
             // with false.
@@ -441,9 +445,11 @@ namespace Meltazo
             catch(Exception ex)
             {
                 Util.PrintDebug(ex.Message);
+                Marshal.FreeHGlobal(pHidParamBuffer);
                 return dwNumLeds;
             }
             
+            Marshal.FreeHGlobal(pHidParamBuffer);
             return dwNumLeds;
         }
 
@@ -577,11 +583,13 @@ namespace Meltazo
                         catch (Exception ex)
                         {
                             Util.PrintDebug(ex.Message);
+                            Marshal.FreeHGlobal(pHidParamBuffer);
                             return false;
                         }
                     }
                     HIDCtrl.DeallocateLedGroupingPatternAndColour(pHidParamBuffer, dwCategory);
                 }
+                Marshal.FreeHGlobal(pHidParamBuffer);
             }
 
             if (dwResult == HRes.S_OK)

@@ -389,6 +389,7 @@ namespace Meltazo
             {
                 Util.PrintDebug(ex.Message);
             }
+            System.Runtime.InteropServices.Marshal.FreeHGlobal(MarhsalStruct);
             return bRet;
         }
         public bool SetKeyboardMousePerformance(CTHIDRpALibrary.SETGENERALCONTROL_Msg AMsg, uint dwData1)
@@ -417,6 +418,7 @@ namespace Meltazo
             {
                 Util.PrintDebug(ex.Message);
             }
+            System.Runtime.InteropServices.Marshal.FreeHGlobal(MarhsalStruct);
             return bRet;
         }
 
@@ -605,6 +607,7 @@ namespace Meltazo
             {
                 Util.PrintDebug(err.Message);
             }
+            System.Runtime.InteropServices.Marshal.FreeHGlobal(pMarco);
         }
 
         /// <summary>
@@ -643,6 +646,7 @@ namespace Meltazo
             {
                 Util.PrintDebug(err.Message);
             }
+            System.Runtime.InteropServices.Marshal.FreeHGlobal(pMarco);
         }
         /// <summary>
         /// Marocs Key

@@ -301,6 +301,9 @@ namespace Meltazo
 					else
 					{
 						ReleaseComObject();
+						if (!bStandIn) Marshal.Release(Ptr_Interface);
+						Ptr_Interface = IntPtr.Zero;
+						if (!bStandIn) CTIntrfuLibrary.CTFreeUnusedLibrariesEx();
 					}
 				}
 			}
@@ -610,6 +613,10 @@ namespace Meltazo
                 // two apart.
                 return 0;
             }
+            finally
+            {
+                Marshal.FreeHGlobal(pArray_RGBColourCreativeLedPattern);
+            }
 
             // If the call was not S_OK, the pattern is the default from the new structure, not a
             // value read from the device.
@@ -653,6 +660,7 @@ namespace Meltazo
 			{
 				Util.PrintDebug(e.Message);
 			}
+			Marshal.FreeHGlobal(pArray_RGBColourCreativeLedPattern);
         }
 
 		/// <summary>
@@ -692,6 +700,10 @@ namespace Meltazo
             {
                 Util.PrintDebug(e.Message);
                 return false;
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(pArray_ActiveCreativeLedPatternslTiming);
             }
 			
          
@@ -733,6 +745,10 @@ namespace Meltazo
             {
                 Util.PrintDebug(e.Message);
                 return false;
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(pArray_ActiveCreativeLedPatternslTiming);
             }          
 		}
 
@@ -763,6 +779,10 @@ namespace Meltazo
             {
                 Util.PrintDebug(e.Message);
                 return false;
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(pArray_ActiveCreativeLedPatternslTiming);
             }      			
 
 		}
@@ -802,6 +822,10 @@ namespace Meltazo
                 Util.PrintDebug(e.Message);
                 return false;
             }
+            finally
+            {
+                Marshal.FreeHGlobal(pArray_ActiveCreativeLedPatternsDirection);
+            }
 
 		}
 
@@ -834,6 +858,10 @@ namespace Meltazo
             {
                 Util.PrintDebug(e.Message);
                 return false;
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(pArray_ActiveCreativeLedPatternsDirection);
             }
 		}
 
