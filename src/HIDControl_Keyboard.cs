@@ -52,6 +52,9 @@ namespace Meltazo
             {
                 Util.PrintDebug(ex.Message);
 
+                HIDCtrl.ReleaseLedV2ColourStructure(pLedV2Setting + (sizeof(byte) * 76), hResExtended);
+                Marshal.FreeHGlobal(pLedV2Setting);
+
                 return false;
             }
             #endregion
@@ -59,6 +62,7 @@ namespace Meltazo
             if (hResult != HRes.S_OK)
             {
                 HIDCtrl.ReleaseLedV2ColourStructure(pLedV2Setting + (sizeof(byte) * 76), hResExtended);
+                Marshal.FreeHGlobal(pLedV2Setting);
 
                 return false;
             }
@@ -75,6 +79,7 @@ namespace Meltazo
             if (activeKBPattern == CTLED_Pattern.CTLED_Pattern_Cosmic || activeKBPattern == CTLED_Pattern.CTLED_Pattern_WaveCycleBounce)
             {
                 HIDCtrl.ReleaseLedV2ColourStructure(pLedV2Setting + (sizeof(byte) * 76), hResExtended);
+                Marshal.FreeHGlobal(pLedV2Setting);
 
                 return true;
             }
@@ -99,6 +104,9 @@ namespace Meltazo
             getLedV2Settings.fIgnorePatternDirectionFlag = false;
             getLedV2Settings.fIgnoreColour = false;
             getLedV2Settings.patternLed = activeKBPattern;
+
+            HIDCtrl.ReleaseLedV2ColourStructure(pLedV2Setting + (sizeof(byte) * 76), hResExtended);
+            Marshal.FreeHGlobal(pLedV2Setting);
 
             //allocate IntPtr
             pLedV2Setting = Marshal.AllocHGlobal(Marshal.SizeOf(getLedV2Settings));
@@ -164,6 +172,7 @@ namespace Meltazo
                                 pColourLayerHid, hResExtended);
 
                             colourLayerHid = (CTColour)Marshal.PtrToStructure(pColourLayerHid, typeof(CTColour));
+                            Marshal.FreeHGlobal(pColourLayerHid);
 
                             // The solo colour is also sent to the preview callback with the
                             // NotApplicable index, meaning it applies to the whole device rather
@@ -191,12 +200,13 @@ namespace Meltazo
                             }
                         }
                     }
-                    // Released only on this success path, after all the colour reads.
+                    // Released after all the colour reads.
                     HIDCtrl.ReleaseLedV2ColourStructure(pLedV2Setting + (sizeof(byte) * 76), hResExtended);
                 }
                 else
                 {
                     Util.PrintDebug("GETGENERALCONTROL_Msg_GetLedV2Settings FAILED.");
+                    HIDCtrl.ReleaseLedV2ColourStructure(pLedV2Setting + (sizeof(byte) * 76), hResExtended);
                 }
 
             }
@@ -204,7 +214,13 @@ namespace Meltazo
             {
                 Util.PrintDebug(ex.Message);
 
+                HIDCtrl.ReleaseLedV2ColourStructure(pLedV2Setting + (sizeof(byte) * 76), hResExtended);
+
                 return false;
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(pLedV2Setting);
             }
 
             #endregion
@@ -253,6 +269,9 @@ namespace Meltazo
             {
                 Util.PrintDebug(ex.Message);
 
+                HIDCtrl.ReleaseLedV2ColourStructure(pLedV2Setting + (sizeof(byte) * 76), hResExtended);
+                Marshal.FreeHGlobal(pLedV2Setting);
+
                 return false;
             }
             #endregion
@@ -260,6 +279,7 @@ namespace Meltazo
             if (hResult != HRes.S_OK)
             {
                 HIDCtrl.ReleaseLedV2ColourStructure(pLedV2Setting + (sizeof(byte) * 76), hResExtended);
+                Marshal.FreeHGlobal(pLedV2Setting);
 
                 return false;
             }
@@ -281,6 +301,9 @@ namespace Meltazo
             getLedV2Settings.fIgnoreColour = false;
             // Ask the second query for exactly the pattern just reported as active.
             getLedV2Settings.patternLed = getLedV2Settings.activeGlobalLedPattern;
+
+            HIDCtrl.ReleaseLedV2ColourStructure(pLedV2Setting + (sizeof(byte) * 76), hResExtended);
+            Marshal.FreeHGlobal(pLedV2Setting);
 
             //allocate IntPtr
             pLedV2Setting = Marshal.AllocHGlobal(Marshal.SizeOf(getLedV2Settings));
@@ -340,6 +363,7 @@ namespace Meltazo
                                 pColourLayerHid, hResExtended);
 
                             colourLayerHid = (CTColour)Marshal.PtrToStructure(pColourLayerHid, typeof(CTColour));
+                            Marshal.FreeHGlobal(pColourLayerHid);
 
                             // A solo colour fills only cell [0,0] and marks the preset as having
                             // one group and one layer.
@@ -370,6 +394,7 @@ namespace Meltazo
                 else
                 {
                     Util.PrintDebug("GETGENERALCONTROL_Msg_GetLedV2Settings FAILED.");
+                    HIDCtrl.ReleaseLedV2ColourStructure(pLedV2Setting + (sizeof(byte) * 76), hResExtended);
                 }
 
             }
@@ -377,7 +402,13 @@ namespace Meltazo
             {
                 Util.PrintDebug(ex.Message);
 
+                HIDCtrl.ReleaseLedV2ColourStructure(pLedV2Setting + (sizeof(byte) * 76), hResExtended);
+
                 return false;
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(pLedV2Setting);
             }
 
             #endregion
@@ -446,6 +477,10 @@ namespace Meltazo
                 Util.PrintDebug(ex.Message);
 
                 return false;
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(pLedV2Setting);
             }
 
             #endregion
@@ -621,8 +656,8 @@ namespace Meltazo
 
             if (this.nDeviceCategory == DeviceCategory.Mouse)
             {
-                if (this.activeKBPattern == CTLED_Pattern.CTLED_Pattern_Static || this.activeKBPattern == CTLED_Pattern.CTLED_Pattern_Pulsate
-                    || this.activeKBPattern == CTLED_Pattern.CTLED_Pattern_Blink)
+                if ((CTLED_Pattern)AnLEDPreset.Pattern == CTLED_Pattern.CTLED_Pattern_Static || (CTLED_Pattern)AnLEDPreset.Pattern == CTLED_Pattern.CTLED_Pattern_Pulsate
+                    || (CTLED_Pattern)AnLEDPreset.Pattern == CTLED_Pattern.CTLED_Pattern_Blink)
                 {
                     switch (nColorGroup)
                     {
@@ -724,6 +759,9 @@ namespace Meltazo
             {
                 Util.PrintDebug(ex.Message);
 
+                HIDCtrl.ReleaseLedV2ColourStructure(pLedV2Setting + (sizeof(byte) * 76), hResExtended);
+                Marshal.FreeHGlobal(pLedV2Setting);
+
                 return false;
             }
 
@@ -774,6 +812,7 @@ namespace Meltazo
                            pColour, hResExtended);
 
                         color = (CTColour)Marshal.PtrToStructure(pColour, typeof(CTColour));
+                        Marshal.FreeHGlobal(pColour);
 
                         // Called once per colour layer, so a group with several layers produces
                         // several calls for the same key ID.
@@ -785,7 +824,10 @@ namespace Meltazo
             else
             {
                 Util.PrintDebug("GETGENERALCONTROL_Msg_GetLedV2Settings FAILED.");
+                HIDCtrl.ReleaseLedV2ColourStructure(pLedV2Setting + (sizeof(byte) * 76), hResExtended);
             }
+
+            Marshal.FreeHGlobal(pLedV2Setting);
 
             // Reflects the last device call made, which may be an ID or colour read inside the
             // loops.
@@ -839,6 +881,9 @@ namespace Meltazo
             catch (System.Exception ex)
             {
                 Util.PrintDebug(ex.Message);
+
+                HIDCtrl.ReleaseLedV2ColourStructure(pLedV2Setting + (sizeof(byte) * 76), hResExtended);
+                Marshal.FreeHGlobal(pLedV2Setting);
 
                 return false;
             }
@@ -899,6 +944,7 @@ namespace Meltazo
                                pColour, hResExtended);
 
                             color = (CTColour)Marshal.PtrToStructure(pColour, typeof(CTColour));
+                            Marshal.FreeHGlobal(pColour);
 
                             this.CBKeyboardPerKeyInfo?.Invoke((CTKEYBOARD_LEDIndex)nButtonIndex, ledPattern, color, getLedV2Settings.dwPeriodicTimeInMilliseconds);
                         }
@@ -906,6 +952,9 @@ namespace Meltazo
                     catch (System.Exception ex)
                     {
                         Util.PrintDebug(ex.Message);
+
+                        HIDCtrl.ReleaseLedV2ColourStructure(pLedV2Setting + (sizeof(byte) * 76), hResExtended);
+                        Marshal.FreeHGlobal(pLedV2Setting);
 
                         return false;
                     }
@@ -916,7 +965,10 @@ namespace Meltazo
             else
             {
                 Util.PrintDebug("GETGENERALCONTROL_Msg_GetLedV2Settings FAILED.");
+                HIDCtrl.ReleaseLedV2ColourStructure(pLedV2Setting + (sizeof(byte) * 76), hResExtended);
             }
+
+            Marshal.FreeHGlobal(pLedV2Setting);
 
             if (hResult == HRes.S_OK)
             {
@@ -970,6 +1022,9 @@ namespace Meltazo
             catch (System.Exception ex)
             {
                 Util.PrintDebug(ex.Message);
+
+                HIDCtrl.ReleaseLedV2ColourStructure(pLedV2Setting + (sizeof(byte) * 76), hResExtended);
+                Marshal.FreeHGlobal(pLedV2Setting);
 
                 return false;
             }
@@ -1036,6 +1091,7 @@ namespace Meltazo
                                    pColour, hResExtended);
 
                                 color = (CTColour)Marshal.PtrToStructure(pColour, typeof(CTColour));
+                                Marshal.FreeHGlobal(pColour);
 
                                 // The preview receives every layer. The returned list below keeps
                                 // only the first one.
@@ -1065,6 +1121,9 @@ namespace Meltazo
                     {
                         Util.PrintDebug(ex.Message);
 
+                        HIDCtrl.ReleaseLedV2ColourStructure(pLedV2Setting + (sizeof(byte) * 76), hResExtended);
+                        Marshal.FreeHGlobal(pLedV2Setting);
+
                         return false;
                     }
                 }
@@ -1074,7 +1133,10 @@ namespace Meltazo
             else
             {
                 Util.PrintDebug("GETGENERALCONTROL_Msg_GetLedV2Settings FAILED.");
+                HIDCtrl.ReleaseLedV2ColourStructure(pLedV2Setting + (sizeof(byte) * 76), hResExtended);
             }
+
+            Marshal.FreeHGlobal(pLedV2Setting);
 
             // Like the other readers, this reflects the last device call made, not only the main
             // settings query.
