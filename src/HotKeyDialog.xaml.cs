@@ -298,7 +298,7 @@ namespace Meltazo
             {
                 // No complete key at all: clear both devices; the dialog closes if either unbind
                 // reports success.
-                return (HotKeyMgr.UnbindAllHotKey(HotKeyEndpointID) || HotKeyMgr.UnbindAllHotKey(HotKeyRecEndpointID));
+                return (HotKeyMgr.UnbindAllHotKey(HotKeyEndpointID) | HotKeyMgr.UnbindAllHotKey(HotKeyRecEndpointID));
             }
         }
 
