@@ -407,10 +407,11 @@ namespace Meltazo
           hidCtrl.SetKeyboadPatternAllKey(false /* not Fn+A */, t_LEDPattern,
               t_bDecidingBrightness /* decide brightness */, t_LEDDirection, true /* decide Sequence */, 0 /* timing */, t_bApplySequence /* wave overides individual key setting? */);
 
-          // The index is only updated when it changes. NumColorGroup is left as it is.
+          // The index and NumColorGroup are only updated when they change.
           if (activePatternindex != ActivePattenIndex.Static || NumColorGroup!=7)
           {
               activePatternindex = ActivePattenIndex.Static;
+              NumColorGroup = 7;
           }
 
           GetColorFromHID();
@@ -787,6 +788,11 @@ namespace Meltazo
 
             // keep the selection so the user's profile name is shown rather than the hardware one
             int ProfilesIndex = listBox1.SelectedIndex;
+            if (ProfilesIndex < 0)
+            {
+                Mouse.OverrideCursor = tCursor;
+                return;
+            }
 
             // The current personal setup is saved before the preset overwrites the keyboard state.
             // Saving may change the selection, so it is put back afterwards.
