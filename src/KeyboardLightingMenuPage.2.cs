@@ -516,6 +516,8 @@ namespace Meltazo
             }
         }
 
+        private readonly Dictionary<CTHIDRpALibrary.CTKEYBOARD_LEDIndex, Storyboard> pulsateStoryboards = new Dictionary<CTHIDRpALibrary.CTKEYBOARD_LEDIndex, Storyboard>();
+
         // Public for general control...
         public void PulsateOneKeyOneColorLayer(CTHIDRpALibrary.CTKEYBOARD_LEDIndex nButtonID, Color C, int time)
         {
@@ -556,6 +558,9 @@ namespace Meltazo
 
                 // The storyboard resolves Brush_name through the path's name scope. Passing true
                 // keeps it controllable, so it can be stopped or changed later.
+                Storyboard oldSb;
+                if (pulsateStoryboards.TryGetValue(nButtonID, out oldSb)) oldSb.Remove(path);
+                pulsateStoryboards[nButtonID] = sb1;
                 sb1.Begin(path, true);
             }
         }
