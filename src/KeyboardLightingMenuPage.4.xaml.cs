@@ -15,6 +15,10 @@ namespace Meltazo
     /// </summary>
     public partial class KeyboardLightingMenuPage : Meltazo.MeltazoPage
     {
+        // Storyboard begun on every key by the latest pulsate, blink or cycle preview, removed from
+        // the keys by the next one.
+        private Storyboard allKeysStoryboard;
+
         public void SimulatePulsateAllKeySevenColor()
         {
             int PulsateAllKeys_Interval = 1000;
@@ -134,9 +138,11 @@ namespace Meltazo
                 Path KeyBody = (Path)FindName(SelectedButton.ToString());
                 if (KeyBody != null)
                 {
+                    if (allKeysStoryboard != null) allKeysStoryboard.Remove(KeyBody);
                     storyBoard.Begin(KeyBody, true);
                 }
             }
+            allKeysStoryboard = storyBoard;
         }
         public void SimulateBlinkAllKeySevenColor()
         {
@@ -245,9 +251,11 @@ namespace Meltazo
                 Path KeyBody = (Path)FindName(SelectedButton.ToString());
                 if (KeyBody != null)
                 {
+                    if (allKeysStoryboard != null) allKeysStoryboard.Remove(KeyBody);
                     storyBoard.Begin(KeyBody, true);
                 }
             }
+            allKeysStoryboard = storyBoard;
         }
         public void SimulateCycleAllKeySevenColor()
         {
@@ -359,9 +367,11 @@ namespace Meltazo
                 Path KeyBody = (Path)FindName(SelectedButton.ToString());
                 if (KeyBody != null)
                 {
+                    if (allKeysStoryboard != null) allKeysStoryboard.Remove(KeyBody);
                     storyBoard.Begin(KeyBody, true);
                 }
             }
+            allKeysStoryboard = storyBoard;
         }
         /// <summary>
         /// Both timers are created only when first needed, so either one can still be null here.

@@ -9,6 +9,9 @@ namespace Meltazo
 {
     public partial class KeyboardLightingMenuPage : MeltazoPage
     {
+        // Storyboards begun by the latest WaveUpDown call, removed from the keys on the next call.
+        private Storyboard[] waveUpDownStoryboards;
+
 		/// <summary>
 		/// Previews the wave on screen. Six key groups, AButtonID7Group0 to AButtonID7Group5, each
 		/// get one shared SolidColorBrush. Every brush runs the same seven-colour loop, started one
@@ -30,6 +33,22 @@ namespace Meltazo
             Storyboard storyboard3 = new Storyboard();
             Storyboard storyboard4 = new Storyboard();
             Storyboard storyboard5 = new Storyboard();
+
+            if (waveUpDownStoryboards != null)
+            {
+                foreach (var group in new[] { AButtonID7Group0, AButtonID7Group1, AButtonID7Group2, AButtonID7Group3, AButtonID7Group4, AButtonID7Group5 })
+                {
+                    foreach (CTHIDRpALibrary.CTKEYBOARD_LEDIndex element in group)
+                    {
+                        Path oldPath = (Path)this.FindName(element.ToString());
+                        if (oldPath != null)
+                        {
+                            foreach (Storyboard oldStoryboard in waveUpDownStoryboards)
+                                oldStoryboard.Remove(oldPath);
+                        }
+                    }
+                }
+            }
 
             //Off all
             SolidColorBrush OffAllBrush = new SolidColorBrush();
@@ -870,6 +889,7 @@ namespace Meltazo
                     }
                 }
             }
+            waveUpDownStoryboards = new Storyboard[] { storyboard0, storyboard1, storyboard2, storyboard3, storyboard4, storyboard5 };
             #endregion Run effect
             #endregion Wave Light Effect
         }
