@@ -397,8 +397,8 @@ namespace Meltazo
             if (tboxRepeatDelayNRatetest.HorizontalContentAlignment == System.Windows.HorizontalAlignment.Left)
                 InitTBoxRepeatDelayNRatetest();
 
-            // ValueText holds the dial index here, set in ValueChanged.
-            UInt32 nDelay = Convert.ToUInt32(csldrRepeatDelay.ValueText);
+            // Value holds the dial index here.
+            UInt32 nDelay = Convert.ToUInt32(csldrRepeatDelay.Value);
 
             // Converts back from dial to system delay, e.g. dial 3 sends 0, the shortest delay.
             SetRepeatDelay(3 - nDelay);
@@ -422,7 +422,7 @@ namespace Meltazo
             if (tboxRepeatDelayNRatetest.HorizontalContentAlignment == System.Windows.HorizontalAlignment.Left)
                 InitTBoxRepeatDelayNRatetest();
 
-            UInt32 nRate = Convert.ToUInt32(csldrRepeatRate.ValueText);
+            UInt32 nRate = Convert.ToUInt32(csldrRepeatRate.Value);
 
             SetRepeatRate(nRate);
         }
