@@ -799,7 +799,19 @@ namespace Meltazo
         public static string GetHIDKeyFromVirtualKey(string strHotkey)
         {
             // Convert the LL Hook key to HID key
-            if (strHotkey.Contains(KeyNumLk))
+            if (strHotkey.Trim() == MeltazoUtil.GetResourceString("resStrBackspace"))
+            {
+                return "Backspace";
+            }
+            else if (strHotkey.Trim() == MeltazoUtil.GetResourceString("resStrEnter"))
+            {
+                return "Enter";
+            }
+            else if (strHotkey.Trim() == MeltazoUtil.GetResourceString("resStrMenu"))
+            {
+                return "Menu";
+            }
+            else if (strHotkey.Contains(KeyNumLk))
             {
                 return "PadNumLock";
             }
