@@ -2058,6 +2058,7 @@ namespace Meltazo
                                 lbProfiles1.SelectedIndex = i;
                                 this.lastSelected = i;
                                 this.strCurrentProfileDisplayName = strCurrentProfile;
+                                bHasProfile = true;
                                 break;
                             }
                         }
