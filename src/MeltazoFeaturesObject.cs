@@ -652,11 +652,10 @@ namespace Meltazo
                 }
                 else
                 {
-                    if (this.Items[Index].ListIndex > AListIndex)
+                    if (InsertingIndex == this.Items.Count && this.Items[Index].ListIndex > AListIndex)
                     {
                         //Now we need to insert to here
                         InsertingIndex = Index;
-                        break;
                     }
                 }
             }
