@@ -669,7 +669,7 @@ namespace Meltazo
                     string V;
 					// Preset controls are read through the preset reader, as during initial
 					// loading of live values.
-					if ((AID == MeltazoControlID.EqualizerActivePreset) || (AID == MeltazoControlID.MicVoiceFXActivePreset))
+					if ((AID == MeltazoControlID.EqualizerActivePreset) || (AID == MeltazoControlID.CustomEQActiveVoicingPreset) || (AID == MeltazoControlID.MicVoiceFXActivePreset))
 					{
 						if (CScObj.GetActivePresetAsString(AID, out V))
 						{
