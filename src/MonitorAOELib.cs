@@ -111,9 +111,11 @@ namespace Meltazo
                         ref CurrentSamplesPerSec, ref CurrentBitsPerSample, ref DevFormatID);
                 if (DeviceFormatResult == MeltazoLegacy.CTAUDENDPOINTRESULT.CTAUDENDPOINTRESULT_Success)
                 {
-                    // The saved format is put back only while the device is still at 48000/24. A
-                    // format the user picked during mirroring is not overwritten.
-                    if ((CurrentSamplesPerSec == 48000) && (CurrentBitsPerSample == 24))
+                    // The saved format is put back only while the device is still at 48000/24, or at
+                    // the 48000/16 fallback when the saved format was not 48000/24 (the fallback is
+                    // tried only then). A format the user picked during mirroring is not overwritten.
+                    if ((CurrentSamplesPerSec == 48000) && ((CurrentBitsPerSample == 24) ||
+                        ((CurrentBitsPerSample == 16) && ((LastSamplesPerSec != 48000) || (LastBitsPerSample != 24)))))
                     {
                         if ((CurrentSamplesPerSec != LastSamplesPerSec) || (CurrentBitsPerSample != LastBitsPerSample))
                         {
