@@ -1968,6 +1968,11 @@ namespace Meltazo
                 return;
             }
 
+            if (this.listBox1.SelectedIndex < 0)
+            {
+                return;
+            }
+
             Cursor cursorTemporary = this.Cursor;
             System.Windows.Input.Mouse.OverrideCursor = Cursors.Wait;
 
