@@ -100,14 +100,14 @@ namespace Meltazo
                 for (int i = 0; i < strLanguageList.Count; ++i)
                 {
                     StringBuilder szLangName = new StringBuilder(1024);  // 1024 is a big enough size
-                    if (CTLoadRsLibrary.CTGetNativeLanguageNameFromLocaleName(strLanguageList[i], szLangName, (uint)szLangName.Capacity, ref ulLastError) >= 0)
+                    if (CTLoadRsLibrary.CTGetNativeLanguageNameFromLocaleName(strLanguageList[i], szLangName, (uint)szLangName.Capacity, ref ulLastError) >= 0 && szLangName.Length > 0)
                     {
                         cmbLanguage.Items.Add(CreateLangComboBoxItem(szLangName.ToString(), strLanguageList[i]));
                     }
                     else
                     {
-                        // When the native name lookup fails, the raw locale name is shown instead,
-                        // so every listed locale still gets an entry.
+                        // When the native name lookup fails or yields an empty name, the raw
+                        // locale name is shown instead, so every listed locale still gets an entry.
                         cmbLanguage.Items.Add(CreateLangComboBoxItem(strLanguageList[i], strLanguageList[i]));  // szLangName.ToString() may null or Empty
                     }
                 }
@@ -144,8 +144,7 @@ namespace Meltazo
         // when ALang is "", there will be a line at the top of the list (if only default is supported), currently we don't need to support this
         private ComboBoxItem CreateLangComboBoxItem(string AContent, string ALang)
         {
-            // An empty display string yields null instead of an item, and the caller adds that
-            // null to the list as it is.
+            // An empty display string yields null instead of an item; callers never pass one.
             if (AContent != "")
             {
                 return new ComboBoxItem() { Content = AContent, Tag = ALang };
