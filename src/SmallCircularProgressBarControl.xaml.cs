@@ -55,7 +55,11 @@ namespace Meltazo
         public Int32 Maximum
         {
             get { return (Int32)GetValue(MaximumProperty); }
-            set { SetValue(MaximumProperty, value); }
+            set
+            {
+                SetValue(MaximumProperty, value);
+                CalculateProgressAndValueAngles();
+            }
         }
 
         private static readonly DependencyProperty MinimumProperty =
@@ -65,7 +69,11 @@ namespace Meltazo
         public Int32 Minimum
         {
             get { return (Int32)GetValue(MinimumProperty); }
-            set { SetValue(MinimumProperty, value); }
+            set
+            {
+                SetValue(MinimumProperty, value);
+                CalculateProgressAndValueAngles();
+            }
         }
 
         private static readonly DependencyProperty ValueProperty =
@@ -105,8 +113,8 @@ namespace Meltazo
             set 
             { 
                 SetValue(StepProperty, value);
-                // The angle tables depend on Step, Minimum and Maximum, but only a Step change
-                // rebuilds them here.
+                // The angle tables depend on Step, Minimum and Maximum, so a change to any of
+                // them rebuilds them.
                 CalculateProgressAndValueAngles();
             }
         }
