@@ -156,6 +156,7 @@ namespace Meltazo
 	#endregion
 	private void InitializeRecordingControls()
 		{
+			CloseMicMonitoringHandle();
 			CurrentRecordingEndptID = MalCtrl.GetCurrentRecordingEndpointID();
 
 			if (MeltazoLegacy.CSCTOpenMuteForTheOutputVolumeOfAudioInputEndpoint(CurrentRecordingEndptID, ref HWInputMonitoringMuteHandle) != MeltazoLegacy.CTRESULT.CTRESULT_Success)
@@ -275,9 +276,10 @@ namespace Meltazo
 		}
 		private void UpdateVoiceMorphActivePreset()
 		{
-			// 999 is a sentinel for "no selection". When the effect is off, the read fails, or no
-			// item matches, the list ends up with nothing selected.
+			// An index of -1 is a sentinel for "no selection". When the effect is off, the read
+			// fails, or no item matches, the list ends up with nothing selected.
 			uint ActivePreset = 999;
+			int ActiveIndex = -1;
 			bool bEnable = false;
 			if (MalCtrl.GetParamBool(MeltazoControlID.MicVoiceFXEnable, out bEnable) == true)
 			{
@@ -292,10 +294,9 @@ namespace Meltazo
 							{
 								if ((int)((SimpleItemControl)lbVoiceMorph.Items[i]).UniqueID == ActivePreset)
 								{
-									// The same variable now holds the list index instead of the
-									// preset ID. For example, preset ID 7 at list position 2
-									// becomes 2.
-									ActivePreset = (uint)i;
+									// The list index is kept apart from the preset ID. For
+									// example, preset ID 7 at list position 2 gives index 2.
+									ActiveIndex = i;
 								break;
 							}
 						}
@@ -303,15 +304,14 @@ namespace Meltazo
 				}
 			}
 			}
-			// A nonzero preset ID that matches no item is left as it is and then used as the
-			// index.
-			if (ActivePreset == 999)
+			// A nonzero preset ID that matches no item leaves the index at -1.
+			if (ActiveIndex == -1)
 			{
 				lbVoiceMorph.SelectedIndex = -1;
 			}
 			else
 			{
-			lbVoiceMorph.SelectedIndex = (int)ActivePreset;
+			lbVoiceMorph.SelectedIndex = ActiveIndex;
 		}
 		}
 		private SimpleItemControl CreateSimpleListboxItem(etPresetVoiceFX APresetID)
