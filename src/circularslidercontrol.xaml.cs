@@ -26,13 +26,19 @@ namespace Meltazo
         public int Maximum
         {
             get { return (int)this.GetValue(MaximumProperty); }
-            set { this.SetValue(MaximumProperty, value); }
+            set { this.SetValue(MaximumProperty, value);
+
+                CalculateProgressAndValueAngles();
+                }
         }
 
         public int Minimum
         {
             get { return (int)this.GetValue(MinimumProperty); }
-            set { this.SetValue(MinimumProperty, value); }
+            set { this.SetValue(MinimumProperty, value);
+
+                CalculateProgressAndValueAngles();
+                }
         }
 
         public int Value
@@ -170,8 +176,7 @@ namespace Meltazo
         private void UserControl_SizeChanged(object sender, System.Windows.SizeChangedEventArgs e)
         {
             // Builds the marker path from the new size. Until this has run once, the path is null,
-            // so any CurrentAngle change (and so any Value change) must wait until the control has
-            // been sized.
+            // so the marker is placed here for any angle set before the control has been sized.
             Size s = e.NewSize;
             var center = new Point(s.Width / 2.0, e.NewSize.Height / 2.0);
             var adiusCoefficient = 0.9;
@@ -412,10 +417,13 @@ namespace Meltazo
         private void UpdateCurrentAngleValue(int AAngle)
         {
             //gets the closest coordinates and sets its margin
-            Point closest = allowedWheelMarkerPositions[AAngle];
-            // HandleSliderValueChanged runs here, before Value is updated below, so it compares
-            // against the Value from before this angle change.
-            SetMarkerPosition(closest);
+            if (allowedWheelMarkerPositions != null)
+            {
+                Point closest = allowedWheelMarkerPositions[AAngle];
+                // HandleSliderValueChanged runs here, before Value is updated below, so it compares
+                // against the Value from before this angle change.
+                SetMarkerPosition(closest);
+            }
 
             int relativeValue = 0;
             for (int pieceIndex = 0; pieceIndex < ValuePieAngles.Count; pieceIndex++)
@@ -429,6 +437,8 @@ namespace Meltazo
             // Setting Value inside the setter is ignored when it is unchanged. This stops the
             // Value and CurrentAngle setters from calling each other again.
             Value = relativeValue + this.Minimum;
+            // Reports the value just set, so the final value of a drag is not missed.
+            HandleSliderValueChanged();
         }
 
         /// <summary>
