@@ -312,8 +312,8 @@ namespace Meltazo {
                         byte[] pbMacroData = hidCtrl.GetMacroBuffer((uint)KeySelected);
                         string strMacroName = macrosMgr.GetMacroName(pbMacroData);
                         // This is matched by display name. If two recording files have the same
-                        // name, SingleOrDefault throws. No match leaves the combo empty.
-                        MacRecords findMacro = MacrosList.SingleOrDefault((MacRecords r) => r.recName == strMacroName);
+                        // name, FirstOrDefault takes the first. No match leaves the combo empty.
+                        MacRecords findMacro = MacrosList.FirstOrDefault((MacRecords r) => r.recName == strMacroName);
                         CTMacroMgr.CTMACROMGRCFGEXECUTIONTYPE executionMode = macrosMgr.GetExecutionMode(pbMacroData);
                         // The device stores the loop count one below the number of plays, so a
                         // stored 0 shows as 1 and a stored 254 shows as 255. Every write subtracts

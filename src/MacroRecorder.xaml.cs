@@ -198,7 +198,7 @@ namespace Meltazo
                 iMacroNumber++;
                 strNewMacroName = string.Format("Macro" + iMacroNumber.ToString());
                 strNewMacroPath = System.IO.Path.Combine(MacrosPath, string.Format("{0}{1}", strNewMacroName, ".mac"));
-            } while (System.IO.File.Exists(strNewMacroPath) || MacrosList.SingleOrDefault(r => r.recName == strNewMacroName) != null);
+            } while (System.IO.File.Exists(strNewMacroPath) || MacrosList.FirstOrDefault(r => r.recName == strNewMacroName) != null);
 
             // The new macro is inserted at the top and selected. That selection change fires
             // selChanged_listBoxMacros. The macro's file does not exist yet, so the handler

@@ -936,9 +936,9 @@ namespace Meltazo
                     // writing the macro back to the device while the page is only showing it.
                     bManualSelection = false;
 
-                    // SingleOrDefault throws if two recordings share a name; a name with no match
+                    // FirstOrDefault takes the first recording with that name; a name with no match
                     // gives null, which clears the combo and sets iCurrMacro to -1.
-                    MacRecords selMacRecord = MacrosList.SingleOrDefault(r => r.recName == strMacroName);
+                    MacRecords selMacRecord = MacrosList.FirstOrDefault(r => r.recName == strMacroName);
                     comboxMacroList.SelectedItem = selMacRecord;
                     iCurrMacro = MacrosList.IndexOf(selMacRecord);
 
