@@ -48,6 +48,7 @@ namespace Meltazo
 
         public void SetLightingUserProfileToSloid(uint SlotID, LEDPresetInfo AnLEDPreset)
         {
+            SetCurrentLEDActiveSlot(SlotID);
             CTHIDRpALibrary.CTLED_Pattern dwPattern = (CTLED_Pattern)AnLEDPreset.Pattern;
             // The group count must be set before the pattern is activated. It is 1 for a
             // single-colour static preset and 7 for any other static preset. Non-static patterns
@@ -388,6 +389,7 @@ namespace Meltazo
             {
                 Util.PrintDebug(ex.Message);
             }
+            System.Runtime.InteropServices.Marshal.FreeHGlobal(MarhsalStruct);
             return bRet;
         }
         public bool SetKeyboardMousePerformance(CTHIDRpALibrary.SETGENERALCONTROL_Msg AMsg, uint dwData1)
@@ -416,6 +418,7 @@ namespace Meltazo
             {
                 Util.PrintDebug(ex.Message);
             }
+            System.Runtime.InteropServices.Marshal.FreeHGlobal(MarhsalStruct);
             return bRet;
         }
 
@@ -604,6 +607,7 @@ namespace Meltazo
             {
                 Util.PrintDebug(err.Message);
             }
+            System.Runtime.InteropServices.Marshal.FreeHGlobal(pMarco);
         }
 
         /// <summary>
@@ -642,6 +646,7 @@ namespace Meltazo
             {
                 Util.PrintDebug(err.Message);
             }
+            System.Runtime.InteropServices.Marshal.FreeHGlobal(pMarco);
         }
         /// <summary>
         /// Marocs Key
