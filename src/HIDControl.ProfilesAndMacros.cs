@@ -369,8 +369,8 @@ namespace Meltazo
             // A cached value is accepted when available, so this may not reflect a change made on
             // the device since the cache was filled.
             AnStruct.fGetFromCacheIfAvailableInsteadOfFromDevice = true;
-            System.IntPtr MarhsalStruct = System.Runtime.InteropServices.Marshal.AllocHGlobal(System.Runtime.InteropServices.Marshal.SizeOf(AnStruct));
-            System.Runtime.InteropServices.Marshal.StructureToPtr(AnStruct, MarhsalStruct, false);
+            System.IntPtr pStruct = System.Runtime.InteropServices.Marshal.AllocHGlobal(System.Runtime.InteropServices.Marshal.SizeOf(AnStruct));
+            System.Runtime.InteropServices.Marshal.StructureToPtr(AnStruct, pStruct, false);
             // Device ID 0 is passed on every call in this file.
             uint dwDeviceId = 0;
 
@@ -378,9 +378,9 @@ namespace Meltazo
             {
                 // The method returns false when the call does not return S_OK or throws. In that
                 // case dwData1 keeps the caller's value.
-                if (HIDCtrl.GetGeneralControlParam(AMsg, MarhsalStruct, dwDeviceId) == HRes.S_OK)
+                if (HIDCtrl.GetGeneralControlParam(AMsg, pStruct, dwDeviceId) == HRes.S_OK)
                 {
-                    AnStruct = (CTHIDRpALibrary.CTHIDGENERALCONTROL_GetData)Marshal.PtrToStructure(MarhsalStruct, typeof(CTHIDRpALibrary.CTHIDGENERALCONTROL_GetData));
+                    AnStruct = (CTHIDRpALibrary.CTHIDGENERALCONTROL_GetData)Marshal.PtrToStructure(pStruct, typeof(CTHIDRpALibrary.CTHIDGENERALCONTROL_GetData));
                     dwData1 = AnStruct.dwData1;
                     bRet = true;
                 }
@@ -389,7 +389,7 @@ namespace Meltazo
             {
                 Util.PrintDebug(ex.Message);
             }
-            System.Runtime.InteropServices.Marshal.FreeHGlobal(MarhsalStruct);
+            System.Runtime.InteropServices.Marshal.FreeHGlobal(pStruct);
             return bRet;
         }
         public bool SetKeyboardMousePerformance(CTHIDRpALibrary.SETGENERALCONTROL_Msg AMsg, uint dwData1)
@@ -403,13 +403,13 @@ namespace Meltazo
             AnStruct.fPersistent = true;
             AnStruct.fSkipIfSameValue = true;
             AnStruct.dwData1 = dwData1;
-            System.IntPtr MarhsalStruct = System.Runtime.InteropServices.Marshal.AllocHGlobal(System.Runtime.InteropServices.Marshal.SizeOf(AnStruct));
-            System.Runtime.InteropServices.Marshal.StructureToPtr(AnStruct, MarhsalStruct, false);
+            System.IntPtr pStruct = System.Runtime.InteropServices.Marshal.AllocHGlobal(System.Runtime.InteropServices.Marshal.SizeOf(AnStruct));
+            System.Runtime.InteropServices.Marshal.StructureToPtr(AnStruct, pStruct, false);
             uint dwDeviceId = 0;
 
             try
             {
-                if (HIDCtrl.SetGeneralControlParam(AMsg, MarhsalStruct, dwDeviceId) == HRes.S_OK)
+                if (HIDCtrl.SetGeneralControlParam(AMsg, pStruct, dwDeviceId) == HRes.S_OK)
                 {
                     bRet = true;
                 }
@@ -418,7 +418,7 @@ namespace Meltazo
             {
                 Util.PrintDebug(ex.Message);
             }
-            System.Runtime.InteropServices.Marshal.FreeHGlobal(MarhsalStruct);
+            System.Runtime.InteropServices.Marshal.FreeHGlobal(pStruct);
             return bRet;
         }
 
@@ -580,34 +580,34 @@ namespace Meltazo
             ref uint dwParam4)
         {
             uint hr = 0;
-            GETGENERALCONTROLPARAM_GetMacroKeyAssignment stMarco = new GETGENERALCONTROLPARAM_GetMacroKeyAssignment();
+            GETGENERALCONTROLPARAM_GetMacroKeyAssignment stMacro = new GETGENERALCONTROLPARAM_GetMacroKeyAssignment();
 
             // A cached assignment is accepted when available.
-            stMarco.fGetFromCacheIfAvailableInsteadOfFromDevice = true;
-            stMarco.dwMacroIndex = uintAKey;
+            stMacro.fGetFromCacheIfAvailableInsteadOfFromDevice = true;
+            stMacro.dwMacroIndex = uintAKey;
 
 
-            IntPtr pMarco = System.Runtime.InteropServices.Marshal.AllocHGlobal(System.Runtime.InteropServices.Marshal.SizeOf(stMarco));
-            System.Runtime.InteropServices.Marshal.StructureToPtr(stMarco, pMarco, false);
+            IntPtr pMacro = System.Runtime.InteropServices.Marshal.AllocHGlobal(System.Runtime.InteropServices.Marshal.SizeOf(stMacro));
+            System.Runtime.InteropServices.Marshal.StructureToPtr(stMacro, pMacro, false);
 
             try
             {
                 // On failure or exception, all ref outputs keep the values the caller passed in.
-                if (HIDCtrl.GetGeneralControlParam(GETGENERALCONTROL_Msg.GETGENERALCONTROL_Msg_GetMacroKeyAssignment, pMarco, hr) == HRes.S_OK)
+                if (HIDCtrl.GetGeneralControlParam(GETGENERALCONTROL_Msg.GETGENERALCONTROL_Msg_GetMacroKeyAssignment, pMacro, hr) == HRes.S_OK)
                 {
-                    stMarco = (GETGENERALCONTROLPARAM_GetMacroKeyAssignment)Marshal.PtrToStructure(pMarco, typeof(GETGENERALCONTROLPARAM_GetMacroKeyAssignment));
-                    idFunction = stMarco.idFunction;
-                    dwParam1 = stMarco.dwParam1;
-                    dwParam2 = stMarco.dwParam2;
-                    dwParam3 = stMarco.dwParam3;
-                    dwParam4 = stMarco.dwParam4;
+                    stMacro = (GETGENERALCONTROLPARAM_GetMacroKeyAssignment)Marshal.PtrToStructure(pMacro, typeof(GETGENERALCONTROLPARAM_GetMacroKeyAssignment));
+                    idFunction = stMacro.idFunction;
+                    dwParam1 = stMacro.dwParam1;
+                    dwParam2 = stMacro.dwParam2;
+                    dwParam3 = stMacro.dwParam3;
+                    dwParam4 = stMacro.dwParam4;
                 }
             }
             catch (System.Exception err)
             {
                 Util.PrintDebug(err.Message);
             }
-            System.Runtime.InteropServices.Marshal.FreeHGlobal(pMarco);
+            System.Runtime.InteropServices.Marshal.FreeHGlobal(pMacro);
         }
 
         /// <summary>
@@ -623,30 +623,30 @@ namespace Meltazo
         {
 
             uint hr = 0;
-            SETGENERALCONTROLPARAM_SetMacroKeyAssignment stMarco = new SETGENERALCONTROLPARAM_SetMacroKeyAssignment();
+            SETGENERALCONTROLPARAM_SetMacroKeyAssignment stMacro = new SETGENERALCONTROLPARAM_SetMacroKeyAssignment();
 
-            stMarco.fApplySettings = true;
-            stMarco.dwMacroIndex = uintAKey;
-            stMarco.idFunction = idFunction;
-            stMarco.dwParam1 = dwParam1;
-            stMarco.dwParam2 = dwParam2;
-            stMarco.dwParam3 = dwParam3;
-            stMarco.dwParam4 = dwParam4;
+            stMacro.fApplySettings = true;
+            stMacro.dwMacroIndex = uintAKey;
+            stMacro.idFunction = idFunction;
+            stMacro.dwParam1 = dwParam1;
+            stMacro.dwParam2 = dwParam2;
+            stMacro.dwParam3 = dwParam3;
+            stMacro.dwParam4 = dwParam4;
 
 
-            IntPtr pMarco = System.Runtime.InteropServices.Marshal.AllocHGlobal(System.Runtime.InteropServices.Marshal.SizeOf(stMarco));
-            System.Runtime.InteropServices.Marshal.StructureToPtr(stMarco, pMarco, false);
+            IntPtr pMacro = System.Runtime.InteropServices.Marshal.AllocHGlobal(System.Runtime.InteropServices.Marshal.SizeOf(stMacro));
+            System.Runtime.InteropServices.Marshal.StructureToPtr(stMacro, pMacro, false);
             try
             {
                 // The result is ignored, so the caller gets no sign of failure. Exceptions are
                 // only logged.
-                HIDCtrl.SetGeneralControlParam(SETGENERALCONTROL_Msg.SETGENERALCONTROL_Msg_SetMacroKeyAssignment, pMarco, hr);
+                HIDCtrl.SetGeneralControlParam(SETGENERALCONTROL_Msg.SETGENERALCONTROL_Msg_SetMacroKeyAssignment, pMacro, hr);
             }
             catch (System.Exception err)
             {
                 Util.PrintDebug(err.Message);
             }
-            System.Runtime.InteropServices.Marshal.FreeHGlobal(pMarco);
+            System.Runtime.InteropServices.Marshal.FreeHGlobal(pMacro);
         }
         /// <summary>
         /// Marocs Key
@@ -659,13 +659,13 @@ namespace Meltazo
             CTHIDRpALibrary.CTHIDGENERALCONTROL_MacroKeyMap stMacro = new CTHIDRpALibrary.CTHIDGENERALCONTROL_MacroKeyMap();
             stMacro.dwMacroIndex = macroKeyIndex;
 
-            IntPtr pMarcroKey = System.Runtime.InteropServices.Marshal.AllocHGlobal(System.Runtime.InteropServices.Marshal.SizeOf(stMacro));
-            System.Runtime.InteropServices.Marshal.StructureToPtr(stMacro, pMarcroKey, false);
+            IntPtr pMacroKey = System.Runtime.InteropServices.Marshal.AllocHGlobal(System.Runtime.InteropServices.Marshal.SizeOf(stMacro));
+            System.Runtime.InteropServices.Marshal.StructureToPtr(stMacro, pMacroKey, false);
             // The return code is not checked. The structure is read back either way, so a failed
             // call returns whatever the buffer held.
-            HIDCtrl.GetGeneralControlParam(CTHIDRpALibrary.GETGENERALCONTROL_Msg.GETGENERALCONTROL_Msg_GetMacroKeyMap, pMarcroKey, 0);
-            stMacro = (CTHIDRpALibrary.CTHIDGENERALCONTROL_MacroKeyMap)System.Runtime.InteropServices.Marshal.PtrToStructure(pMarcroKey, typeof(CTHIDRpALibrary.CTHIDGENERALCONTROL_MacroKeyMap));
-            System.Runtime.InteropServices.Marshal.FreeHGlobal(pMarcroKey);
+            HIDCtrl.GetGeneralControlParam(CTHIDRpALibrary.GETGENERALCONTROL_Msg.GETGENERALCONTROL_Msg_GetMacroKeyMap, pMacroKey, 0);
+            stMacro = (CTHIDRpALibrary.CTHIDGENERALCONTROL_MacroKeyMap)System.Runtime.InteropServices.Marshal.PtrToStructure(pMacroKey, typeof(CTHIDRpALibrary.CTHIDGENERALCONTROL_MacroKeyMap));
+            System.Runtime.InteropServices.Marshal.FreeHGlobal(pMacroKey);
             CTMacroMgr.CTMACROMGRMACRORAWDATA stReport = new CTMacroMgr.CTMACROMGRMACRORAWDATA();
             // ToArray returns a new array, so changing the returned bytes does not affect the
             // marshalled structure.
@@ -677,51 +677,51 @@ namespace Meltazo
         /// </summary>
         public void SetMacroBuffer(uint macroKeyIndex, byte[] macroBuffer)
         {
-            CTHIDRpALibrary.CTHIDGENERALCONTROL_MacroKeyMap stMarocKey = new CTHIDRpALibrary.CTHIDGENERALCONTROL_MacroKeyMap();
+            CTHIDRpALibrary.CTHIDGENERALCONTROL_MacroKeyMap stMacroKey = new CTHIDRpALibrary.CTHIDGENERALCONTROL_MacroKeyMap();
 
-            stMarocKey.dwMacroIndex = macroKeyIndex;
+            stMacroKey.dwMacroIndex = macroKeyIndex;
             // A null macroBuffer throws ArgumentNullException from ToArray. The caller's array is
             // copied, not shared.
-            stMarocKey.bDataArray = macroBuffer.ToArray(); ;
+            stMacroKey.bDataArray = macroBuffer.ToArray(); ;
 
 
-            IntPtr pMarcroKey = System.Runtime.InteropServices.Marshal.AllocHGlobal(System.Runtime.InteropServices.Marshal.SizeOf(stMarocKey));
-            System.Runtime.InteropServices.Marshal.StructureToPtr(stMarocKey, pMarcroKey, false);
-            HIDCtrl.SetGeneralControlParam(CTHIDRpALibrary.SETGENERALCONTROL_Msg.SETGENERALCONTROL_Msg_SetMacroKeyMap, pMarcroKey, 0);
+            IntPtr pMacroKey = System.Runtime.InteropServices.Marshal.AllocHGlobal(System.Runtime.InteropServices.Marshal.SizeOf(stMacroKey));
+            System.Runtime.InteropServices.Marshal.StructureToPtr(stMacroKey, pMacroKey, false);
+            HIDCtrl.SetGeneralControlParam(CTHIDRpALibrary.SETGENERALCONTROL_Msg.SETGENERALCONTROL_Msg_SetMacroKeyMap, pMacroKey, 0);
             
             // Reading the structure back has no effect on the result; the local is discarded.
-            stMarocKey = (CTHIDRpALibrary.CTHIDGENERALCONTROL_MacroKeyMap)System.Runtime.InteropServices.Marshal.PtrToStructure(pMarcroKey, typeof(CTHIDRpALibrary.CTHIDGENERALCONTROL_MacroKeyMap));
-            System.Runtime.InteropServices.Marshal.FreeHGlobal(pMarcroKey);
+            stMacroKey = (CTHIDRpALibrary.CTHIDGENERALCONTROL_MacroKeyMap)System.Runtime.InteropServices.Marshal.PtrToStructure(pMacroKey, typeof(CTHIDRpALibrary.CTHIDGENERALCONTROL_MacroKeyMap));
+            System.Runtime.InteropServices.Marshal.FreeHGlobal(pMacroKey);
         }
         public bool GetMacroOnOff()
         {
-            CTHIDRpALibrary.CTHIDGENERALCONTROL_Data stMarocEnable = new CTHIDRpALibrary.CTHIDGENERALCONTROL_Data();
-            IntPtr pMarcroEnable = System.Runtime.InteropServices.Marshal.AllocHGlobal(System.Runtime.InteropServices.Marshal.SizeOf(stMarocEnable));
-            System.Runtime.InteropServices.Marshal.StructureToPtr(stMarocEnable, pMarcroEnable, false);
+            CTHIDRpALibrary.CTHIDGENERALCONTROL_Data stMacroEnable = new CTHIDRpALibrary.CTHIDGENERALCONTROL_Data();
+            IntPtr pMacroEnable = System.Runtime.InteropServices.Marshal.AllocHGlobal(System.Runtime.InteropServices.Marshal.SizeOf(stMacroEnable));
+            System.Runtime.InteropServices.Marshal.StructureToPtr(stMacroEnable, pMacroEnable, false);
 
 
             uint hr = 0;
             // The return code is ignored, and the structure is read regardless.
-            HIDCtrl.GetGeneralControlParam(GETGENERALCONTROL_Msg.GETGENERALCONTROL_Msg_GetCustomFunctionStateOfKeyAndButton, pMarcroEnable, hr);
+            HIDCtrl.GetGeneralControlParam(GETGENERALCONTROL_Msg.GETGENERALCONTROL_Msg_GetCustomFunctionStateOfKeyAndButton, pMacroEnable, hr);
 
             {
-                stMarocEnable = (CTHIDRpALibrary.CTHIDGENERALCONTROL_Data)System.Runtime.InteropServices.Marshal.PtrToStructure(pMarcroEnable, typeof(CTHIDRpALibrary.CTHIDGENERALCONTROL_Data));
+                stMacroEnable = (CTHIDRpALibrary.CTHIDGENERALCONTROL_Data)System.Runtime.InteropServices.Marshal.PtrToStructure(pMacroEnable, typeof(CTHIDRpALibrary.CTHIDGENERALCONTROL_Data));
             }
-            System.Runtime.InteropServices.Marshal.FreeHGlobal(pMarcroEnable);
+            System.Runtime.InteropServices.Marshal.FreeHGlobal(pMacroEnable);
 
             // Only the value exactly 1 counts as on; any other value reads as off.
-            return (stMarocEnable.dwData1 == 1);
+            return (stMacroEnable.dwData1 == 1);
         }
         public void SetMacroOnOff(bool bOnOff)
         {
             CTHIDRpALibrary.CTHIDGENERALCONTROL_Data ansStruct = new CTHIDRpALibrary.CTHIDGENERALCONTROL_Data();
             // Convert maps true to 1 and false to 0, matching the check in GetMacroOnOff.
             ansStruct.dwData1 = Convert.ToUInt32(bOnOff);
-            IntPtr pMarco = System.Runtime.InteropServices.Marshal.AllocHGlobal(System.Runtime.InteropServices.Marshal.SizeOf(ansStruct));
-            System.Runtime.InteropServices.Marshal.StructureToPtr(ansStruct, pMarco, false);
+            IntPtr pMacro = System.Runtime.InteropServices.Marshal.AllocHGlobal(System.Runtime.InteropServices.Marshal.SizeOf(ansStruct));
+            System.Runtime.InteropServices.Marshal.StructureToPtr(ansStruct, pMacro, false);
             uint hr = 0;
-            HIDCtrl.SetGeneralControlParam(SETGENERALCONTROL_Msg.SETGENERALCONTROL_Msg_SetCustomFunctionStateOfKeyAndButton, pMarco, hr);
-            System.Runtime.InteropServices.Marshal.FreeHGlobal(pMarco);
+            HIDCtrl.SetGeneralControlParam(SETGENERALCONTROL_Msg.SETGENERALCONTROL_Msg_SetCustomFunctionStateOfKeyAndButton, pMacro, hr);
+            System.Runtime.InteropServices.Marshal.FreeHGlobal(pMacro);
         }
     }
 }
