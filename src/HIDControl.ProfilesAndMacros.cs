@@ -649,7 +649,7 @@ namespace Meltazo
             System.Runtime.InteropServices.Marshal.FreeHGlobal(pMacro);
         }
         /// <summary>
-        /// Marocs Key
+        /// Macro key buffer
         /// </summary>
         public byte[] GetMacroBuffer(uint macroKeyIndex)
         {
@@ -673,7 +673,7 @@ namespace Meltazo
             return stReport.buffer;
         }
         /// <summary>
-        /// Marocs Key
+        /// Macro key buffer
         /// </summary>
         public void SetMacroBuffer(uint macroKeyIndex, byte[] macroBuffer)
         {
