@@ -1536,17 +1536,17 @@ namespace Meltazo
 
         private CTHIDRpALibrary.CTLED_PatternDirection GetWaveDirectionFromUI()
         {
-            CTHIDRpALibrary.CTLED_PatternDirection uponbeat = CTHIDRpALibrary.CTLED_PatternDirection.CTLED_PatternDirection_Clockwise;
+            CTHIDRpALibrary.CTLED_PatternDirection direction = CTHIDRpALibrary.CTLED_PatternDirection.CTLED_PatternDirection_Clockwise;
             if (RadioButton_Clockwise.IsChecked == true)
             {
-                uponbeat = CTHIDRpALibrary.CTLED_PatternDirection.CTLED_PatternDirection_Clockwise;
+                direction = CTHIDRpALibrary.CTLED_PatternDirection.CTLED_PatternDirection_Clockwise;
             }
             else if (RadioButton_AntiClockwise.IsChecked == true)
             {
-                uponbeat = CTHIDRpALibrary.CTLED_PatternDirection.CTLED_PatternDirection_Anticlockwise;
+                direction = CTHIDRpALibrary.CTLED_PatternDirection.CTLED_PatternDirection_Anticlockwise;
             }
 
-            return uponbeat;
+            return direction;
         }
 
         /// <summary>
