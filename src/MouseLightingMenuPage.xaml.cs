@@ -1529,9 +1529,7 @@ namespace Meltazo
             {
                 timing = 60;
             }
-            UInt32 uponbeat = (UInt32)timing;
-
-            return uponbeat;
+            return (UInt32)timing;
         }
 
         private CTHIDRpALibrary.CTLED_PatternDirection GetWaveDirectionFromUI()
