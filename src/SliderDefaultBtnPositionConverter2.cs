@@ -10,7 +10,7 @@ namespace Meltazo
         public object Convert(object[] values, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             System.Windows.Thickness t = new System.Windows.Thickness(0);
-            double marginBfunny = 13;
+            double trackMargin = 13;
             double correctionValue = 0;
 
             //values[0]= pos actual
@@ -32,7 +32,7 @@ namespace Meltazo
                     // Calculate left margin with formula:
                     // Left = (pos - min) / (max - min) * (width - 2 * margin) - btnWidth / 2 + margin + correction
                     t.Left = ((System.Convert.ToDouble(values[0]) - System.Convert.ToDouble(values[1])) / (System.Convert.ToDouble(values[2]) - System.Convert.ToDouble(values[1])))
-                        * (System.Convert.ToDouble(values[3]) - marginBfunny*2) - (System.Convert.ToDouble(values[4]) / 2) + marginBfunny + correctionValue;
+                        * (System.Convert.ToDouble(values[3]) - trackMargin*2) - (System.Convert.ToDouble(values[4]) / 2) + trackMargin + correctionValue;
                     // A fixed vertical offset puts the button below the track.
                     t.Top = 25;
                     t.Right = 0;
