@@ -76,7 +76,7 @@ namespace Meltazo
         private int count22;
         private int cutlength;
         private string cutString;
-        private bool checkingbool;
+        private bool bProfileInList;
         private ObservableCollection<Task> MyList;
         private ObservableCollection<Task> MyTempList;
         private int PersonalCount;
@@ -2157,17 +2157,17 @@ namespace Meltazo
                             listBoxSW.ScrollIntoView(listBoxSW.Items[i]);
                         bUpdateUI = bPrevState;
                     }
-                    checkingbool = true;
+                    bProfileInList = true;
                     break;
                 }
                 else
                 {
-                    checkingbool = false;
+                    bProfileInList = false;
                 }
             }
             // With no match, the preset list is cleared under bUpdateUI so the clear does not push
             // anything to the device.
-            if (checkingbool == false)
+            if (bProfileInList == false)
             {
                 bool bPrevState = bUpdateUI;
                 bUpdateUI = true;
