@@ -3139,17 +3139,17 @@ namespace Meltazo
             Util.PrintDebug("***** AuroraSpeed_ValueChanged, bUpdateUI="
                 + bUpdateUI + ", bPageReady=" + bPageReady);
             
-            uint fakespeed;
+            uint nDeviceSpeed;
             if (bReverseSpeed)
             {
-                fakespeed = (uint)(SldAuroraSpeed.Maximum1 - Math.Round((double)SldAuroraSpeed.Value1));
+                nDeviceSpeed = (uint)(SldAuroraSpeed.Maximum1 - Math.Round((double)SldAuroraSpeed.Value1));
             }
             else
             {
-                fakespeed = (uint)Math.Round((double)SldAuroraSpeed.Value1);
+                nDeviceSpeed = (uint)Math.Round((double)SldAuroraSpeed.Value1);
             }
             // The display of UnitText is not refreshed for some reason :(, use this work around
-            SldAuroraSpeed.ValueText = fakespeed.ToString();
+            SldAuroraSpeed.ValueText = nDeviceSpeed.ToString();
 
             if (bPageReady)
             {
@@ -3160,7 +3160,7 @@ namespace Meltazo
                     {
                         case (int)CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_ColourCycle:
                             if (hidCtrl.SetCurrentActiveLEDPatternTiming(
-                CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_ColourCycle, fakespeed))
+                CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_ColourCycle, nDeviceSpeed))
                             {
                                 InsertPersonalDatatoLastListBox("Personal");
                             }
@@ -3171,35 +3171,35 @@ namespace Meltazo
                             break;
                         case (int)CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_Wave:
                             if (hidCtrl.SetCurrentActiveLEDPatternTiming(
-                                                        CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_Wave, fakespeed))
+                                                        CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_Wave, nDeviceSpeed))
                             {
                                 InsertPersonalDatatoLastListBox("Personal");
                             }
                             break;
                         case (int)CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_Pulsate:
                             if (hidCtrl.SetCurrentActiveLEDPatternTiming(
-                                                        CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_Pulsate, fakespeed))
+                                                        CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_Pulsate, nDeviceSpeed))
                             {
                                 InsertPersonalDatatoLastListBox("Personal");
                             }
                             break;
                         case (int)CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_Blink:
                             if (hidCtrl.SetCurrentActiveLEDPatternTiming(
-                                                        CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_Blink, fakespeed))
+                                                        CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_Blink, nDeviceSpeed))
                             {
                                 InsertPersonalDatatoLastListBox("Personal");
                             }
                             break;
                         case (int)CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_Morph:
                             if (hidCtrl.SetCurrentActiveLEDPatternTiming(
-                                                        CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_Morph, fakespeed))
+                                                        CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_Morph, nDeviceSpeed))
                             {
                                 InsertPersonalDatatoLastListBox("Personal");
                             }
                             break;
                         case (int)CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_Aurora:
                             if (hidCtrl.SetCurrentActiveLEDPatternTiming(
-                                                        CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_Aurora, fakespeed))
+                                                        CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_Aurora, nDeviceSpeed))
                             {
                                 InsertPersonalDatatoLastListBox("Personal");
                             }
