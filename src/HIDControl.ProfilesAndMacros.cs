@@ -46,7 +46,7 @@ namespace Meltazo
 
 
 
-        public void SetLightingUserProfileToSloid(uint SlotID, LEDPresetInfo AnLEDPreset)
+        public void SetLightingUserProfileToSlot(uint SlotID, LEDPresetInfo AnLEDPreset)
         {
             SetCurrentLEDActiveSlot(SlotID);
             CTHIDRpALibrary.CTLED_Pattern dwPattern = (CTLED_Pattern)AnLEDPreset.Pattern;

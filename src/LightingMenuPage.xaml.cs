@@ -1426,7 +1426,7 @@ namespace Meltazo
             // the slot already carrying the new name.
             hidCtrl.SetCreativeLedSlotProfileName((uint)iSlot, tempHardware);
 
-            hidCtrl.SetLightingUserProfileToSloid((uint)iSlot, listLEDProfiles[iListIndex]);
+            hidCtrl.SetLightingUserProfileToSlot((uint)iSlot, listLEDProfiles[iListIndex]);
 
             GetColorFromHID();
 
@@ -1506,7 +1506,7 @@ namespace Meltazo
                     }
                     hidCtrl.SetCreativeLedSlotProfileName((uint)iSlot, strShortProfileName);
 
-                    hidCtrl.SetLightingUserProfileToSloid((uint)iSlot, listLEDProfiles[iListIndex]);
+                    hidCtrl.SetLightingUserProfileToSlot((uint)iSlot, listLEDProfiles[iListIndex]);
 
                     GetColorFromHID();
                 }
