@@ -2628,11 +2628,11 @@ namespace Meltazo
         /// Loads pattern and colours from the given slot into the fields the save paths read. Call
         /// it just before building a preset.
         /// </summary>
-        public void GetAllCurrentValue(int sloid)
+        public void GetAllCurrentValue(int nSlotIndex)
         {
-            Personalpattern = hidCtrl.GetLEDPatternBySlotIndex((uint)sloid);
+            Personalpattern = hidCtrl.GetLEDPatternBySlotIndex((uint)nSlotIndex);
             CurrentPersonalImage = GetAvatarImageWithPatternForPersonal(Personalpattern);
-            GetcolorForPersonal(sloid);
+            GetcolorForPersonal(nSlotIndex);
         }
         private int LastSlectedProfileInSlot4 = 0;
         private void InsertDatatoCurrentSlotListBox(string name, string imagepath)
@@ -3704,9 +3704,9 @@ namespace Meltazo
         /// Same as GetColorFromHID but for the given slot, without changing pattern buttons or
         /// picker visibility. It only fills swatches and df for the Personal save.
         /// </summary>
-        private void GetcolorForPersonal(int sloid)
+        private void GetcolorForPersonal(int nSlotIndex)
         {
-            int pattern = hidCtrl.GetLEDPatternBySlotIndex((uint)sloid);
+            int pattern = hidCtrl.GetLEDPatternBySlotIndex((uint)nSlotIndex);
             if (pattern == (int)CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_ColourCycle ||
                 pattern == (int)CTHIDRpALibrary.CTLED_Pattern.CTLED_Pattern_Aurora)
             {
