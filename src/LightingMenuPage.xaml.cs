@@ -86,17 +86,17 @@ namespace Meltazo
         private bool? dialogResult;
         private uint nSmallestSubID = nMaxSubID;
         private string SlotProfileName0 = "";
-        private uint SlodID0;
+        private uint SlotID0;
         private string SlotProfileName1 = "";
-        private uint SlodID1 = 1;
+        private uint SlotID1 = 1;
         private string SlotProfileName2 = "";
-        private uint SlodID2 = 2;
+        private uint SlotID2 = 2;
         private string SlotProfileName3 = "";
-        private uint SlodID3 = 3;
+        private uint SlotID3 = 3;
         private string SlotProfileName4 = "";
-        private uint SlodID4 = 4;
+        private uint SlotID4 = 4;
         private string SlotProfileName5 = "";
-        private uint SlodID5 = 5;
+        private uint SlotID5 = 5;
 
         // Preset Profile Xml
         private string strXMLHeader = "profile";
@@ -1105,11 +1105,11 @@ namespace Meltazo
             }
 
             // uploading firmware slot profile names to listbox1
-            hidCtrl.GetCreativeLedSlotProfileName(SlodID0, ref SlotProfileName0);
-            hidCtrl.GetCreativeLedSlotProfileName(SlodID1, ref SlotProfileName1);
-            hidCtrl.GetCreativeLedSlotProfileName(SlodID2, ref SlotProfileName2);
-            hidCtrl.GetCreativeLedSlotProfileName(SlodID3, ref SlotProfileName3);
-            hidCtrl.GetCreativeLedSlotProfileName(SlodID4, ref SlotProfileName4);
+            hidCtrl.GetCreativeLedSlotProfileName(SlotID0, ref SlotProfileName0);
+            hidCtrl.GetCreativeLedSlotProfileName(SlotID1, ref SlotProfileName1);
+            hidCtrl.GetCreativeLedSlotProfileName(SlotID2, ref SlotProfileName2);
+            hidCtrl.GetCreativeLedSlotProfileName(SlotID3, ref SlotProfileName3);
+            hidCtrl.GetCreativeLedSlotProfileName(SlotID4, ref SlotProfileName4);
 
             tasksCurrentSlotListBox = null;
             Task1.DeleteAllMyItemDepentOnNumber();// Change listbox status. 
@@ -1125,16 +1125,16 @@ namespace Meltazo
                     SlotProfileName3 = MeltazoUtil.GetTranslatedUIString(SlotProfileName3);
                     SlotProfileName4 = MeltazoUtil.GetTranslatedUIString(SlotProfileName4);
                 }
-                string str1 = GetAvatarImageWithPattern(hidCtrl.GetLEDPatternBySlotIndex(SlodID1));
+                string str1 = GetAvatarImageWithPattern(hidCtrl.GetLEDPatternBySlotIndex(SlotID1));
                 InsertDatatoCurrentSlotListBox(SlotProfileName1, str1);
 
-                string str2 = GetAvatarImageWithPattern(hidCtrl.GetLEDPatternBySlotIndex(SlodID2));
+                string str2 = GetAvatarImageWithPattern(hidCtrl.GetLEDPatternBySlotIndex(SlotID2));
                 InsertDatatoCurrentSlotListBox(SlotProfileName2, str2);
 
-                string str3 = GetAvatarImageWithPattern(hidCtrl.GetLEDPatternBySlotIndex(SlodID3));
+                string str3 = GetAvatarImageWithPattern(hidCtrl.GetLEDPatternBySlotIndex(SlotID3));
                 InsertDatatoCurrentSlotListBox(SlotProfileName3, str3);
 
-                string str4 = GetAvatarImageWithPattern(hidCtrl.GetLEDPatternBySlotIndex(SlodID4));
+                string str4 = GetAvatarImageWithPattern(hidCtrl.GetLEDPatternBySlotIndex(SlotID4));
                 InsertDatatoCurrentSlotListBox(SlotProfileName4, str4);
             }
             tasks = null;
