@@ -179,10 +179,10 @@ namespace Meltazo
             // so the marker is placed here for any angle set before the control has been sized.
             Size s = e.NewSize;
             var center = new Point(s.Width / 2.0, e.NewSize.Height / 2.0);
-            var adiusCoefficient = 0.9;
+            var radiusCoefficient = 0.9;
             // The radius is 90% of the shorter half-side, so the whole 20x20 marker stays inside
             // the control. For example, a 200x300 control gets a radius of 100 * 0.9 = 90.
-            var radius = ((center.X < center.Y) ? center.X : center.Y) * adiusCoefficient;
+            var radius = ((center.X < center.Y) ? center.X : center.Y) * radiusCoefficient;
 
             allowedWheelMarkerPositions = CreateCirclePath(center, radius);
             // Re-applies the current angle so the marker moves onto the resized path.
