@@ -301,15 +301,15 @@ namespace Meltazo
             if (SupportPageList.PageTHXTruStudioPro == true)
             {
                 // initialize bass max,
-                double bassmin, bassmax, defaultValue, defaultSD;
-                uint increment;
+                double bassDefault, bassMin, bassMax, bassStep;
+                uint bassAttribute;
                 // When the range query fails, flBassMax keeps its initial 1.0, so bass values are
                 // treated as 0..1 fractions.
-                if(MalCtrl.GetParamInfoRange(MeltazoControlID.THXBassValue, out bassmin, out bassmax, out defaultValue, out defaultSD, out increment) == true)
+                if(MalCtrl.GetParamInfoRange(MeltazoControlID.THXBassValue, out bassDefault, out bassMin, out bassMax, out bassStep, out bassAttribute) == true)
                 {
                     // This must run before UpdateProfileInfoBass below, because that method picks
                     // its scaling from flBassMax.
-                    flBassMax = defaultValue;
+                    flBassMax = bassMax;
                 }
 
                 if (ProductInfo.UseModeSliderForSBX(AudioLibrary.HardwareID) == true)
