@@ -262,18 +262,18 @@ namespace Meltazo
 
             if (gridTHXBass.Visibility == Visibility.Visible)
             {
+                double flDef = 0;
                 double flMin = 0;
                 double flMax = 0;
-                double flDef = 0;
                 double flStep = 0;
-                uint nNum = 0;
+                uint nAttribute = 0;
 
-                if (MalCtrl.GetParamInfoRange(MeltazoControlID.THXBassValue, out flMin, out flMax, out flDef, out flStep, out nNum))
+                if (MalCtrl.GetParamInfoRange(MeltazoControlID.THXBassValue, out flDef, out flMin, out flMax, out flStep, out nAttribute))
                 {
                     // The bass scale is chosen from the reported default, not the maximum. A
                     // default of exactly 1 keeps the [0..1] percent mapping; any other value makes
                     // the slider show and send raw device units.
-                    flBassMax = flDef;
+                    flBassMax = flMax;
                 }
 
                 MeltazoUtil.InitializeSlider(MeltazoControlID.THXBassValue, csldrBass);
