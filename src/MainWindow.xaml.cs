@@ -3418,13 +3418,13 @@ namespace Meltazo
             bool bOldUpdateUI = bUpdateUI;
             bUpdateUI = true;
 
-            double flMin, flMax, flStepSize, flDefault;
-            uint dwNumEntries;
+            double flDefault, flMin, flMax, flStepSize;
+            uint dwAttribute;
 
-            if (MeltazoCtrl.GetParamInfoRange(MeltazoControlID.THXBassValue, out flMin, out flMax, out flStepSize, out flDefault, out dwNumEntries))
+            if (MeltazoCtrl.GetParamInfoRange(MeltazoControlID.THXBassValue, out flDefault, out flMin, out flMax, out flStepSize, out dwAttribute))
             {
                 // The step size is stored, not the maximum.
-                flBassMax = flStepSize;
+                flBassMax = flMax;
             }
 
             InitializeFWProfileList();
