@@ -461,11 +461,11 @@ namespace Meltazo
 
             if (gridTHXBass.Visibility == Visibility.Visible)
             {
-                double fltValue, fltMin, fltMax, fltInc;
-                uint uintDefault;
+                double fltDefault, fltMin, fltMax, fltInc;
+                uint uintAttribute;
 
                 // Retrieve initial value for Bass and Save Max Value.
-                if (MalCtrl.GetParamInfoRange(MeltazoControlID.THXBassValue, out fltValue, out fltMin, out fltMax, out fltInc, out uintDefault))
+                if (MalCtrl.GetParamInfoRange(MeltazoControlID.THXBassValue, out fltDefault, out fltMin, out fltMax, out fltInc, out uintAttribute))
                 {
                     // flBassMax keeps its old value when the range query fails, so the scaling
                     // stays as it was. It starts at 1.0, which means the percent scaling.
