@@ -614,9 +614,9 @@ namespace Meltazo
                         scssBass.Minimum = 0;
                         scssBass.Step = 1;
                     }
-                    // flBassMax holds the bass control's default value from the range query, not
-                    // its maximum. A default of exactly 1.0 means the value is a 0..1 fraction
-                    // scaled to a dial number, for example 0.5 gives 50. Any other default means
+                    // flBassMax holds the maximum of the bass control's range from the range
+                    // query. A maximum of exactly 1.0 means the value is a 0..1 fraction
+                    // scaled to a dial number, for example 0.5 gives 50. Any other maximum means
                     // the value is already on the dial scale and is only rounded, for example 37.6
                     // gives 38.
                     if (flBassMax == 1.0)

@@ -3423,7 +3423,7 @@ namespace Meltazo
 
             if (MeltazoCtrl.GetParamInfoRange(MeltazoControlID.THXBassValue, out flDefault, out flMin, out flMax, out flStepSize, out dwAttribute))
             {
-                // The step size is stored, not the maximum.
+                // The maximum of the bass range is stored.
                 flBassMax = flMax;
             }
 

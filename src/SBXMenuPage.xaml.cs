@@ -270,9 +270,9 @@ namespace Meltazo
 
                 if (MalCtrl.GetParamInfoRange(MeltazoControlID.THXBassValue, out flDef, out flMin, out flMax, out flStep, out nAttribute))
                 {
-                    // The bass scale is chosen from the reported default, not the maximum. A
-                    // default of exactly 1 keeps the [0..1] percent mapping; any other value makes
-                    // the slider show and send raw device units.
+                    // The bass scale is chosen from the maximum of the reported range. A maximum
+                    // of exactly 1 means a 0..1 fraction and keeps the percent mapping; any other
+                    // value makes the slider show and send raw device units.
                     flBassMax = flMax;
                 }
 
