@@ -553,7 +553,7 @@ namespace Meltazo
         {
             MeltazoLegacy.CTREGISTERNOTIFYPROC_DATA CTRegisterNotifyProc_Data = new MeltazoLegacy.CTREGISTERNOTIFYPROC_DATA();
             // The pointer parameter is copied into a managed struct before it is forwarded.
-            CTRegisterNotifyProc_Data = (MeltazoLegacy.CTREGISTERNOTIFYPROC_DATA)Marshal.PtrToStructure((IntPtr)lparamCTRegisterNotifyProcData, typeof(MeltazoLegacy.CTREGISTERNOTIFYPROC_DATA));
+            CTRegisterNotifyProc_Data = (MeltazoLegacy.CTREGISTERNOTIFYPROC_DATA)Marshal.PtrToStructure(lparamCTRegisterNotifyProcData, typeof(MeltazoLegacy.CTREGISTERNOTIFYPROC_DATA));
 
             if (AudioLibDeviceNotifyCallback != null)
                 AudioLibDeviceNotifyCallback(msgCTRegisterNotifyProc, CTRegisterNotifyProc_Data);

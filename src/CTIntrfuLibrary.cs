@@ -200,7 +200,7 @@ namespace Meltazo
 				}
 
 				if (Marshal.IsComObject(mfSMgr))
-					Marshal.ReleaseComObject((CTMFSessLibrary.CTMFSessMgr)mfSMgr);
+					Marshal.ReleaseComObject(mfSMgr);
 				mfSMgr = null;
 			}
 		}

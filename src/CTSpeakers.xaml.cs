@@ -466,7 +466,7 @@ namespace Meltazo
         public void StartSpeakerTestContinuous(uint SpeakerLocation)
         {
             SpeakerLocationID iSpkLocation = (SpeakerLocationID)SpeakerLocation;
-            this.CurrentSpkIndex = (uint)SpeakerLocation;
+            this.CurrentSpkIndex = SpeakerLocation;
 
             if (iSpkLocation == SpeakerLocationID.SpeakerFL)
                 this.CurrentSpkButton = this.btnSpkFL;
@@ -1043,7 +1043,7 @@ namespace Meltazo
                         this.SetSpeakerTestStatus(SpeakerTestStatusID.SpeakerTestReady);
                         this.IsSpeakerTest = false; 
                         SpkButtonClickedIndex = ASpkID;
-                        SpkButtonClicked = (ToggleButton)AButton;
+                        SpkButtonClicked = AButton;
                         this.CurrentSpkIndex = ASpkID;
 
                         // Calibration relies on ContinueTest being set here so that

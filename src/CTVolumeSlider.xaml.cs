@@ -41,7 +41,7 @@ namespace Meltazo
         public bool IsMute
         {
             // IsChecked is nullable; a null (indeterminate) state reads as not muted.
-            get { return (bool)(MuteButton.IsChecked == true); }
+            get { return MuteButton.IsChecked == true; }
             set { MuteButton.IsChecked = value; }
         }
         #endregion

@@ -88,7 +88,7 @@ namespace Meltazo
 
             newButton.Style = GetLocalResourceStyle("MessageBoxButtonStyle");
             newButton.Content = AText;
-            newButton.Tag = (MessageBoxResult)AMsgBoxResult;
+            newButton.Tag = AMsgBoxResult;
             // The AIsDefault parameter is ignored; the default comes from DefMsgBoxResult, so with
             // None no button is default.
             newButton.IsDefault = (AMsgBoxResult == DefMsgBoxResult);

@@ -318,7 +318,7 @@ namespace Meltazo
 			string keyName = RegKeyLastCheckFWUpdate;
 			keyName = AppendFWInfo(keyName);
 
-			long lastCheck = (long)MeltazoUtil.GetCurrentUserRegistryKey("", keyName, (long)0);
+			long lastCheck = MeltazoUtil.GetCurrentUserRegistryKey("", keyName, (long)0);
 
 			try
 			{
@@ -517,7 +517,7 @@ namespace Meltazo
 		{
 			string keyName = RegKeyLatestFWVersion;
 			keyName = AppendFWInfo(keyName);
-			string strVer = (string)MeltazoUtil.GetCurrentUserRegistryKey("", keyName, "0.0.0");
+			string strVer = MeltazoUtil.GetCurrentUserRegistryKey("", keyName, "0.0.0");
 
 			if (String.IsNullOrEmpty(strVer))
 			{

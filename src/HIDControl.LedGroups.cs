@@ -532,7 +532,7 @@ namespace Meltazo
                         // The group size comes from integer division. For example, 49 LEDs in 7
                         // groups gives 7, and 8 LEDs in 8 groups gives 1. Group i holds the next
                         // iLength LEDs, which is what each table row lists for the counts it fits.
-                        int iLength = (int)(iMaxNumLeds / (int)dwNumLedGroup);
+                        int iLength = iMaxNumLeds / (int)dwNumLedGroup;
 
                         // For a single group, the known products use fixed sizes of 49 and 8 LEDs
                         // instead of the device count.

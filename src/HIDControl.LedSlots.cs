@@ -490,7 +490,7 @@ namespace Meltazo
                 uint res = HIDCtrl.GetDeviceControlParam(CTHIDRpALibrary.GETDEVICECONTROL_Msg.GETDEVICECONTROL_Msg_GetCreativeLedSlotProfileNameSupportedInfo, namePtr, dwReserved);
                 if (res == HRes.S_OK)
                 {
-                    nameInfo = (CTHIDRpALibrary.CTHIDDEVICECONTROL_CreativeLedSlotProfileNameSupportedInfo)Marshal.PtrToStructure((System.IntPtr)namePtr,
+                    nameInfo = (CTHIDRpALibrary.CTHIDDEVICECONTROL_CreativeLedSlotProfileNameSupportedInfo)Marshal.PtrToStructure(namePtr,
                         typeof(CTHIDRpALibrary.CTHIDDEVICECONTROL_CreativeLedSlotProfileNameSupportedInfo));
                     AMaxLen = (int)nameInfo.dwMaxLen;
                     bResult = true;
@@ -526,7 +526,7 @@ namespace Meltazo
                 uint res = HIDCtrl.GetDeviceControlParam(CTHIDRpALibrary.GETDEVICECONTROL_Msg.GETDEVICECONTROL_Msg_GetCreativeLedSlotProfileName, namePtr, dwReserved);
                 if (res == HRes.S_OK)
                 {
-                    slotName = (CTHIDRpALibrary.CTHIDDEVICECONTROL_CreativeLedSlotProfileName)Marshal.PtrToStructure((System.IntPtr)namePtr,
+                    slotName = (CTHIDRpALibrary.CTHIDDEVICECONTROL_CreativeLedSlotProfileName)Marshal.PtrToStructure(namePtr,
                         typeof(CTHIDRpALibrary.CTHIDDEVICECONTROL_CreativeLedSlotProfileName));
 
                     ASlotProfileName = new string(slotName.szName);
@@ -644,7 +644,7 @@ namespace Meltazo
                 uint res = HIDCtrl.GetDeviceControlParam(CTHIDRpALibrary.GETDEVICECONTROL_Msg.GETDEVICECONTROL_Msg_GetProfileName, namePtr, dwReserved);
                 if (res == HRes.S_OK)
                 {
-                    profileName = (CTHIDRpALibrary.CTHIDDEVICECONTROL_ProfileName)Marshal.PtrToStructure((System.IntPtr)namePtr,
+                    profileName = (CTHIDRpALibrary.CTHIDDEVICECONTROL_ProfileName)Marshal.PtrToStructure(namePtr,
                         typeof(CTHIDRpALibrary.CTHIDDEVICECONTROL_ProfileName)
                         );
 

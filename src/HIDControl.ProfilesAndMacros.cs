@@ -274,7 +274,7 @@ namespace Meltazo
                 List<uint> speedList = new List<uint>();
                 List<Color> LEDColorList = new List<Color>();
 
-                int nTotalNumOfKeys = (int)nNumTotalKeyboardKeys;
+                int nTotalNumOfKeys = nNumTotalKeyboardKeys;
                 int nNumOfIndividualKeys = AnLEDPreset.individualKeyInfo.Length;
                 // Marks which key indices have their own setting, so the fill loop below knows
                 // which keys to leave alone. new bool[] already starts all false.

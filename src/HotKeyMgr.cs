@@ -224,7 +224,7 @@ namespace Meltazo
 
                     // The array is sized to every hotkey returned, including those filtered out
                     // below, so its length can exceed AHKInfoList.Count.
-                    SelectedIndex = new int[(int)HotkeyArray.Length];
+                    SelectedIndex = new int[HotkeyArray.Length];
 
                     for (int i = 0; i < HotkeyArray.Length; i++)
                     {

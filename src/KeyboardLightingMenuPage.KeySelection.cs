@@ -485,7 +485,7 @@ namespace Meltazo
                         // uTime is read as beats per minute and turned into one pulse period in
                         // ms. For example, 30 gives 60000 / 30 = 2000 ms. A zero value leaves the
                         // previous period untouched.
-                        nPeriodTimePulsateInMS = (int)60000 / (int)uTime;
+                        nPeriodTimePulsateInMS = 60000 / (int)uTime;
                     }
                 }
 

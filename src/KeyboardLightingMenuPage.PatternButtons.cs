@@ -555,10 +555,10 @@ namespace Meltazo
 
             // Solo shows the keyboard's first solo colour both on the swatch and in df.SoloColor,
             // so the two always hold the same ARGB value.
-            Byte SoloLedAlpha = (Byte)hidCtrl.KBSoloAlpha0;
-            Byte SoloLedRed = (Byte)hidCtrl.KBSoloRed0;
-            Byte SoloLedGreen = (Byte)hidCtrl.KBSoloGreen0;
-            Byte SoloLedBlue = (Byte)hidCtrl.KBSoloBlue0;
+            Byte SoloLedAlpha = hidCtrl.KBSoloAlpha0;
+            Byte SoloLedRed = hidCtrl.KBSoloRed0;
+            Byte SoloLedGreen = hidCtrl.KBSoloGreen0;
+            Byte SoloLedBlue = hidCtrl.KBSoloBlue0;
             Color MyColors= new Color();
             MyColors = Color.FromArgb(SoloLedAlpha, SoloLedRed, SoloLedGreen, SoloLedBlue);
             rtlfillSolo.Fill = new SolidColorBrush(MyColors);

@@ -170,7 +170,7 @@ namespace Meltazo
             InitializeComponent();
 
             // For Use by Testing Version
-            SldStaticSpeed.EllipseMarker.Fill = (SolidColorBrush)MeltazoUtil.GetResourceSolidColorBrush("CircularSliderDisableBrush");
+            SldStaticSpeed.EllipseMarker.Fill = MeltazoUtil.GetResourceSolidColorBrush("CircularSliderDisableBrush");
 
             // Init
             AudioLibrary = AudioLib;
@@ -1678,7 +1678,7 @@ namespace Meltazo
                 int curActiveSlot = hidCtrl.GetCurrentLEDActiveSlot();
                 if (curActiveSlot >= 1 && curActiveSlot < 5)
                 {
-                    UpdateSlotListAvatar((int)(curActiveSlot - 1), imagepath);
+                    UpdateSlotListAvatar(curActiveSlot - 1, imagepath);
                 }
             }
 

@@ -412,7 +412,7 @@ namespace Meltazo
                 paramid = combined_profileid & 0xFFFF;
                 // Only the effect-profile feature sets a secondary value; every other event passes
                 // 0.
-                paramid_secondary = ((UInt32)(combined_profileid >> 16) & 0xFFFF);
+                paramid_secondary = ((combined_profileid >> 16) & 0xFFFF);
             }
 
             // Notifications are dropped while no endpoint is selected, even if the endpoint that

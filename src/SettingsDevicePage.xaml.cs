@@ -286,7 +286,7 @@ namespace Meltazo
                     {
                         // Without a firmware profile manager, profile 0 is restored instead of the
                         // scratch slot.
-                        dwRestoreProfileIndex = (uint)FWSavedProfileMgr.GetScratchSlotProfileIndex();
+                        dwRestoreProfileIndex = FWSavedProfileMgr.GetScratchSlotProfileIndex();
                     }
                     AppSavedProfileMgr.SaveAsPersonalProfile(dwRestoreProfileIndex, false);
                 }
