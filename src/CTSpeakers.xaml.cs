@@ -794,8 +794,7 @@ namespace Meltazo
                 this.EnableSpeakerControls(false);
 
             string ATestFile = "";
-            uint ASpkID = ASpeaker;
-            switch (ASpkID)
+            switch (ASpeaker)
             {
                 case (uint)SpeakerLocationID.SpeakerFL: ATestFile = FLeftTestFile; break;
 

@@ -322,8 +322,7 @@ namespace Meltazo
 
 			try
 			{
-				DateTime lastChkUpdate = DateTime.FromBinary(lastCheck);
-				return lastChkUpdate;
+				return DateTime.FromBinary(lastCheck);
 			}
 			catch
 			{

@@ -377,8 +377,7 @@ namespace Meltazo
             IntPtr pHidParamBuffer = Marshal.AllocHGlobal(Marshal.SizeOf(paramHid));
             Marshal.StructureToPtr(paramHid, pHidParamBuffer, false);
 
-            CTLED_Pattern pattern = APattern;
-            dwResult = HIDCtrl.InitialiseLedColourStructure(pHidParamBuffer, dwFlagForReturnedLedColourStructure, dwNumLedGroupsToRetrieveInStructure, pattern, dwCategory);
+            dwResult = HIDCtrl.InitialiseLedColourStructure(pHidParamBuffer, dwFlagForReturnedLedColourStructure, dwNumLedGroupsToRetrieveInStructure, APattern, dwCategory);
             
             if (dwResult == HRes.S_OK)
             {

@@ -1979,8 +1979,7 @@ namespace Meltazo
         public bool SaveAsProfile(uint ASlotIndex, string AName, bool ASelect, ref uint ASubID)
         {
             string strName = "";
-            bool bResult = SaveAsProfile(ASlotIndex, AName, ref strName, ref ASubID);
-            return bResult;
+            return SaveAsProfile(ASlotIndex, AName, ref strName, ref ASubID);
         }
 
         /// <summary>
@@ -2700,8 +2699,7 @@ namespace Meltazo
         {
             if (AGroupID == (uint)etEffectGroupID.eEffectGroupID_CMSS3D)//3C00 CMDE 1
             {
-                uint TempEffectID = AEffectID;
-                switch (TempEffectID)
+                switch (AEffectID)
                 {
                     case (uint)etCMSS3DEffect.eCMSS3DEffect_Speaker_ON_OFF:
                         AStrEffect = strXMLSurround;
@@ -2839,8 +2837,7 @@ namespace Meltazo
             }
             else if (AGroupID == (uint)etEffectGroupID.eEffectGroupID_VoiceEffect)//3B00 MIC VOICE_FX 2 
             {
-                uint AParamID = AEffectID;
-                switch (AParamID)
+                switch (AEffectID)
                 {
                     case (uint)etVoicefxEffect.eVoicefxEffect_UseApp:
                         AStrEffect = "";

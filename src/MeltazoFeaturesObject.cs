@@ -672,8 +672,7 @@ namespace Meltazo
             string CurrFeatureTitle = MeltazoFeaturesNameList.GetFeatureName(AID);
 
             // Needs MeltazoFeaturesNameList to be initialized first, or the name lookup throws.
-            MeltazoFeaturesObject obj = new MeltazoFeaturesObject(AID, GetFeaturesListIndex(AID), CurrFeatureTitle, AInitialVisibility);
-            return obj;
+            return new MeltazoFeaturesObject(AID, GetFeaturesListIndex(AID), CurrFeatureTitle, AInitialVisibility);
         }
 
         /// <summary>
