@@ -110,7 +110,7 @@ namespace Meltazo
 
             // LED indexes 0 to 126 are tried in turn. An index with no element named after it in
             // the page is skipped.
-            int totalKeys = 127;
+            int totalKeys = HIDControl.nNumTotalKeyboardKeys;
             for (int nIndex = 0; nIndex < totalKeys; ++nIndex)
             {
                 CTKEYBOARD_LEDIndex SelectedButton = (CTKEYBOARD_LEDIndex)(uint)nIndex;
@@ -228,7 +228,7 @@ namespace Meltazo
             Storyboard.SetTargetName(blinkAnimation7, BlinkAllKeys_BrushName);
             Storyboard.SetTargetProperty(blinkAnimation7, new PropertyPath(SolidColorBrush.ColorProperty));
 
-            int totalKeys = 127;
+            int totalKeys = HIDControl.nNumTotalKeyboardKeys;
             for (int nIndex = 0; nIndex < totalKeys; ++nIndex)
             {
                 CTKEYBOARD_LEDIndex SelectedButton = (CTKEYBOARD_LEDIndex)(uint)nIndex;
@@ -342,7 +342,7 @@ namespace Meltazo
             Storyboard.SetTargetName(blinkAnimation7, CycleAllKeys_BrushName);
             Storyboard.SetTargetProperty(blinkAnimation7, new PropertyPath(SolidColorBrush.ColorProperty));
 
-            int totalKeys = 127;
+            int totalKeys = HIDControl.nNumTotalKeyboardKeys;
             for (int nIndex = 0; nIndex < totalKeys; ++nIndex)
             {
                 CTKEYBOARD_LEDIndex SelectedButton = (CTKEYBOARD_LEDIndex)(uint)nIndex;
@@ -418,7 +418,7 @@ namespace Meltazo
             // Next(127) returns 0 to 126, the same index range the effects above walk through.
             // Reserved keys are drawn again. This loop only ends if at least one index in that
             // range is not reserved.
-            do { int nTemp = randomNum.Next(127); nIndex = (CTKEYBOARD_LEDIndex)(uint)nTemp; } while (MacrosUtil.IsOneOf(MacrosUtil.keysReserve, nIndex));
+            do { int nTemp = randomNum.Next(HIDControl.nNumTotalKeyboardKeys); nIndex = (CTKEYBOARD_LEDIndex)(uint)nTemp; } while (MacrosUtil.IsOneOf(MacrosUtil.keysReserve, nIndex));
             return nIndex;
         }
         public void SpikeOneKeyOneColorLayer(CTKEYBOARD_LEDIndex nButtonID, Color C, int time)

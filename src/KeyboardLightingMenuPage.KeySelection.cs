@@ -367,7 +367,7 @@ namespace Meltazo
 
                     // Ctrl+A walks indices 0 to 126 and skips NotApplicable. Clearing first stops
                     // keys from being added to the list twice.
-                    int length = 127;
+                    int length = HIDControl.nNumTotalKeyboardKeys;
 
                     for (int i = 0; i < length; ++i)
                     {
@@ -456,7 +456,7 @@ namespace Meltazo
                 if (nButtonID == CTHIDRpALibrary.CTKEYBOARD_LEDIndex.CTKEYBOARD_LEDIndex_NotApplicable)
                 {
                     // Application ALL;
-                    for (int i = 0; i < 127; ++i)
+                    for (int i = 0; i < HIDControl.nNumTotalKeyboardKeys; ++i)
                     {
                         FillStaticColorForKey((CTHIDRpALibrary.CTKEYBOARD_LEDIndex)i, c1);
                     }

@@ -724,7 +724,7 @@ namespace Meltazo
 
             // Asks for every index from 0 to 126. Index i in the output lists is taken to match
             // inBuf[i] when the button IDs are stored.
-            int MAX_SIZE = 127;
+            int MAX_SIZE = HIDControl.nNumTotalKeyboardKeys;
 
             // 127 is the number of total keys
             for (int i = 0; i < MAX_SIZE; i++)

@@ -409,8 +409,7 @@ namespace Meltazo
             // After the explicit list is cleared, every index from 0 to 126 is also reset, so a
             // key highlighted without being added to SelectedButtonIDList is cleared too. Indexes
             // with no matching "S_" shape are skipped by the null check in UnSelectKey.
-            const int KEYBOARD_LEDIndex_COUNT = 127;
-            for (uint i = 0; i < KEYBOARD_LEDIndex_COUNT; ++i)
+            for (uint i = 0; i < HIDControl.nNumTotalKeyboardKeys; ++i)
             {
                 UnSelectKey((CTKEYBOARD_LEDIndex)i);
             }
