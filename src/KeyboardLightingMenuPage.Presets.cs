@@ -522,9 +522,9 @@ namespace Meltazo
                     nLightingSubID = nSmallestSubID;
                 }
 
-                // 0x07f is 127, the main ID that marks user presets elsewhere on this page, for
+                // Custom (127) is the main ID that marks user presets elsewhere on this page, for
                 // example in GetSuitableUserSavedSubID and on the delete buttons.
-                SaveLightingProfile(strResult, 0x07f, nLightingSubID);
+                SaveLightingProfile(strResult, (uint)CTHIDRpALibrary.CTLED_SlotPresetID.LED_SlotPresetID_Custom, nLightingSubID);
             }
         }
 

@@ -1068,7 +1068,7 @@ namespace Meltazo
                     nSmallestSubID--;
                     nSubID = nSmallestSubID;
                 }
-                SaveLightingProfile(sNewName, 127, nSubID);
+                SaveLightingProfile(sNewName, (uint)CTLED_SlotPresetID.LED_SlotPresetID_Custom, nSubID);
             }
         }
 
