@@ -33,11 +33,11 @@ namespace Meltazo
         /// ModeOrLevel chooses the label layout. 0 shows min, mid and max. 1 handles only ranges of
         /// 3 or 4 values, and any other value leaves the visibilities as they were.
         /// </summary>
-        private static readonly DependencyProperty ModeOrLevelProperty = DependencyProperty.Register("ModeOrLevel", typeof(int), typeof(CircularModeSliderControl), new UIPropertyMetadata(0)); // D-2938
+        private static readonly DependencyProperty ModeOrLevelProperty = DependencyProperty.Register("ModeOrLevel", typeof(int), typeof(CircularModeSliderControl), new UIPropertyMetadata(0));
         private static readonly DependencyProperty MaximumProperty = DependencyProperty.Register("Maximum", typeof(int), typeof(CircularModeSliderControl), new UIPropertyMetadata(100));
         private static readonly DependencyProperty MinimumProperty = DependencyProperty.Register("Minimum", typeof(int), typeof(CircularModeSliderControl), new UIPropertyMetadata(0));
         private static readonly DependencyProperty ValueProperty = DependencyProperty.Register("Value", typeof(int), typeof(CircularModeSliderControl));
-        private static readonly DependencyProperty StepProperty = DependencyProperty.Register("Step", typeof(int), typeof(CircularModeSliderControl), new UIPropertyMetadata(1)); // D-2942
+        private static readonly DependencyProperty StepProperty = DependencyProperty.Register("Step", typeof(int), typeof(CircularModeSliderControl), new UIPropertyMetadata(1));
         private static readonly DependencyProperty CurrentAngleProperty = DependencyProperty.Register("CurrentAngle", typeof(int), typeof(CircularModeSliderControl), new UIPropertyMetadata(0));
         private static int SymmetryOpenAngle = 30;
 
@@ -86,9 +86,9 @@ namespace Meltazo
                 }
             }
         }
-        private bool _ThickStroke; // D-1440
+        private bool _ThickStroke;
 
-        public bool bAlwaysShowValueText // D-1363
+        public bool bAlwaysShowValueText
         {
             get
             {
@@ -105,9 +105,8 @@ namespace Meltazo
                 }
             }
         }
-        private bool _bAlwaysShowValueText; // D-1363
+        private bool _bAlwaysShowValueText;
 
-        // D-2938
         public int ModeOrLevel
         {
             set
@@ -118,7 +117,7 @@ namespace Meltazo
                     this.tblkMinValue.Visibility = Visibility.Visible;
                     this.tblkMidValue.Visibility = Visibility.Visible;
                     this.tblkMaxValue.Visibility = Visibility.Visible;
-                    this.tblkValue.Visibility = bAlwaysShowValueText ? Visibility.Visible : Visibility.Hidden;// D-1363
+                    this.tblkValue.Visibility = bAlwaysShowValueText ? Visibility.Visible : Visibility.Hidden;
                     this.tblkLeftSideValue.Visibility = Visibility.Hidden;
                     this.tblkRightSideValue.Visibility = Visibility.Hidden;
                 }
@@ -131,7 +130,7 @@ namespace Meltazo
                         this.tblkMinValue.Visibility = Visibility.Visible;
                         this.tblkMidValue.Visibility = Visibility.Hidden;
                         this.tblkMaxValue.Visibility = Visibility.Visible;
-                        this.tblkValue.Visibility = bAlwaysShowValueText ? Visibility.Visible : Visibility.Hidden;// D-1363
+                        this.tblkValue.Visibility = bAlwaysShowValueText ? Visibility.Visible : Visibility.Hidden;
                         this.tblkLeftSideValue.Visibility = Visibility.Visible;
                         this.tblkRightSideValue.Visibility = Visibility.Visible;
                     }
@@ -140,7 +139,7 @@ namespace Meltazo
                         this.tblkMinValue.Visibility = Visibility.Visible;
                         this.tblkMidValue.Visibility = Visibility.Visible;
                         this.tblkMaxValue.Visibility = Visibility.Visible;
-                        this.tblkValue.Visibility = bAlwaysShowValueText ? Visibility.Visible : Visibility.Hidden;// D-1363
+                        this.tblkValue.Visibility = bAlwaysShowValueText ? Visibility.Visible : Visibility.Hidden;
                         this.tblkLeftSideValue.Visibility = Visibility.Hidden;
                         this.tblkRightSideValue.Visibility = Visibility.Hidden;
                     }
@@ -207,7 +206,7 @@ namespace Meltazo
                     // During a drag or the snap animation the marker leads, and Value only follows
                     // the marker. Moving the angle here would fight the drag or the animation.
                     if (!isDraggingMarker && !isAnimatingMarker)
-                    { // D-2000
+                    {
                         MoveCurrentAngleValue(false);
                     }
                 }
@@ -273,7 +272,6 @@ namespace Meltazo
             }
         }
 
-        // D-2938
         public string MidValueText
         {
             set
@@ -296,7 +294,6 @@ namespace Meltazo
                 return tblkMaxValue.Text;
             }
         }
-        // D-2938
         public string LeftSideValueText
         {
             set
@@ -385,7 +382,7 @@ namespace Meltazo
                 }
 
                 // The progress bar fill follows the snapped value, not the raw drag angle.
-                MainProgreeBar.Value = (double)(e.NewValue); // D-1393
+                MainProgreeBar.Value = (double)(e.NewValue);
                 if (ValueChanged != null)
                 {
                     ValueChanged(this, e);
@@ -751,7 +748,7 @@ namespace Meltazo
             ActivateDraggingMarker(true);
         }
 
-        private void ActivateDraggingMarker(Boolean AEnable) // D-1411
+        private void ActivateDraggingMarker(Boolean AEnable)
         {
             // The Value setter reads this flag to decide whether to move the marker, so it must be
             // cleared before the snap in HandleDraggingMarkerFinish.
@@ -766,7 +763,7 @@ namespace Meltazo
                 }
                 else
                 {
-                    tblkValue.Visibility = bAlwaysShowValueText ? Visibility.Visible : Visibility.Hidden;// D-1363
+                    tblkValue.Visibility = bAlwaysShowValueText ? Visibility.Visible : Visibility.Hidden;
                 }
             }
         }

@@ -164,7 +164,7 @@ namespace Meltazo
             {
                 MeltazoUtil.UpdateCheckboxValue(MeltazoControlID.MicNoiseEnable, btnMicNoiseReduct);
 
-                // SQAUT-35670 - Set status to On or Off instead of shared value
+                // Set status to On or Off instead of shared value
                 string status = (btnMicNoiseReduct.IsChecked == true) ? MeltazoUtil.GetResourceString("resStrOn") : MeltazoUtil.GetResourceString("resStrOff");
                 btnMicNoiseReduct.Content = status;
             }
@@ -188,7 +188,7 @@ namespace Meltazo
             {
                 MeltazoUtil.UpdateCheckboxValue(MeltazoControlID.MicEchoEnable, btnMicAEC);
 
-                // SQAUT-35670 - Set status to On or Off instead of shared value
+                // Set status to On or Off instead of shared value
                 string status = (btnMicAEC.IsChecked == true) ? MeltazoUtil.GetResourceString("resStrOn") : MeltazoUtil.GetResourceString("resStrOff");
                 btnMicAEC.Content = status;
             }
@@ -212,7 +212,7 @@ namespace Meltazo
             {
                 MeltazoUtil.UpdateCheckboxValue(MeltazoControlID.MicVoiceFcsEnable, btnMicVoiceFcs);
                 
-                // SQAUT-35670 - Set status to On or Off instead of shared value
+                // Set status to On or Off instead of shared value
                 string status = (btnMicVoiceFcs.IsChecked == true) ? MeltazoUtil.GetResourceString("resStrOn") : MeltazoUtil.GetResourceString("resStrOff");
                 btnMicVoiceFcs.Content = status;
             }

@@ -346,7 +346,7 @@ namespace Meltazo
         /// </summary>
         private void InitializeEqualizerBands()
         {
-            // Task AB#8055 - Ace-2 +/-3db limits on EQ band sliders
+            // Ace-2 +/-3db limits on EQ band sliders
             // Initialize Multiband Equalizer Sliderbar
             double nValMax = 3;
             double nValMin = -3;
@@ -1695,7 +1695,7 @@ namespace Meltazo
                     double nBandValue = GetBandValue(arrayA[i].Y - inkCanvasOffsetY, nBandRange, nCanvasBackgroundHeight) + EQBandMinValue;
                     Util.PrintDebug("Band" + i.ToString() + " = " + nBandValue.ToString());
 
-                    //Task AB#8055 - Ace-2 +/-3db limits on EQ band sliders
+                    //Ace-2 +/-3db limits on EQ band sliders
                     if (nBandValue < EQBandMinValue)
                     {
                         nBandValue = EQBandMinValue;
@@ -2143,7 +2143,7 @@ namespace Meltazo
         /// </summary>
         private bool IsBandValueValid(double AValue)
         {
-            //Task AB#8055 - Ace-2 +/-3db limits on EQ band sliders
+            //Ace-2 +/-3db limits on EQ band sliders
             return (AValue <= EQBandMaxValue && AValue >= EQBandMinValue);
         }
 

@@ -34,7 +34,7 @@ namespace Meltazo
             CTHIDRpALibrary.CTKEYBOARD_KeyIndex.CTKEYBOARD_KeyIndex_Fn,
         };
 
-        //SBCLIENT-88 : Should not configure reserved keys
+        //Should not configure reserved keys
         public static CTHIDRpALibrary.CTKEYBOARD_KeyIndex[] keysReserve = new CTHIDRpALibrary.CTKEYBOARD_KeyIndex[]
         {
             CTHIDRpALibrary.CTKEYBOARD_KeyIndex.CTKEYBOARD_KeyIndex_Reserved27,

@@ -1182,7 +1182,7 @@ namespace Meltazo
                                 {
                                     item.ProfileType = MeltazoAppSavedProfileType.ProfileTypeCustom;
                                 }
-                                else //Fix Bug 2016092910200177 [IWP] Hunter: Personal Sound can not save when deleted speaker/headphone default profile.
+                                else //Hunter: lets Personal Sound save after the speaker/headphone default profile was deleted.
                                 {
                                     item.ProfileType = MeltazoAppSavedProfileType.ProfileTypeCustom;
                                 }

@@ -45,7 +45,7 @@ namespace Meltazo
             this.MalCtrl = ACtrl;
             this.mainWin = mainWinTemp;
 
-            // Update masterOnOff control ID in case of Recon (MTRO-106)
+            // Update masterOnOff control ID in case of Recon
             masterOnOffContrlID = ProductInfo.GetMasterOnOffControlID(AudioLib.HardwareID);
             Util.PrintDebug("masterOnOffContrlID" + " = " + masterOnOffContrlID.ToString());
 

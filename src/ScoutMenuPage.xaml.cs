@@ -45,7 +45,7 @@ namespace Meltazo
         {
             InitializeComponent();
 
-            // SQAUT-21167: Hide the hotkey dialog button
+            // Hide the hotkey dialog button
             btnHotkeyDlg.Visibility = Visibility.Collapsed;
 
             // Save system globals
@@ -179,7 +179,7 @@ namespace Meltazo
 
         private void InitializeScoutMode()
         {
-            // SQAUT-28042: Show scout mode based on settings file
+            // Show scout mode based on settings file
             if (ProductInfo.AlwaysShowScoutMode(AudioLibrary.HardwareID))
             {
                 gridScoutCtrls.Visibility = Visibility.Visible;
@@ -201,7 +201,7 @@ namespace Meltazo
             {
                 MeltazoUtil.UpdateToggleButtonValue(MeltazoControlID.ScoutModeOnOff, btnScoutMode);
 
-                // SQAUT-36504 - Update title using status
+                // Update title using status
                 string status = (btnScoutMode.IsChecked == true) ? MeltazoUtil.GetResourceString("resStrOn") : MeltazoUtil.GetResourceString("resStrOff");
                 // The label carries the current state, e.g. the scout mode text followed by the On
                 // string when checked.
