@@ -522,9 +522,9 @@ namespace Meltazo
                     nLightingSubID = nSmallestSubID;
                 }
 
-                // 0x07f is 127, the main ID that marks user presets elsewhere on this page, for
+                // Custom (127) is the main ID that marks user presets elsewhere on this page, for
                 // example in GetSuitableUserSavedSubID and on the delete buttons.
-                SaveLightingProfile(strResult, 0x07f, nLightingSubID);
+                SaveLightingProfile(strResult, (uint)CTHIDRpALibrary.CTLED_SlotPresetID.LED_SlotPresetID_Custom, nLightingSubID);
             }
         }
 
@@ -724,7 +724,7 @@ namespace Meltazo
 
             // Asks for every index from 0 to 126. Index i in the output lists is taken to match
             // inBuf[i] when the button IDs are stored.
-            int MAX_SIZE = 127;
+            int MAX_SIZE = HIDControl.nNumTotalKeyboardKeys;
 
             // 127 is the number of total keys
             for (int i = 0; i < MAX_SIZE; i++)
