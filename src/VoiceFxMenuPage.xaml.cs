@@ -278,7 +278,7 @@ namespace Meltazo
 		{
 			// An index of -1 is a sentinel for "no selection". When the effect is off, the read
 			// fails, or no item matches, the list ends up with nothing selected.
-			uint ActivePreset = 999;
+			uint ActivePreset;
 			int ActiveIndex = -1;
 			bool bEnable = false;
 			if (MalCtrl.GetParamBool(MeltazoControlID.MicVoiceFXEnable, out bEnable) == true)
@@ -305,14 +305,7 @@ namespace Meltazo
 			}
 			}
 			// A nonzero preset ID that matches no item leaves the index at -1.
-			if (ActiveIndex == -1)
-			{
-				lbVoiceMorph.SelectedIndex = -1;
-			}
-			else
-			{
 			lbVoiceMorph.SelectedIndex = ActiveIndex;
-		}
 		}
 		private SimpleItemControl CreateSimpleListboxItem(etPresetVoiceFX APresetID)
 		{
