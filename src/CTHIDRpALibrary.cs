@@ -114,8 +114,12 @@ public class CTHIDRpALibrary
         uint GetHeadphoneMicrophoneJackState([In, Out] ref byte pbDataHeadphoneMicrophoneJackState, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
         [PreserveSig]
         uint SetHeadphoneMicrophoneJackState([In, MarshalAs(UnmanagedType.U1)] byte bDataHeadphoneMicrophoneJackState, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
+        /// <summary>
+        /// lppcszDebugFriendlyName comes back pointing at the library's own constant string: read
+        /// it with Marshal.PtrToStringUni and never free it.
+        /// </summary>
         [PreserveSig]
-        uint GetDebugInfoOfVT1728MELTAZOSCPQUERY_ParamType([In, MarshalAs(UnmanagedType.U4)] VT1728MELTAZOSCPQUERY_ParamType paramType, [In, Out, MarshalAs(UnmanagedType.LPWStr)] ref string lppcszDebugFriendlyName, [In, Out, MarshalAs(UnmanagedType.U1)] ref byte pbCmd, [In, Out, MarshalAs(UnmanagedType.U1)] ref byte pbSubCmd, [In, Out, MarshalAs(UnmanagedType.U1)] ref byte pbModuleID, [In, Out, MarshalAs(UnmanagedType.U1)] ref byte pbCmdID, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
+        uint GetDebugInfoOfVT1728MELTAZOSCPQUERY_ParamType([In, MarshalAs(UnmanagedType.U4)] VT1728MELTAZOSCPQUERY_ParamType paramType, [In, Out, MarshalAs(UnmanagedType.SysInt)] ref IntPtr lppcszDebugFriendlyName, [In, Out, MarshalAs(UnmanagedType.U1)] ref byte pbCmd, [In, Out, MarshalAs(UnmanagedType.U1)] ref byte pbSubCmd, [In, Out, MarshalAs(UnmanagedType.U1)] ref byte pbModuleID, [In, Out, MarshalAs(UnmanagedType.U1)] ref byte pbCmdID, [In, MarshalAs(UnmanagedType.U4)] uint dwFlag);
         /// <summary>
         /// Set paramType and paramSrcID before the call. flValue and bControlBitwiseMask come back
         /// filled. Test bControlBitwiseMask with

@@ -763,7 +763,7 @@ namespace Meltazo
         public uint GetHeadphoneMicrophoneJackDefaultState(ref byte pbDataHeadphoneMicrophoneJackState, uint dwFlag) { return E_FAIL; }
         public uint GetHeadphoneMicrophoneJackState(ref byte pbDataHeadphoneMicrophoneJackState, uint dwFlag) { return E_FAIL; }
         public uint SetHeadphoneMicrophoneJackState(byte bDataHeadphoneMicrophoneJackState, uint dwFlag) { return E_FAIL; }
-        public uint GetDebugInfoOfVT1728MELTAZOSCPQUERY_ParamType(VT1728MELTAZOSCPQUERY_ParamType paramType, ref string lppcszDebugFriendlyName, ref byte pbCmd, ref byte pbSubCmd, ref byte pbModuleID, ref byte pbCmdID, uint dwFlag) { return E_FAIL; }
+        public uint GetDebugInfoOfVT1728MELTAZOSCPQUERY_ParamType(VT1728MELTAZOSCPQUERY_ParamType paramType, ref IntPtr lppcszDebugFriendlyName, ref byte pbCmd, ref byte pbSubCmd, ref byte pbModuleID, ref byte pbCmdID, uint dwFlag) { return E_FAIL; }
         public uint GetVT1728MeltazoSCPQueryParam(ref VT1728MELTAZOSCPQUERYPARAM pParam, uint dwFlag) { return E_FAIL; }
         public uint GetVT1728MeltazoSCPQueryRange(ref VT1728MELTAZOSCPQUERYRANGE pParam, uint dwFlag) { return E_FAIL; }
         public uint GetProductAttributes(ulong ulDeviceIndex, ref string ppwszDevicePath, ref ushort pusVendorID, ref ushort pusProductID, ref ushort pusVersionNumber, uint dwFlag) { return E_FAIL; }
