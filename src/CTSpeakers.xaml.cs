@@ -561,7 +561,7 @@ namespace Meltazo
             }
             else if (CurrentSpeakerTestMode == SpeakerTestModeID.SpeakerCalibrationTest)
             {
-                if (SpkButtonClickedIndex == (uint)SpeakerLocationID.SpeakerFL) return false;
+                if (!this.IsSpeakerTest) return false;
             }
             else if (CurrentSpeakerTestMode == SpeakerTestModeID.SpeakerPolarityTest)
             {
