@@ -160,6 +160,7 @@ namespace Meltazo
                             CurrentBandValueList[0] = nValue;
                             BandSliderList[0].Value = nValue;
                         }
+                        UpdateEqualizerCanvas();
                         break;
 
                     case MeltazoControlID.CustomEQBand2:
@@ -168,6 +169,7 @@ namespace Meltazo
                             CurrentBandValueList[1] = nValue;
                             BandSliderList[1].Value = nValue;
                         }
+                        UpdateEqualizerCanvas();
                         break;
 
                     case MeltazoControlID.CustomEQBand3:
@@ -176,6 +178,7 @@ namespace Meltazo
                             CurrentBandValueList[2] = nValue;
                             BandSliderList[2].Value = nValue;
                         }
+                        UpdateEqualizerCanvas();
                         break;
 
                     case MeltazoControlID.CustomEQBand4:
@@ -184,6 +187,7 @@ namespace Meltazo
                             CurrentBandValueList[3] = nValue;
                             BandSliderList[3].Value = nValue;
                         }
+                        UpdateEqualizerCanvas();
                         break;
 
                     case MeltazoControlID.CustomEQBand5:
@@ -192,6 +196,7 @@ namespace Meltazo
                             CurrentBandValueList[4] = nValue;
                             BandSliderList[4].Value = nValue;
                         }
+                        UpdateEqualizerCanvas();
                         break;
 
                     case MeltazoControlID.CustomEQBand6:
@@ -200,6 +205,7 @@ namespace Meltazo
                             CurrentBandValueList[5] = nValue;
                             BandSliderList[5].Value = nValue;
                         }
+                        UpdateEqualizerCanvas();
                         break;
 
                     case MeltazoControlID.CustomEQBand7:
@@ -208,6 +214,7 @@ namespace Meltazo
                             CurrentBandValueList[6] = nValue;
                             BandSliderList[6].Value = nValue;
                         }
+                        UpdateEqualizerCanvas();
                         break;
 
                     case MeltazoControlID.CustomEQBand8:
@@ -216,6 +223,7 @@ namespace Meltazo
                             CurrentBandValueList[7] = nValue;
                             BandSliderList[7].Value = nValue;
                         }
+                        UpdateEqualizerCanvas();
                         break;
 
                     case MeltazoControlID.CustomEQMultibandBassLevel:

@@ -141,6 +141,7 @@ namespace Meltazo
                                     BandSliderList[0].Value = AValue;
                                 }
                             }
+                            UpdateEqualizerCanvas();
                             break;
                         case MeltazoControlID.EqualizerBand2:
                             if (MalCtrl.GetParamDouble(AID, out AValue) == true)
@@ -151,6 +152,7 @@ namespace Meltazo
                                     BandSliderList[1].Value = AValue;
                                 }
                             }
+                            UpdateEqualizerCanvas();
                             break;
                         case MeltazoControlID.EqualizerBand3:
                             if (MalCtrl.GetParamDouble(AID, out AValue) == true)
@@ -161,6 +163,7 @@ namespace Meltazo
                                     BandSliderList[2].Value = AValue;
                                 }
                             }
+                            UpdateEqualizerCanvas();
                             break;
                         case MeltazoControlID.EqualizerBand4:
                             if (MalCtrl.GetParamDouble(AID, out AValue) == true)
@@ -171,6 +174,7 @@ namespace Meltazo
                                     BandSliderList[3].Value = AValue;
                                 }
                             }
+                            UpdateEqualizerCanvas();
                             break;
                         case MeltazoControlID.EqualizerBand5:
                             if (MalCtrl.GetParamDouble(AID, out AValue) == true)
@@ -181,6 +185,7 @@ namespace Meltazo
                                     BandSliderList[4].Value = AValue;
                                 }
                             }
+                            UpdateEqualizerCanvas();
                             break;
                         case MeltazoControlID.EqualizerBand6:
                             if (MalCtrl.GetParamDouble(AID, out AValue) == true)
@@ -191,6 +196,7 @@ namespace Meltazo
                                     BandSliderList[5].Value = AValue;
                                 }
                             }
+                            UpdateEqualizerCanvas();
                             break;
                         case MeltazoControlID.EqualizerBand7:
                             if (MalCtrl.GetParamDouble(AID, out AValue) == true)
@@ -201,6 +207,7 @@ namespace Meltazo
                                     BandSliderList[6].Value = AValue;
                                 }
                             }
+                            UpdateEqualizerCanvas();
                             break;
                         case MeltazoControlID.EqualizerBand8:
                             if (MalCtrl.GetParamDouble(AID, out AValue) == true)
@@ -211,6 +218,7 @@ namespace Meltazo
                                     BandSliderList[7].Value = AValue;
                                 }
                             }
+                            UpdateEqualizerCanvas();
                             break;
                         case MeltazoControlID.EqualizerBand9:
                             if (MalCtrl.GetParamDouble(AID, out AValue) == true)
@@ -221,6 +229,7 @@ namespace Meltazo
                                     BandSliderList[8].Value = AValue;
                                 }
                             }
+                            UpdateEqualizerCanvas();
                             break;
                         case MeltazoControlID.EqualizerBand10:
                             if (MalCtrl.GetParamDouble(AID, out AValue) == true)
@@ -231,6 +240,7 @@ namespace Meltazo
                                     BandSliderList[9].Value = AValue;
                                 }
                             }
+                            UpdateEqualizerCanvas();
                             break;
                         case MeltazoControlID.EqualizerBassLevel:
                             if (MalCtrl.GetParamDouble(AID, out AValue) == true)
