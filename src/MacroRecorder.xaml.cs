@@ -978,9 +978,11 @@ namespace Meltazo
                 MeltazoUtil.ShowMessageBox(strContent, this.Title, MessageBoxButton.OK, MessageBoxResult.None);
                 return;
             }
-            // The new row goes in above the selected step and shares its event index. The Loaded
-            // handler then opens its key or button editor.
-            RECStepsList.Insert(idx, new RECStep(equivalentMacroIdx, eHookType, code, 0, eEventAction));
+            // The new step is saved and the list rebuilt from the file, so the steps after it take
+            // their new event indices. Its row takes the selected step's place; the Loaded handler
+            // then opens its key or button editor.
+            macrosMgr.ExportToFile((this.listBoxMacros.SelectedItem as MacRecords).recPath);
+            RefreshRecorder();
             this.listBoxRECSteps.SelectedIndex = idx;
 
             // The row's container is made by a layout pass, which is run here so it can be taken.
