@@ -201,8 +201,8 @@ namespace Meltazo
             } while (System.IO.File.Exists(strNewMacroPath) || MacrosList.FirstOrDefault(r => r.recName == strNewMacroName) != null);
 
             // The new macro is inserted at the top and selected. That selection change fires
-            // selChanged_listBoxMacros. The macro's file does not exist yet, so the handler
-            // returns before it clears the steps, which is why they are cleared below.
+            // selChanged_listBoxMacros, which clears the steps and, as the macro's file does not
+            // exist yet, loads none.
             MacrosList.Insert(0, new MacRecords(strNewMacroName, strNewMacroPath));
             listBoxMacros.SelectedIndex = 0;
 
@@ -306,15 +306,14 @@ namespace Meltazo
             strLastSelectedMacros = mcr.recName;
             macrosMgr.strMacroName = strLastSelectedMacros;
             
-            // A macro with no file yet keeps whatever steps are already in the list; it is only
-            // named as the current macro.
-            if (!File.Exists(mcr.recPath))
-                return;
-
             macrosMgr.ClearAllEvents();
             RECStepsList.Clear();
 
             btnInsertStep.Visibility = Visibility.Hidden;
+
+            // A macro with no file yet has no steps; it is only named as the current macro.
+            if (!File.Exists(mcr.recPath))
+                return;
 
             CTMacroMgr.CTMACROMGRMACRODATA macrosStruct = macrosMgr.ImportFromFile(mcr.recPath);
             
