@@ -225,8 +225,10 @@ namespace Meltazo
             if (this.listBoxMacros.ItemContainerGenerator.Status == System.Windows.Controls.Primitives.GeneratorStatus.ContainersGenerated)
             {
                 this.listBoxMacros.ItemContainerGenerator.StatusChanged -= new EventHandler(ItemContainerGenerator_StatusChanged);
+                // With the list scrolled down, the top row gets no container and no editor opens.
                 ListBoxItem lbiTemp = listBoxMacros.ItemContainerGenerator.ContainerFromIndex(0) as ListBoxItem;
-                lbiTemp.Loaded += new RoutedEventHandler(MacroListBoxItem_Loaded);
+                if (lbiTemp != null)
+                    lbiTemp.Loaded += new RoutedEventHandler(MacroListBoxItem_Loaded);
             }
         }
 
@@ -985,9 +987,11 @@ namespace Meltazo
             this.listBoxRECSteps.SelectedIndex = idx;
 
             // The row's container is made by a layout pass, which is run here so it can be taken.
+            // A row scrolled out of view gets none, and its editor is not opened.
             this.listBoxRECSteps.UpdateLayout();
             ListBoxItem lbiTemp = this.listBoxRECSteps.ItemContainerGenerator.ContainerFromIndex(idx) as ListBoxItem;
-            lbiTemp.Loaded += new RoutedEventHandler(RECStepBoxItem_Loaded);
+            if (lbiTemp != null)
+                lbiTemp.Loaded += new RoutedEventHandler(RECStepBoxItem_Loaded);
         }
 
         #endregion " ADD NEW STEP "
