@@ -746,10 +746,9 @@ namespace Meltazo
         }
 
         /// <summary>
-        /// The command result is never read back, so the updated bytes do not reach the caller and
-        /// macroBuffer is unchanged.
+        /// The caller's array is replaced by the buffer the manager returns, as in SetExecutionMode.
         /// </summary>
-        public void SetMacroName(byte[] macroBuffer, string strNewName)
+        public void SetMacroName(ref byte[] macroBuffer, string strNewName)
         {
 
             CTMacroMgr.CTMACROMGRMACRORAWDATA macroRawData = new CTMacroMgr.CTMACROMGRMACRORAWDATA();
@@ -758,7 +757,9 @@ namespace Meltazo
             IntPtr p = System.Runtime.InteropServices.Marshal.AllocHGlobal(System.Runtime.InteropServices.Marshal.SizeOf(macroRawData));
             System.Runtime.InteropServices.Marshal.StructureToPtr(macroRawData, p, false);
             MacroMgrCtrl.ExecuteCommand(CTMacroMgr.CTMACROMGRCMD.CTMACROMGRCMD_SetMacroNameToRawData, p, 0);
+            macroRawData = (CTMacroMgr.CTMACROMGRMACRORAWDATA)Marshal.PtrToStructure(p, typeof(CTMacroMgr.CTMACROMGRMACRORAWDATA));
             System.Runtime.InteropServices.Marshal.FreeHGlobal(p);
+            macroBuffer = macroRawData.buffer;
         }
 
         // Recorder could hold a previous macro.  Need to set name before saving

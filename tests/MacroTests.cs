@@ -189,4 +189,19 @@ public class MacroTests
         Assert.Equal(Default, Assignment(Device(Keyboard), KeyA).Item1);
         Assert.Equal(Default, Assignment(Device(Mouse), back).Item1);
     }
+
+    [Fact]
+    public void DeviceMacroTakesANewName()
+    {
+        uint idx = (uint)CTKEYBOARD_KeyIndex.CTKEYBOARD_KeyIndex_M2;
+        HIDControl h = Device(Keyboard);
+        MacrosMgr m = Mgr(h, Keyboard);
+        string path = Save(m, Folder(), "Macro1.mac", "Draft");
+        m.SetFromFile(idx, path);
+        byte[] buf = h.GetMacroBuffer(idx);
+        m.SetMacroName(ref buf, "Final");
+        h.SetMacroBuffer(idx, buf);
+        buf = Device(Keyboard).GetMacroBuffer(idx);
+        Assert.Equal(("Final", m.GetNumLoop(File.ReadAllBytes(path))), (m.GetMacroName(buf), m.GetNumLoop(buf)));
+    }
 }
