@@ -201,8 +201,8 @@ namespace Meltazo
             } while (System.IO.File.Exists(strNewMacroPath) || MacrosList.FirstOrDefault(r => r.recName == strNewMacroName) != null);
 
             // The new macro is inserted at the top and selected. That selection change fires
-            // selChanged_listBoxMacros. The macro's file does not exist yet, so the handler
-            // returns before it clears the steps, which is why they are cleared below.
+            // selChanged_listBoxMacros, which clears the steps and, as the macro's file does not
+            // exist yet, loads none.
             MacrosList.Insert(0, new MacRecords(strNewMacroName, strNewMacroPath));
             listBoxMacros.SelectedIndex = 0;
 
@@ -225,8 +225,10 @@ namespace Meltazo
             if (this.listBoxMacros.ItemContainerGenerator.Status == System.Windows.Controls.Primitives.GeneratorStatus.ContainersGenerated)
             {
                 this.listBoxMacros.ItemContainerGenerator.StatusChanged -= new EventHandler(ItemContainerGenerator_StatusChanged);
+                // With the list scrolled down, the top row gets no container and no editor opens.
                 ListBoxItem lbiTemp = listBoxMacros.ItemContainerGenerator.ContainerFromIndex(0) as ListBoxItem;
-                lbiTemp.Loaded += new RoutedEventHandler(MacroListBoxItem_Loaded);
+                if (lbiTemp != null)
+                    lbiTemp.Loaded += new RoutedEventHandler(MacroListBoxItem_Loaded);
             }
         }
 
@@ -306,15 +308,14 @@ namespace Meltazo
             strLastSelectedMacros = mcr.recName;
             macrosMgr.strMacroName = strLastSelectedMacros;
             
-            // A macro with no file yet keeps whatever steps are already in the list; it is only
-            // named as the current macro.
-            if (!File.Exists(mcr.recPath))
-                return;
-
             macrosMgr.ClearAllEvents();
             RECStepsList.Clear();
 
             btnInsertStep.Visibility = Visibility.Hidden;
+
+            // A macro with no file yet has no steps; it is only named as the current macro.
+            if (!File.Exists(mcr.recPath))
+                return;
 
             CTMacroMgr.CTMACROMGRMACRODATA macrosStruct = macrosMgr.ImportFromFile(mcr.recPath);
             
@@ -978,15 +979,19 @@ namespace Meltazo
                 MeltazoUtil.ShowMessageBox(strContent, this.Title, MessageBoxButton.OK, MessageBoxResult.None);
                 return;
             }
-            // The new row goes in above the selected step and shares its event index. The Loaded
-            // handler then opens its key or button editor.
-            RECStepsList.Insert(idx, new RECStep(equivalentMacroIdx, eHookType, code, 0, eEventAction));
+            // The new step is saved and the list rebuilt from the file, so the steps after it take
+            // their new event indices. Its row takes the selected step's place; the Loaded handler
+            // then opens its key or button editor.
+            macrosMgr.ExportToFile((this.listBoxMacros.SelectedItem as MacRecords).recPath);
+            RefreshRecorder();
             this.listBoxRECSteps.SelectedIndex = idx;
 
             // The row's container is made by a layout pass, which is run here so it can be taken.
+            // A row scrolled out of view gets none, and its editor is not opened.
             this.listBoxRECSteps.UpdateLayout();
             ListBoxItem lbiTemp = this.listBoxRECSteps.ItemContainerGenerator.ContainerFromIndex(idx) as ListBoxItem;
-            lbiTemp.Loaded += new RoutedEventHandler(RECStepBoxItem_Loaded);
+            if (lbiTemp != null)
+                lbiTemp.Loaded += new RoutedEventHandler(RECStepBoxItem_Loaded);
         }
 
         #endregion " ADD NEW STEP "
