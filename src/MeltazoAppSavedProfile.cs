@@ -590,7 +590,7 @@ namespace Meltazo
 
         /// <summary>
         /// Reads the live value as a string and caches it until RemoveCurrentValue or
-        /// ClearCurrentValueList. Returns false only when a non-lighting control cannot be read.
+        /// ClearCurrentValueList. Returns false when the control cannot be read.
         /// </summary>
         private bool GetCurrentValue(MeltazoControlID AID, out string AStrValue)
         {
@@ -602,8 +602,8 @@ namespace Meltazo
                 if (gID == MeltazoGroupID.Lighting)
                 {
                     // Lighting values are read over HID and yield "" when unsupported. Those ""
-                    // results are returned without being cached, so they are looked up again each
-                    // time.
+                    // results are not cached, so they are looked up again each time, and count as
+                    // unreadable.
                     if (AID == MeltazoControlID.LightingPresetName)
                     {
                         strValue = "";
@@ -641,8 +641,8 @@ namespace Meltazo
                     return false;
                 }
             }
-            AStrValue = (string)(CurrentValueList[AID]);
-            return true;
+            AStrValue = (string)(CurrentValueList[AID]) ?? "";
+            return CurrentValueList.ContainsKey(AID);
         }
 
         private bool RemoveCurrentValue(MeltazoControlID AID)

@@ -245,4 +245,20 @@ public class ProfileTests : IDisposable
         Assert.True(XAudioMonitorAOEMgr.StopGlobalMonitorAudioOutputEndpoint(Ctrl));
         Assert.False(XAudioMonitorAOEMgr.GetGlobalMonitorAudioOutputEndpointStatus(CTAUDENCODING_Default));
     }
+
+    [Fact]
+    public void AProfileWithALightingPresetTheDeviceCantReadIsTakenAtTheNextStart()
+    {
+        // A profile carrying a lighting preset, imported on a device with no lighting to compare.
+        string glow = Path.Combine(Path.GetTempPath(), "Glow.xml");
+        AppMgr.GetProfileList();
+        AppMgr.ExportProfile(glow);
+        File.WriteAllText(glow, File.ReadAllText(glow).Replace("<crystalizer enable=\"false\"", "<crystalizer enable=\"true\"")
+            .Replace("<settings>", "<settings><lighting preset_name=\"Rainbow\" />"));
+        AppMgr.ImportProfile(glow);
+        File.Delete(glow);
+        AppMgr.SetProfileIndex(Index("Glow"));
+        AppMgr.LoadLastProfile(AudLib.HardwareID, Play);
+        Assert.Equal(Index("Glow"), AppMgr.GetProfileIndex());
+    }
 }
