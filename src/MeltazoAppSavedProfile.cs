@@ -977,7 +977,7 @@ namespace Meltazo
         /// <summary>
         /// Order used for the visible list. Prioritized user-saved comes first, then standard, then
         /// custom. Within one type, profiles sort by profile_id, then profile_sub_id, then display
-        /// name. A profile without profile_id sorts after one that has it.
+        /// name. A profile without profile_id or profile_sub_id sorts after one that has it.
         /// </summary>
         private int ProfileIDComparisonFunction(MeltazoAppSavedProfileInfo p1, MeltazoAppSavedProfileInfo p2)
         {
@@ -986,19 +986,23 @@ namespace Meltazo
                 if (p1.ContentXMLList.ContainsKey("info_profile_id") &&
                     p2.ContentXMLList.ContainsKey("info_profile_id"))
                 {
-                    // Only "greater" returns here. An equal or smaller main ID falls through to
-                    // the sub ID comparison.
+                    // Only an equal main ID falls through to the sub ID comparison.
                     if (Int32.Parse(p1.ContentXMLList["info_profile_id"].ToString()) >
                         Int32.Parse(p2.ContentXMLList["info_profile_id"].ToString()))
                     {
                         return 1;
                     }
+                    else if (Int32.Parse(p1.ContentXMLList["info_profile_id"].ToString()) <
+                        Int32.Parse(p2.ContentXMLList["info_profile_id"].ToString()))
+                    {
+                        return -1;
+                    }
                 }
-                else if (!p1.ContentXMLList.ContainsKey("info_profile_id"))
+                else if (p2.ContentXMLList.ContainsKey("info_profile_id"))
                 {
                     return 1;
                 }
-                else if (!p2.ContentXMLList.ContainsKey("info_profile_id"))
+                else if (p1.ContentXMLList.ContainsKey("info_profile_id"))
                 {
                     return -1;
                 }
@@ -1023,6 +1027,14 @@ namespace Meltazo
                         return p1.DisplayName.CompareTo(p2.DisplayName);
                     }
                 }
+                else if (p2.ContentXMLList.ContainsKey("info_profile_sub_id"))
+                {
+                    return 1;
+                }
+                else if (p1.ContentXMLList.ContainsKey("info_profile_sub_id"))
+                {
+                    return -1;
+                }
             }
             else if (p1.ProfileType == MeltazoAppSavedProfileType.ProfileTypePrioritizedUserSaved)
             {
@@ -1040,9 +1052,8 @@ namespace Meltazo
             {
                 return 1;
             }
-            // Also reached when both sub IDs are missing or the main IDs decide only one way. The
-            // pair then counts as p1 first.
-            return -1;
+            // Reached when both sub IDs are missing; the pair then sorts by display name.
+            return p1.DisplayName.CompareTo(p2.DisplayName);
         }
 
 

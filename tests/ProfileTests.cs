@@ -261,4 +261,23 @@ public class ProfileTests : IDisposable
         AppMgr.LoadLastProfile(AudLib.HardwareID, Play);
         Assert.Equal(Index("Glow"), AppMgr.GetProfileIndex());
     }
+
+    [Fact]
+    public void ImportedProfilesAreListedByTheirCategoryIDs()
+    {
+        // Profiles carrying device category IDs take those categories' names: 2 is Cinema, 3 Gaming.
+        string file = Path.Combine(Path.GetTempPath(), "Import.xml");
+        AppMgr.GetProfileList();
+        AppMgr.ExportProfile(file);
+        string text = File.ReadAllText(file);
+        foreach (var (main, sub) in new[] { (2, 1), (3, 0) })
+        {
+            File.WriteAllText(file, text.Replace("<profile_id>0<", "<profile_id>" + main + "<").Replace("<profile_sub_id>0<", "<profile_sub_id>" + sub + "<"));
+            AppMgr.ImportProfile(file);
+        }
+        File.Delete(file);
+        Assert.Equal(new[] { "Cinema", "Gaming", "Concert", "Neutral" }, AppMgr.GetProfileList().Select(p => p.DisplayName));
+        AppMgr.InitializeProfileList();
+        Assert.Equal(new[] { "Concert", "Neutral", "Cinema", "Gaming" }, AppMgr.GetProfileList().Select(p => p.DisplayName));
+    }
 }
