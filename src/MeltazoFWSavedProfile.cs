@@ -906,7 +906,7 @@ namespace Meltazo
 					// Active-preset IDs are read with the preset-string call, matching how
 					// InitializeCurrentValue stores preset values. Other IDs use the
 					// hardware-profile string format.
-					if (AID == MeltazoControlID.EqualizerActivePreset || AID == MeltazoControlID.MicVoiceFXActivePreset)
+					if (AID == MeltazoControlID.EqualizerActivePreset || AID == MeltazoControlID.CustomEQActiveVoicingPreset || AID == MeltazoControlID.MicVoiceFXActivePreset)
 					{
 						if (SndCoreCtrl.GetActivePresetAsString(AID, out out_sValue))
 						{
