@@ -902,12 +902,10 @@ namespace Meltazo
                         return MeltazoUtil.GetResourceImageBrush("ImageAvatarSports");
                     case (int)etProfileAvatarID.AvatarIDDeviceProfileStadium:
                         return MeltazoUtil.GetResourceImageBrush("ImageAvatarStadium");
-                    // The image keys for these two IDs are kept exactly as they are. The key names
-                    // alone do not show which avatar each one belongs to.
                     case (int)etProfileAvatarID.AvatarIDDeviceProfileNight:
-                        return MeltazoUtil.GetResourceImageBrush("ProfileAvatarAvengerNeutral");
-                    case (int)etProfileAvatarID.AvatarIDDeviceProfileCustom:
                         return MeltazoUtil.GetResourceImageBrush("ProfileAvatarAvengerNight");
+                    case (int)etProfileAvatarID.AvatarIDDeviceProfileCustom:
+                        return MeltazoUtil.GetResourceImageBrush("customEnable");
                     case (int)etProfileAvatarID.AvatarIDDeviceProfileUnknown:
                         return MeltazoUtil.GetResourceImageBrush("customEnable");
                     case (int)etProfileAvatarID.AvatarSubID_ActionAndAdventure_FinalFantasyXIV:
@@ -1064,9 +1062,9 @@ namespace Meltazo
                     // The key pairing matches the normal-state table for the same IDs. Keep the
                     // two tables in step when changing either one.
                     case (int)etProfileAvatarID.AvatarIDDeviceProfileNight:
-                        return MeltazoUtil.GetResourceImageBrush("ProfileAvatarAvengerNeutral");
-                    case (int)etProfileAvatarID.AvatarIDDeviceProfileCustom:
                         return MeltazoUtil.GetResourceImageBrush("ProfileAvatarAvengerNight");
+                    case (int)etProfileAvatarID.AvatarIDDeviceProfileCustom:
+                        return MeltazoUtil.GetResourceImageBrush("customEnable");
                     case (int)etProfileAvatarID.AvatarIDDeviceProfileUnknown:
                         return MeltazoUtil.GetResourceImageBrush("customEnable");
                     default:
