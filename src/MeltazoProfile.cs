@@ -794,14 +794,20 @@ namespace Meltazo
 		
 		private int ProfileIDComparisonFunction(MeltazoAppSavedProfileInfo p1, MeltazoAppSavedProfileInfo p2)
 		{
-			// Orders by numeric profile_id. Every profile must carry an integer info_profile_id,
-			// or Int32.Parse throws during the sort. It never returns 0, even for equal IDs.
-			if (Int32.Parse(p1.ContentXMLList["info_profile_id"].ToString()) > Int32.Parse(p2.ContentXMLList["info_profile_id"].ToString()))
+			// Orders by numeric profile_id. User-saved profiles carry none; they sort after the
+			// profiles that do, and among themselves as ProfileComparisonFunction orders them.
+			bool bHasID1 = p1.ContentXMLList.ContainsKey("info_profile_id");
+			bool bHasID2 = p2.ContentXMLList.ContainsKey("info_profile_id");
+			if (bHasID1 != bHasID2)
 			{
-				return 1;
+				return (bHasID1 ? -1 : 1);
+			}
+			else if (bHasID1 == false)
+			{
+				return ProfileComparisonFunction(p1, p2);
 			}
 
-			return -1;
+			return Int32.Parse(p1.ContentXMLList["info_profile_id"].ToString()).CompareTo(Int32.Parse(p2.ContentXMLList["info_profile_id"].ToString()));
 		}
 
 		//
