@@ -3077,9 +3077,10 @@ namespace Meltazo
                     sourceID = etMiscellaneousSingleCommandSourceID.SourceID_NotApplicable;
                     break;
 
+                // Noise cancellation has no single-command parameter type of its own.
                 case MeltazoControlID.ANCEnable:
-                    paramType = etMiscellaneousSingleCommandParamType.ParamType_AECEnable;
-                    sourceID = etMiscellaneousSingleCommandSourceID.SourceID_NotApplicable;
+                    paramType = etMiscellaneousSingleCommandParamType.ParamType_Unknown;
+                    sourceID = etMiscellaneousSingleCommandSourceID.SourceID_Unknown;
                     break;
 
                 case MeltazoControlID.MicVoiceFXEnable:
