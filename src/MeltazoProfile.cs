@@ -1178,8 +1178,12 @@ namespace Meltazo
 				return ret;
 			}
 
+			// Overwriting the active profile clears the avatar; the new profile keeps it.
+			string strAvatar = Avatar;
 			if (CheckDuplicatedProfileName(AName))
 			{
+				SetAvatar(strAvatar);
+
 				// Create profile folder if needed.
 				if (Directory.Exists(ProfileSaveFolder) == false)
 				{
