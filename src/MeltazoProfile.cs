@@ -1671,6 +1671,8 @@ namespace Meltazo
 			ReplaceHashListKey(AHashList, strXMLSurround + "_" + strXMLEnable, MeltazoControlID.THXSurroundEnable);
 			ReplaceHashListKeyWithDecimalCheck(AHashList, strXMLSurround + "_" + strXMLLevel, MeltazoControlID.THXSurroundValue);
 			ReplaceHashListKey(AHashList, strXMLSurround + "_" + strXMLMode, MeltazoControlID.THXSurroundMode);
+			ReplaceHashListKey(AHashList, strXMLSimpleSurround + "_" + strXMLEnable, MeltazoControlID.THXSimpleSurroundEnable);
+			ReplaceHashListKeyWithDecimalCheck(AHashList, strXMLSimpleSurround + "_" + strXMLLevel, MeltazoControlID.THXSimpleSurroundValue);
 			
 			ReplaceHashListKey(AHashList, strXMLCrystalizer + "_" + strXMLEnable, MeltazoControlID.THXCrystalEnable);
 			ReplaceHashListKeyWithDecimalCheck(AHashList, strXMLCrystalizer + "_" + strXMLLevel, MeltazoControlID.THXCrystalValue);
@@ -1750,6 +1752,16 @@ namespace Meltazo
 			}
 			
 			if (CheckIDModified(AHashList, MeltazoControlID.THXSurroundMode))
+			{
+				return false;
+			}
+			
+			if (CheckIDModified(AHashList, MeltazoControlID.THXSimpleSurroundEnable))
+			{
+				return false;
+			}
+			
+			if (CheckIDModified(AHashList, MeltazoControlID.THXSimpleSurroundValue))
 			{
 				return false;
 			}
@@ -2159,6 +2171,8 @@ namespace Meltazo
 			SetMeltazoValueAsBool(AHashList, MeltazoControlID.THXSurroundEnable);
 			SetMeltazoValueAsInt(AHashList, MeltazoControlID.THXSurroundMode);
 			SetMeltazoValueAsFloat(AHashList, MeltazoControlID.THXSurroundValue);
+			SetMeltazoValueAsBool(AHashList, MeltazoControlID.THXSimpleSurroundEnable);
+			SetMeltazoValueAsFloat(AHashList, MeltazoControlID.THXSimpleSurroundValue);
 			
 			SetMeltazoValueAsBool(AHashList, MeltazoControlID.THXCrystalEnable);
 			SetMeltazoValueAsFloat(AHashList, MeltazoControlID.THXCrystalValue);
