@@ -1477,12 +1477,13 @@ namespace Meltazo
 		}
 		
 		/// <summary>
-		/// Reads the XML into the flat key table. With ACheckHardwareID set and no host profiles,
-		/// the file must carry a matching device_id. The version is checked only when errors are
-		/// prompted.
+		/// Reads the XML into the flat key table, replacing what the table held. With
+		/// ACheckHardwareID set and no host profiles, the file must carry a matching device_id. The
+		/// version is checked only when errors are prompted.
 		/// </summary>
 		private bool LoadProfileFromXML(string AFilename, Hashtable AHashList, bool ACheckHardwareID, bool APromptError, bool AConvertToMeltazoID)
 		{
+			AHashList.Clear();
 			if (XmlParserUtil.LoadXmlFile(AFilename, AHashList))
 			{
 				// Check compatibility if needed.

@@ -245,4 +245,20 @@ public class ProfileTests : IDisposable
         Assert.True(XAudioMonitorAOEMgr.StopGlobalMonitorAudioOutputEndpoint(Ctrl));
         Assert.False(XAudioMonitorAOEMgr.GetGlobalMonitorAudioOutputEndpointStatus(CTAUDENCODING_Default));
     }
+
+    [Fact]
+    public void TheOlderProfileManagerAppliesOneProfileAfterAnother()
+    {
+        // MeltazoProfile loads the last profile at start; each profile picked then replaces it.
+        var mgr = new MeltazoProfile(Ctrl, AudLib, null);
+        mgr.LoadLastProfile(AudLib.HardwareID, Play);
+        var list = mgr.GetProfileList();
+        int concert = list.FindIndex(p => p.DisplayName == "Concert") + 1, neutral = list.FindIndex(p => p.DisplayName == "Neutral") + 1;
+        mgr.SetProfileIndex(concert);
+        Assert.Equal(concert, mgr.GetProfileIndex());
+        Assert.True(On(MeltazoControlID.THXCrystalEnable) && On(MeltazoControlID.EqualizerEnable));
+        mgr.SetProfileIndex(neutral);
+        Assert.Equal(neutral, mgr.GetProfileIndex());
+        Assert.False(On(MeltazoControlID.THXCrystalEnable) || On(MeltazoControlID.EqualizerEnable));
+    }
 }
