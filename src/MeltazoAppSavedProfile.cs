@@ -3190,6 +3190,8 @@ namespace Meltazo
                 ReplaceHashListKey(AHashList, strXMLSurround + "_" + strXMLEnable, MeltazoControlID.THXSurroundEnable);
                 ReplaceHashListKeyWithDecimalCheck(AHashList, strXMLSurround + "_" + strXMLLevel, MeltazoControlID.THXSurroundValue);
                 ReplaceHashListKey(AHashList, strXMLSurround + "_" + strXMLMode, MeltazoControlID.THXSurroundMode);
+                ReplaceHashListKey(AHashList, strXMLSimpleSurround + "_" + strXMLEnable, MeltazoControlID.THXSimpleSurroundEnable);
+                ReplaceHashListKeyWithDecimalCheck(AHashList, strXMLSimpleSurround + "_" + strXMLLevel, MeltazoControlID.THXSimpleSurroundValue);
 
                 ReplaceHashListKey(AHashList, strXMLCrystalizer + "_" + strXMLEnable, MeltazoControlID.THXCrystalEnable);
                 ReplaceHashListKeyWithDecimalCheck(AHashList, strXMLCrystalizer + "_" + strXMLLevel, MeltazoControlID.THXCrystalValue);
@@ -3291,6 +3293,10 @@ namespace Meltazo
             if (CheckIDModified(AHashList, MeltazoControlID.THXSurroundValue) == true)
                 return false;
             if (CheckIDModified(AHashList, MeltazoControlID.THXSurroundMode) == true)
+                return false;
+            if (CheckIDModified(AHashList, MeltazoControlID.THXSimpleSurroundEnable) == true)
+                return false;
+            if (CheckIDModified(AHashList, MeltazoControlID.THXSimpleSurroundValue) == true)
                 return false;
 
             if (CheckIDModified(AHashList, MeltazoControlID.THXCrystalEnable) == true)
@@ -3716,6 +3722,8 @@ namespace Meltazo
             SetMeltazoValueAsBool(AHashList, MeltazoControlID.THXSurroundEnable);
             SetMeltazoValueAsInt(AHashList, MeltazoControlID.THXSurroundMode);
             SetMeltazoValueAsFloat(AHashList, MeltazoControlID.THXSurroundValue);
+            SetMeltazoValueAsBool(AHashList, MeltazoControlID.THXSimpleSurroundEnable);
+            SetMeltazoValueAsFloat(AHashList, MeltazoControlID.THXSimpleSurroundValue);
 
             SetMeltazoValueAsBool(AHashList, MeltazoControlID.THXCrystalEnable);
             SetMeltazoValueAsFloat(AHashList, MeltazoControlID.THXCrystalValue);
