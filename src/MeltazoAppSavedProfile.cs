@@ -3201,6 +3201,8 @@ namespace Meltazo
                 ReplaceHashListKey(AHashList, strXMLSurround + "_" + strXMLEnable, MeltazoControlID.THXSurroundEnable);
                 ReplaceHashListKeyWithDecimalCheck(AHashList, strXMLSurround + "_" + strXMLLevel, MeltazoControlID.THXSurroundValue);
                 ReplaceHashListKey(AHashList, strXMLSurround + "_" + strXMLMode, MeltazoControlID.THXSurroundMode);
+                ReplaceHashListKey(AHashList, strXMLSimpleSurround + "_" + strXMLEnable, MeltazoControlID.THXSimpleSurroundEnable);
+                ReplaceHashListKeyWithDecimalCheck(AHashList, strXMLSimpleSurround + "_" + strXMLLevel, MeltazoControlID.THXSimpleSurroundValue);
 
                 ReplaceHashListKey(AHashList, strXMLCrystalizer + "_" + strXMLEnable, MeltazoControlID.THXCrystalEnable);
                 ReplaceHashListKeyWithDecimalCheck(AHashList, strXMLCrystalizer + "_" + strXMLLevel, MeltazoControlID.THXCrystalValue);
@@ -3302,6 +3304,10 @@ namespace Meltazo
             if (CheckIDModified(AHashList, MeltazoControlID.THXSurroundValue) == true)
                 return false;
             if (CheckIDModified(AHashList, MeltazoControlID.THXSurroundMode) == true)
+                return false;
+            if (CheckIDModified(AHashList, MeltazoControlID.THXSimpleSurroundEnable) == true)
+                return false;
+            if (CheckIDModified(AHashList, MeltazoControlID.THXSimpleSurroundValue) == true)
                 return false;
 
             if (CheckIDModified(AHashList, MeltazoControlID.THXCrystalEnable) == true)
@@ -3727,6 +3733,8 @@ namespace Meltazo
             SetMeltazoValueAsBool(AHashList, MeltazoControlID.THXSurroundEnable);
             SetMeltazoValueAsInt(AHashList, MeltazoControlID.THXSurroundMode);
             SetMeltazoValueAsFloat(AHashList, MeltazoControlID.THXSurroundValue);
+            SetMeltazoValueAsBool(AHashList, MeltazoControlID.THXSimpleSurroundEnable);
+            SetMeltazoValueAsFloat(AHashList, MeltazoControlID.THXSimpleSurroundValue);
 
             SetMeltazoValueAsBool(AHashList, MeltazoControlID.THXCrystalEnable);
             SetMeltazoValueAsFloat(AHashList, MeltazoControlID.THXCrystalValue);

@@ -794,14 +794,20 @@ namespace Meltazo
 		
 		private int ProfileIDComparisonFunction(MeltazoAppSavedProfileInfo p1, MeltazoAppSavedProfileInfo p2)
 		{
-			// Orders by numeric profile_id. Every profile must carry an integer info_profile_id,
-			// or Int32.Parse throws during the sort. It never returns 0, even for equal IDs.
-			if (Int32.Parse(p1.ContentXMLList["info_profile_id"].ToString()) > Int32.Parse(p2.ContentXMLList["info_profile_id"].ToString()))
+			// Orders by numeric profile_id. User-saved profiles carry none; they sort after the
+			// profiles that do, and among themselves as ProfileComparisonFunction orders them.
+			bool bHasID1 = p1.ContentXMLList.ContainsKey("info_profile_id");
+			bool bHasID2 = p2.ContentXMLList.ContainsKey("info_profile_id");
+			if (bHasID1 != bHasID2)
 			{
-				return 1;
+				return (bHasID1 ? -1 : 1);
+			}
+			else if (bHasID1 == false)
+			{
+				return ProfileComparisonFunction(p1, p2);
 			}
 
-			return -1;
+			return Int32.Parse(p1.ContentXMLList["info_profile_id"].ToString()).CompareTo(Int32.Parse(p2.ContentXMLList["info_profile_id"].ToString()));
 		}
 
 		//
@@ -1172,8 +1178,12 @@ namespace Meltazo
 				return ret;
 			}
 
+			// Overwriting the active profile clears the avatar; the new profile keeps it.
+			string strAvatar = Avatar;
 			if (CheckDuplicatedProfileName(AName))
 			{
+				SetAvatar(strAvatar);
+
 				// Create profile folder if needed.
 				if (Directory.Exists(ProfileSaveFolder) == false)
 				{
@@ -1467,12 +1477,13 @@ namespace Meltazo
 		}
 		
 		/// <summary>
-		/// Reads the XML into the flat key table. With ACheckHardwareID set and no host profiles,
-		/// the file must carry a matching device_id. The version is checked only when errors are
-		/// prompted.
+		/// Reads the XML into the flat key table, replacing what the table held. With
+		/// ACheckHardwareID set and no host profiles, the file must carry a matching device_id. The
+		/// version is checked only when errors are prompted.
 		/// </summary>
 		private bool LoadProfileFromXML(string AFilename, Hashtable AHashList, bool ACheckHardwareID, bool APromptError, bool AConvertToMeltazoID)
 		{
+			AHashList.Clear();
 			if (XmlParserUtil.LoadXmlFile(AFilename, AHashList))
 			{
 				// Check compatibility if needed.
@@ -1661,6 +1672,8 @@ namespace Meltazo
 			ReplaceHashListKey(AHashList, strXMLSurround + "_" + strXMLEnable, MeltazoControlID.THXSurroundEnable);
 			ReplaceHashListKeyWithDecimalCheck(AHashList, strXMLSurround + "_" + strXMLLevel, MeltazoControlID.THXSurroundValue);
 			ReplaceHashListKey(AHashList, strXMLSurround + "_" + strXMLMode, MeltazoControlID.THXSurroundMode);
+			ReplaceHashListKey(AHashList, strXMLSimpleSurround + "_" + strXMLEnable, MeltazoControlID.THXSimpleSurroundEnable);
+			ReplaceHashListKeyWithDecimalCheck(AHashList, strXMLSimpleSurround + "_" + strXMLLevel, MeltazoControlID.THXSimpleSurroundValue);
 			
 			ReplaceHashListKey(AHashList, strXMLCrystalizer + "_" + strXMLEnable, MeltazoControlID.THXCrystalEnable);
 			ReplaceHashListKeyWithDecimalCheck(AHashList, strXMLCrystalizer + "_" + strXMLLevel, MeltazoControlID.THXCrystalValue);
@@ -1740,6 +1753,16 @@ namespace Meltazo
 			}
 			
 			if (CheckIDModified(AHashList, MeltazoControlID.THXSurroundMode))
+			{
+				return false;
+			}
+			
+			if (CheckIDModified(AHashList, MeltazoControlID.THXSimpleSurroundEnable))
+			{
+				return false;
+			}
+			
+			if (CheckIDModified(AHashList, MeltazoControlID.THXSimpleSurroundValue))
 			{
 				return false;
 			}
@@ -2149,6 +2172,8 @@ namespace Meltazo
 			SetMeltazoValueAsBool(AHashList, MeltazoControlID.THXSurroundEnable);
 			SetMeltazoValueAsInt(AHashList, MeltazoControlID.THXSurroundMode);
 			SetMeltazoValueAsFloat(AHashList, MeltazoControlID.THXSurroundValue);
+			SetMeltazoValueAsBool(AHashList, MeltazoControlID.THXSimpleSurroundEnable);
+			SetMeltazoValueAsFloat(AHashList, MeltazoControlID.THXSimpleSurroundValue);
 			
 			SetMeltazoValueAsBool(AHashList, MeltazoControlID.THXCrystalEnable);
 			SetMeltazoValueAsFloat(AHashList, MeltazoControlID.THXCrystalValue);

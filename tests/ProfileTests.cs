@@ -280,4 +280,20 @@ public class ProfileTests : IDisposable
         AppMgr.InitializeProfileList();
         Assert.Equal(new[] { "Concert", "Neutral", "Cinema", "Gaming" }, AppMgr.GetProfileList().Select(p => p.DisplayName));
     }
+
+    [Fact]
+    public void TheOlderProfileManagerAppliesOneProfileAfterAnother()
+    {
+        // MeltazoProfile loads the last profile at start; each profile picked then replaces it.
+        var mgr = new MeltazoProfile(Ctrl, AudLib, null);
+        mgr.LoadLastProfile(AudLib.HardwareID, Play);
+        var list = mgr.GetProfileList();
+        int concert = list.FindIndex(p => p.DisplayName == "Concert") + 1, neutral = list.FindIndex(p => p.DisplayName == "Neutral") + 1;
+        mgr.SetProfileIndex(concert);
+        Assert.Equal(concert, mgr.GetProfileIndex());
+        Assert.True(On(MeltazoControlID.THXCrystalEnable) && On(MeltazoControlID.EqualizerEnable));
+        mgr.SetProfileIndex(neutral);
+        Assert.Equal(neutral, mgr.GetProfileIndex());
+        Assert.False(On(MeltazoControlID.THXCrystalEnable) || On(MeltazoControlID.EqualizerEnable));
+    }
 }
