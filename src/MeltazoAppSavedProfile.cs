@@ -149,6 +149,7 @@ namespace Meltazo
         /// </summary>
         private void SetAvatar(string ANewAvatar)
         {
+            bool bInitialized = HasInitialized;
             if (ANewAvatar != "")
             {
                 // A name without a directory is treated as a bare avatar name, and the factory
@@ -178,9 +179,9 @@ namespace Meltazo
                 MeltazoUtil.SetCurrentUserRegistryKey(GetRegistryProfileKey(), "Avatar", _Avatar);
             }
 
-            // Whatever the previous value was, the flag is left false here.
+            // The flag is left as it was before.
             HasInitialized = true; // work around (prevent hasModified from becoming true)
-            HasInitialized = false;
+            HasInitialized = bInitialized;
         }
 
         string _Avatar = "";

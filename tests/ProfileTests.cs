@@ -155,6 +155,15 @@ public class ProfileTests : IDisposable
         AppMgr.DeleteProfileIndex(Index("Mine"));
         Assert.Equal(0, Index("Mine"));
         Assert.False(File.Exists(file));
+
+        // An avatar picked, then cleared by deleting the active profile: saves still run.
+        string avatar = Path.Combine(SaveFolder, "mine.png");
+        File.WriteAllText(avatar, "");
+        AppMgr.Avatar = avatar;
+        Assert.True(AppMgr.SaveAsProfile(FWMgr.GetScratchSlotProfileIndex(), "Mine", true, ref sub));
+        AppMgr.DeleteProfileIndex(Index("Mine"));
+        Assert.Equal("", AppMgr.Avatar);
+        Assert.True(AppMgr.SaveAsProfile(FWMgr.GetScratchSlotProfileIndex(), "Other", true, ref sub));
     }
 
     [Fact]
